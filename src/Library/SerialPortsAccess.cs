@@ -1,0 +1,9 @@
+using System;
+using System.IO.Ports;
+
+namespace CyveVo.Library
+{
+    /////////////////////////////////////////////////////////////////////////
+    // Delegates
+    public delegate void PortStatusChangedEventHandler(object sender, EventArgs e);
+}
