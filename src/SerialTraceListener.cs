@@ -24,7 +24,7 @@ namespace CyveVo
             // is shown. Build this on the UI thread.
             IntPtr handle = _target.Handle;
             _invokeWrite = new StringSendDelegate(SendString);
-            SystemEnviromentManager.MachineDetails md = new CyveVo.Library.SystemEnviromentManager.MachineDetails();
+            Library.SystemEnviromentManager.MachineDetails md = new CyveVo.Library.SystemEnviromentManager.MachineDetails();
             String logDir = md.LogsDirPath;
             if (!Directory.Exists(logDir))
             {

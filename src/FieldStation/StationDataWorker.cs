@@ -1140,8 +1140,8 @@ namespace CyveVo.FieldStation
                 dataBlock = Convert.ToString(dataBlock.Substring(matchFind.Index, 40));
 
                 _fieldStation.BatteryVoltage = dataBlock.Substring(3, 5);
-                _fieldStation.PrilelorSN1 = Convert.ToInt32(dataBlock.Substring(9, 6));
-                _fieldStation.PrilelorSN2 = Convert.ToInt32(dataBlock.Substring(16, 6));
+                _fieldStation.AquaflexSN1 = Convert.ToInt32(dataBlock.Substring(9, 6));
+                _fieldStation.AquaflexSN2 = Convert.ToInt32(dataBlock.Substring(16, 6));
 
                 // These flags are only ever set to true here. A fresh DataBlock_FieldStation is
                 // what starts them as false.

@@ -127,19 +127,19 @@ namespace CyveVo.Library
 		{
 			switch(faultLevel)
 			{
-				case MessageLevel.LOG_ERR:
+				case MessageLevel.Error:
 					WriteErrorMessage(message);
 					break;
-				case MessageLevel.LOG_DEBUG:
+				case MessageLevel.Debug:
 					WriteDebugMessage(message);
 					break;
-				case MessageLevel.LOG_WARNING:
+				case MessageLevel.Warning:
 					WriteWarningMessage(message);
 					break;
-				case MessageLevel.LOG_NOTICE:
+				case MessageLevel.Notice:
 					WriteNoticeMessage(message);
 					break;
-				case MessageLevel.LOG_INFO:
+				case MessageLevel.Info:
 					WriteInfoMessage(message);
 					break;
 			}
@@ -150,19 +150,19 @@ namespace CyveVo.Library
 		{
 			switch(faultLevel)
 			{
-				case MessageLevel.LOG_ERR:
+				case MessageLevel.Error:
 					WriteErrorMessage(message);
 					break;
-				case MessageLevel.LOG_DEBUG:
+				case MessageLevel.Debug:
 					WriteDebugMessage(message);
 					break;
-				case MessageLevel.LOG_WARNING:
+				case MessageLevel.Warning:
 					WriteWarningMessage(message);
 					break;
-				case MessageLevel.LOG_NOTICE:
+				case MessageLevel.Notice:
 					WriteNoticeMessage(message);
 					break;
-				case MessageLevel.LOG_INFO:
+				case MessageLevel.Info:
 					WriteInfoMessage(message);
 					break;
 			}

@@ -6,7 +6,7 @@ using Microsoft.Win32;
 
 namespace CyveVo.Library
 {
-    public class SystemEnviromentManager
+    namespace SystemEnviromentManager
     {
         public class RegistryManager
         {

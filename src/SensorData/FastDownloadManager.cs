@@ -334,7 +334,7 @@ namespace CyveVo.SensorData
             data.AirTempValue = this.AirTempCorrection(data.AirTempValue);
             if(data.AirTempValue != 56)// 56 = sensor error fault
             {
-                SystemEnviromentManager.RegistryManager _regManager = new SystemEnviromentManager.RegistryManager();
+                Library.SystemEnviromentManager.RegistryManager _regManager = new Library.SystemEnviromentManager.RegistryManager();
                 if (_regManager.LowerFrostThreshold != CONSTANTS.OFF)
                 {
                     int _lower = this.StringToTemperature(_regManager.LowerFrostThreshold);

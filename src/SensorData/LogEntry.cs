@@ -1,4 +1,3 @@
-using Aqua.TypeSupport;
 
 namespace CyveVo.SensorData
 {

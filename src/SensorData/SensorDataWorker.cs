@@ -1102,9 +1102,7 @@ namespace CyveVo.SensorData
 
                             // Get the record type
                             ArrayList dayRecords = new ArrayList();
-                            // One DataRecords object is reused for every record, so dayRecords
-                            // ends up holding many references to the same object, all showing the
-                            // last record's values.
+                            // DataRecords is a struct, so each Add below stores a copy of this record.
                             DataRecords dr = new DataRecords();
                             System.Console.WriteLine("Received " + records.Length.ToString() + " records");
                     
