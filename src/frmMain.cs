@@ -982,6 +982,7 @@ namespace CyveVo
                     if (rm.AllowToSendEmail)
                     {
                         EmailEngine ee = new EmailEngine(rm.ClientsEmailAddress, msg, false);
+                        EmailbackgroundWorker1.RunWorkerAsync(ee);
                     }
                     else
                     {
