@@ -2076,7 +2076,8 @@ namespace CyveVo.Library
                     {
                         st.fieldsEnabled.HydrologgerMin = false;
                     }
-                    st.LoggingInterval = Convert.ToInt32(reader[_FIELD_LOGGING_INTERVAL]);
+                    if (reader[_FIELD_LOGGING_INTERVAL].ToString() != "")
+                        st.LoggingInterval = Convert.ToInt32(reader[_FIELD_LOGGING_INTERVAL]);
                     st.FrostMonitor = Convert.ToBoolean(reader[_FIELD_FROST_MONITOR]);
                 }
 
