@@ -1,5 +1,9 @@
 using System.Threading;
 using System.Windows.Forms;
+using Xunit;
+
+// The tests share the station database, the registry and the trace listeners: run them one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace CyveVo.Tests
 {
