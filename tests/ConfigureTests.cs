@@ -1,0 +1,88 @@
+using System.Windows.Forms;
+using CyveVo;
+using CyveVo.Library;
+using CyveVo.Library.SystemEnviromentManager;
+using Xunit;
+
+namespace CyveVo.Tests
+{
+    /// <summary>
+    /// The Configure dialog, filled in through its own controls as a user fills them.
+    /// </summary>
+    public class ConfigureTests
+    {
+        static T Find<T>(Form form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true)[0];
+        }
+
+        static frmConfigure OpenDialog(StatusStrip strip)
+        {
+            ProgramWindows.Ensure();
+            RegistryManager rm = new RegistryManager();
+            rm.SetupRegistry();
+            rm.DownloadIntervalMinutes = "5";
+            rm.Mode = "0";
+            rm.ComType = "";
+            new Install().StartUp();
+            frmConfigure configure = new frmConfigure(false, CyveVoPorter.LOW_SPEED_BAUDRATE);
+            configure.DisplayWindow = strip;
+            return configure;
+        }
+
+        [Fact]
+        public void SaveWritesTheSettingsTheProgramReadsBack()
+        {
+            StatusStrip strip = new StatusStrip();
+            for (int i = 0; i < 5; i++)
+                strip.Items.Add(new ToolStripStatusLabel());
+            bool? radio = null;
+            frmConfigure configure = OpenDialog(strip);
+            configure.ModeChanged += b => radio = b;
+
+            Find<ComboBox>(configure, "cmbComType").SelectedItem = CONSTANTS.TCP_IP;
+            Find<RadioButton>(configure, "rbRadio").Checked = true;
+            Find<ComboBox>(configure, "cmbBaudRate").SelectedItem = CyveVoPorter.HIGH_SPEED_BAUDRATE;
+            Find<ComboBox>(configure, "cmbDownloadInterval").SelectedItem = "4";
+            Find<NumericUpDown>(configure, "nudDownloadIntervalMinutes").Value = 30;
+            Find<CheckBox>(configure, "chkWarningBox").Checked = false;
+            Find<TextBox>(configure, "txtFrostCritical").Text = "2";
+            Find<TextBox>(configure, "txtSMTPPort").Text = "2525";
+
+            Assert.True(configure.SaveSettings());
+
+            RegistryManager rm = new RegistryManager();
+            Assert.Equal(CONSTANTS.TCP_IP, rm.ComType);
+            Assert.Equal("1", rm.Mode);
+            Assert.Equal(CONSTANTS.OFF, rm.WarningBoxEnabled);
+            Assert.Equal("2", rm.FrostThreshold_Critical);
+            Assert.Equal(2525, rm.SMTPServerPort);
+            Assert.Equal(CyveVoPorter.HIGH_SPEED_BAUDRATE, configure.BaudRate);
+            Assert.True(radio);
+            Assert.Equal("TCP/IP|Radio Mode|Download Interval 4 hours - 30 mins past hour",
+                strip.Items[0].Text + "|" + strip.Items[1].Text + "|" + strip.Items[2].Text);
+        }
+
+        [Fact]
+        public void IPEndPointAddsTheNetworkAndMakesItCurrent()
+        {
+            frmConfigure configure = OpenDialog(new StatusStrip());
+            int code = 1000;
+            while (new DatabaseControl().Read_NetworkName(code).Length > 0)
+                code++;
+            Find<TextBox>(configure, "txtNetworkName").Text = "Farm " + code;
+            Find<TextBox>(configure, "txtNetworkCode").Text = code.ToString();
+            Find<TextBox>(configure, "txtIPNumber").Text = "127.0.0.1";
+            Find<TextBox>(configure, "txtPort").Text = "5001";
+
+            Assert.True(configure.AddIPEndPoint());
+
+            Assert.Equal(code.ToString(), new RegistryManager().NetworkCode);
+            NetworkSettings ns = new DatabaseControl().Read_NetworkSettings(code);
+            Assert.Equal("Farm " + code, ns.NetworkName);
+            Assert.Equal("127.0.0.1", ns.IPAddress);
+            Assert.Equal(5001, ns.PortNumber);
+            Assert.Equal("Farm " + code, Find<ComboBox>(configure, "cmbNetwork").SelectedItem);
+        }
+    }
+}
