@@ -9,6 +9,12 @@ the input file; what the program writes (#UC, #ST, #SN, #NR/#N2, #IR, #RR/#R2) i
   python3 stubs/device_standin.py FILE PORT [--direct]       TCP on 127.0.0.1:PORT
   python3 stubs/device_standin.py FILE --pty PATH [--direct] serial on a pseudo-terminal linked
                                                              at PATH and its upper-case form
+
+For COM mode PATH is e.g. /dev/ttyUSB12 (Mono lists /dev/ttyS*, ttyUSB*, ttyACM*) and the program's
+ComType is its upper-case form /DEV/TTYUSB12 (CyveVoPorter upper-cases port names); Mono needs
+stubs/SerialPort.cs to talk to a pty. Input format: stubs/stations.example.json. A radio command to
+a station with no primary or secondary route gets no answer; a station with "bad_user_crc" answers
+'%' commands "Bad user CRC" until a good #UC; #DE shows 'b' below 11.0 V.
 """
 import datetime, json, os, re, socket, struct, sys, tty
 
@@ -222,7 +228,7 @@ def serve_pty(dev, path):
             elif ch == "\r":
                 reply, line = dev.answer(line), ""
             else:
-                line += ch.strip()
+                line += ch.strip("\n")
                 continue
             if reply is not None:
                 os.write(master, reply.encode("ascii"))
