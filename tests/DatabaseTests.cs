@@ -14,6 +14,7 @@ namespace CyveVo.Tests
     /// The station database as Install creates and upgrades it, and the station, network and
     /// Aquaflex rows DatabaseControl keeps in it, on the default path under %PUBLIC%.
     /// </summary>
+    [Collection("Station database")]
     public class DatabaseTests
     {
         /// <summary>
