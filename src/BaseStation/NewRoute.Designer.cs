@@ -43,9 +43,9 @@ namespace CyveVo.BaseStation
             this.label1.AutoSize = true;
             this.label1.Location = new System.Drawing.Point(12, 9);
             this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(230, 13);
+            this.label1.Size = new System.Drawing.Size(330, 13);
             this.label1.TabIndex = 0;
-            this.label1.Text = "Radio IDs of the route (12 hex digits, up to 5):";
+            this.label1.Text = "Radio IDs of the route, destination first (12 hex digits, up to 5):";
             // 
             // txtNode1
             // 
