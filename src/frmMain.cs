@@ -1616,8 +1616,10 @@ namespace CyveVo
                 if (components != null)
                 {
 
-                    // The tray icon is cleared before the components are disposed.
+                    // The tray icon is cleared and disposed before the components are disposed
+                    // (Mono's NotifyIcon does not join the components container).
                     this.notifyIcon.Icon = null;
+                    this.notifyIcon.Dispose();
                     components.Dispose();
                 }
             }

@@ -1,0 +1,54 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using CyveVo.Library.SystemEnviromentManager;
+using Xunit;
+
+namespace CyveVo.Tests
+{
+    // Runs alone: the start changes %PUBLIC% and the station database path in the registry.
+    [CollectionDefinition("Start", DisableParallelization = true)]
+    public class StartCollection { }
+
+    /// <summary>
+    /// Starts the main window as Program.Main does, on a machine with no station database.
+    /// </summary>
+    [Collection("Start")]
+    public class StartTests
+    {
+        [Fact]
+        public void StartCreatesTheStationDatabaseAndRegistersTheDebugListener()
+        {
+            // A %PUBLIC% of its own: no station database yet, and a serial log no other listener holds.
+            string oldPublic = Environment.GetEnvironmentVariable("PUBLIC");
+            Environment.SetEnvironmentVariable("PUBLIC", Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
+            RegistryManager rm = new RegistryManager();
+            string oldStationDatabase = rm.StationDatabase;
+            rm.ComType = "";   // no device detection
+            int listeners = Trace.Listeners.OfType<DebugTraceListener>().Count();
+
+            ManualResetEvent started = new ManualResetEvent(false);
+            Thread ui = new Thread(() =>
+            {
+                new frmMain().Dispose();   // as at exit: the tray icon goes with it
+                started.Set();
+                Application.Run();
+            });
+            ui.IsBackground = true;
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            started.WaitOne();
+
+            MachineDetails md = new MachineDetails();
+            string db = md.DefaultInstallPath + md.StationDatabaseName;
+            Environment.SetEnvironmentVariable("PUBLIC", oldPublic);
+            rm.StationDatabase = oldStationDatabase;
+
+            Assert.True(File.Exists(db) && new FileInfo(db).Length > 0);
+            Assert.Equal(listeners + 1, Trace.Listeners.OfType<DebugTraceListener>().Count());
+        }
+    }
+}
