@@ -20,14 +20,16 @@ namespace CyveVo.Tests
     {
         const string Station7 = "0038E8680639";
 
-        static Process StartDevice(string extra, out NetworkSettings ns)
+        internal static Process StartDevice(string extra, out NetworkSettings ns)
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(dir, "stubs", "device_standin.py")))
                 dir = Path.GetDirectoryName(dir.TrimEnd('/', '\\'));
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            // halved, a free port of the ephemeral range falls below it and below 32768, the most
+            // the station database's SMALLINT NetworkSettings.Port holds
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port / 2;
             probe.Stop();
             ProcessStartInfo psi = new ProcessStartInfo("python3",
                 "stubs/device_standin.py stubs/stations.example.json " + port + extra);
