@@ -261,7 +261,7 @@ namespace CyveVo.Library {
 								    // A count below 1 means no record matched the row's ID, so
 								    // nothing was written.
 								    if (recUpdate < 1) {
-									    errorMessage = "Station Number - " + item.Cells["Station number"].Value.ToString();
+									    errorMessage = "Network Name - " + item.Cells["Network Name"].Value.ToString();
 								    } else {
                                         //Update the changed rows array
 									    _rowChangedList.Remove(currentRowID);
