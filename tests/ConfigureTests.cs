@@ -9,6 +9,7 @@ namespace CyveVo.Tests
     /// <summary>
     /// The Configure dialog, filled in through its own controls as a user fills them.
     /// </summary>
+    [Collection("Station database")]
     public class ConfigureTests
     {
         static T Find<T>(Form form, string name) where T : Control
