@@ -1047,7 +1047,7 @@ namespace CyveVo.FieldStation
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(519, 537);
+            this.ClientSize = new System.Drawing.Size(665, 537);
             this.Controls.Add(this.progressBar);
             this.Controls.Add(this.btn_ClearForm);
             this.Controls.Add(this.grpStationInfo);

@@ -934,7 +934,9 @@ namespace CyveVo.FieldStation
                     SetNetworkIDControls(false);
                 }
 
-                cmbStation.SelectedItem = stationDetails.RadioID;
+                // A named station is listed by name: keep its selection, as .NET does (Mono clears it).
+                if (cmbStation.Items.Contains(stationDetails.RadioID))
+                    cmbStation.SelectedItem = stationDetails.RadioID;
                 cmbStationNumber.SelectedItem = stationDetails.StationNumber.ToString();
 
                 DateTime dt;
