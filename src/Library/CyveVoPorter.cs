@@ -91,8 +91,10 @@ namespace CyveVo.Library
         /// </summary>
         public string ComReturnData_String
         {
-            get { return _comReturnData; }
+            // Mono never raises DataReceived, so there the bytes waiting are read when asked for.
+            get { if (_isMono && _sp.IsOpen && _sp.BytesToRead > 0) sp_DataReceived(_sp, null); return _comReturnData; }
         }
+        private static readonly bool _isMono = Type.GetType("Mono.Runtime") != null;
 
         public bool IsSerialPortOpen
         {
