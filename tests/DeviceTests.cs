@@ -20,7 +20,7 @@ namespace CyveVo.Tests
     {
         const string Station7 = "0038E8680639";
 
-        static Process StartDevice(string extra, out NetworkSettings ns)
+        internal static Process StartDevice(string extra, out NetworkSettings ns)
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(dir, "stubs", "device_standin.py")))
