@@ -91,10 +91,8 @@ namespace CyveVo.Library
         /// </summary>
         public string ComReturnData_String
         {
-            // Mono never raises DataReceived, so there the bytes waiting are read when asked for.
-            get { if (_isMono && _sp.IsOpen && _sp.BytesToRead > 0) sp_DataReceived(_sp, null); return _comReturnData; }
+            get { return _comReturnData; }
         }
-        private static readonly bool _isMono = Type.GetType("Mono.Runtime") != null;
 
         public bool IsSerialPortOpen
         {
