@@ -1,3 +1,4 @@
+using System;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -27,6 +28,7 @@ namespace CyveVo.Tests
                 Thread ui = new Thread(() =>
                 {
                     _debug = new frmDebugWindow();
+                    IntPtr handle = _debug.Handle;   // so OnUiThread can Invoke on it
                     new frmSerialWindowView();
                     ready.Set();
                     Application.Run();
@@ -36,6 +38,15 @@ namespace CyveVo.Tests
                 ui.Start();
                 ready.WaitOne();
             }
+        }
+
+        /// <summary>
+        /// Runs the action on the windows' UI thread, as the program runs its forms.
+        /// </summary>
+        public static void OnUiThread(MethodInvoker action)
+        {
+            Ensure();
+            _debug.Invoke(action);
         }
     }
 }

@@ -2,8 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
-using System.Windows.Forms;
 using CyveVo.Library.SystemEnviromentManager;
 using Xunit;
 
@@ -30,17 +28,8 @@ namespace CyveVo.Tests
             rm.ComType = "";   // no device detection
             int listeners = Trace.Listeners.OfType<DebugTraceListener>().Count();
 
-            ManualResetEvent started = new ManualResetEvent(false);
-            Thread ui = new Thread(() =>
-            {
-                new frmMain().Dispose();   // as at exit: the tray icon goes with it
-                started.Set();
-                Application.Run();
-            });
-            ui.IsBackground = true;
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
-            started.WaitOne();
+            // On the UI thread, as Main runs it; disposed as at exit, so the tray icon goes with it.
+            ProgramWindows.OnUiThread(() => new frmMain().Dispose());
 
             MachineDetails md = new MachineDetails();
             string db = md.DefaultInstallPath + md.StationDatabaseName;
