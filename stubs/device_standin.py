@@ -14,7 +14,8 @@ For COM mode PATH is e.g. /dev/ttyUSB12 (Mono lists /dev/ttyS*, ttyUSB*, ttyACM*
 ComType is its upper-case form /DEV/TTYUSB12 (CyveVoPorter upper-cases port names); Mono needs
 stubs/SerialPort.cs to talk to a pty. Input format: stubs/stations.example.json. A radio command to
 a station with no primary or secondary route gets no answer; a station with "bad_user_crc" answers
-'%' commands "Bad user CRC" until a good #UC; #DE shows 'b' below 11.0 V.
+'%' commands "Bad user CRC" until a good #UC; #DE shows 'b' below 11.0 V; a station with
+"logging_restarts": false keeps logging stopped after a #UC.
 """
 import datetime, json, os, re, socket, struct, sys, tty
 
@@ -69,6 +70,7 @@ class Station:
         self.sn1, self.sn2, self.logging = d["sn1"], d["sn2"], d["logging"]
         self.offset = datetime.timedelta(minutes=d.get("clock_offset_minutes", 0))
         self.bad_crc = d.get("bad_user_crc", False)
+        self.restarts = d.get("logging_restarts", True)
         self.immediate = (round(d["air_temperature"] * 10), d["state1"], d["state2"])
         self.readings = sorted((datetime.datetime.strptime(t, "%Y-%m-%d %H:%M"), v) for t, v in d["readings"])
 
@@ -107,7 +109,7 @@ class Station:
             size = {3: 58, 4: 76}.get(int(param[1:3], 16), 54) if m else 0
             if not m or len(m.group(1)) != size or check("*" + m.group(1) + "!") != param:
                 return "\r\nBad user CRC" if pre == "%" else "\r\nChecksum error"
-            self.cfg, self.logging, self.bad_crc = m.group(1), True, False
+            self.cfg, self.logging, self.bad_crc = m.group(1), self.restarts, False
             return "\r\nOK"
         if cmd == "DA":
             return self.block(None)

@@ -127,6 +127,7 @@ namespace CyveVo.SensorData
                             try
                             {
                                 _sensorDataWorker.NetworkSetting = _ns;
+                                _stationDataWorker.NetworkSetting = _ns;
                                 _debugListnener.WriteLine("$#Processing Network - " + _ns.NetworkName + ", " + _ns.NetworkCodeNumber);
                                 LastNetworkReadName = _ns.NetworkName + ", " + _ns.NetworkCodeNumber;
                                 BeginDownload(manualDownload, stationNumber);
