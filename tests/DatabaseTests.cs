@@ -21,7 +21,7 @@ namespace CyveVo.Tests
         /// A start on a machine without a station database and without a com port set, so Install
         /// skips device detection. Returns the database file.
         /// </summary>
-        static string StartWithoutStationDatabase(List<string> messages = null)
+        internal static string StartWithoutStationDatabase(List<string> messages = null)
         {
             new RegistryManager().ComType = "";
             MachineDetails md = new MachineDetails();
@@ -39,7 +39,7 @@ namespace CyveVo.Tests
             install.StartUp();
         }
 
-        static string Sqlite3(string file, string sql)
+        internal static string Sqlite3(string file, string sql)
         {
             ProcessStartInfo psi = new ProcessStartInfo("sqlite3", "\"" + file.Replace('\\', '/') + "\" \"" + sql + "\"");
             psi.UseShellExecute = false;
@@ -52,7 +52,7 @@ namespace CyveVo.Tests
             }
         }
 
-        static string AquaflexSchema([CallerFilePath] string here = "")
+        internal static string AquaflexSchema([CallerFilePath] string here = "")
         {
             return Path.Combine(Path.GetDirectoryName(here), "..", "stubs", "Aquaflex.sql");
         }

@@ -1,12 +1,8 @@
 using System;
 using System.Collections;
 using System.Diagnostics;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using CyveVo;
 using CyveVo.BaseStation;
-using CyveVo.Library.SystemEnviromentManager;
 using CyveVo.SensorData;
 using Xunit;
 
@@ -20,32 +16,10 @@ namespace CyveVo.Tests
     {
         const string Station7 = "0038E8680639";
 
-        static Process StartDevice(string extra, out NetworkSettings ns)
-        {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "stubs", "device_standin.py")))
-                dir = Path.GetDirectoryName(dir.TrimEnd('/', '\\'));
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            ProcessStartInfo psi = new ProcessStartInfo("python3",
-                "stubs/device_standin.py stubs/stations.example.json " + port + extra);
-            psi.WorkingDirectory = dir;
-            psi.UseShellExecute = false;
-            psi.RedirectStandardOutput = true;
-            Process device = Process.Start(psi);
-            device.StandardOutput.ReadLine(); // listening
-            ProgramWindows.Ensure();
-            new RegistryManager().ComType = "TCP/IP";
-            ns = new NetworkSettings { IPAddress = "127.0.0.1", PortNumber = port };
-            return device;
-        }
-
         static int ModeOf(string extra)
         {
             NetworkSettings ns;
-            Process device = StartDevice(extra, out ns);
+            Process device = DeviceStandIn.Start(extra, out ns);
             int mode = -1;
             try
             {
@@ -75,7 +49,7 @@ namespace CyveVo.Tests
         public void SensorDataDownloadsInBlocksAndContinuesAfterTheLastTime()
         {
             NetworkSettings ns;
-            Process device = StartDevice("", out ns);
+            Process device = DeviceStandIn.Start("", out ns);
             try
             {
                 SensorDataWorker worker = new SensorDataWorker(true);

@@ -174,10 +174,10 @@ namespace CyveVo.Library
 			//		  KEY(stationID)	 Value is an ArrayList of log messages
 
 			
-			ArrayList processLog= new ArrayList();
 			NetworkSettings networkSettings;
 			foreach(DictionaryEntry  group in processLogHTable)
 			{
+				ArrayList processLog= new ArrayList();
 				if(group.Value is NetworkSettings)
 				{
 					networkSettings=(NetworkSettings)group.Value;
@@ -188,7 +188,6 @@ namespace CyveVo.Library
 					networkName="Network: "+group.Key.ToString();
 					processLog=(ArrayList)group.Value;
 				}
-			}
 				
 			if(processLog==null)
 				return;
@@ -297,6 +296,7 @@ namespace CyveVo.Library
 				}
 					
 			}//end foreach
+			}
 			 while(!(saveLogThread.ThreadState==ThreadState.Stopped ||	saveLogThread.ThreadState==ThreadState.Unstarted ));	
 			 saveLogThread=new Thread(new ThreadStart(SaveLogContents));
 			 saveLogThread.Start();
