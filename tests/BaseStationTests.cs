@@ -20,25 +20,10 @@ namespace CyveVo.Tests
         [Fact]
         public void NewRouteIsReadBackAmongTheActiveRoutes()
         {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "stubs", "device_standin.py")))
-                dir = Path.GetDirectoryName(dir.TrimEnd('/', '\\'));
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            ProcessStartInfo psi = new ProcessStartInfo("python3", "stubs/device_standin.py stubs/stations.example.json " + port);
-            psi.WorkingDirectory = dir;
-            psi.UseShellExecute = false;
-            psi.RedirectStandardOutput = true;
-            Process device = Process.Start(psi);
+            NetworkSettings ns;
+            Process device = DeviceStandIn.Start("", out ns);
             try
             {
-                device.StandardOutput.ReadLine(); // listening
-                ProgramWindows.Ensure();
-                new RegistryManager().ComType = "TCP/IP";
-                NetworkSettings ns = new NetworkSettings { IPAddress = "127.0.0.1", PortNumber = port };
-
                 using (BaseStationWorker worker = new BaseStationWorker())
                 {
                     worker.NetworkSetting = ns;

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using CyveVo.Library.SystemEnviromentManager;
 using Xunit;
 
@@ -28,8 +29,14 @@ namespace CyveVo.Tests
             rm.ComType = "";   // no device detection
             int listeners = Trace.Listeners.OfType<DebugTraceListener>().Count();
 
-            // On the UI thread, as Main runs it; disposed as at exit, so the tray icon goes with it.
-            ProgramWindows.OnUiThread(() => new frmMain().Dispose());
+            // On the UI thread, as Main runs it; disposed as at exit, so the tray icon goes with it,
+            // and its scheduled download stopped, which would otherwise run in later tests.
+            ProgramWindows.OnUiThread(() =>
+            {
+                frmMain main = new frmMain();
+                ((System.Timers.Timer)typeof(frmMain).GetField("_sensorDownload", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main)).Dispose();
+                main.Dispose();
+            });
 
             MachineDetails md = new MachineDetails();
             string db = md.DefaultInstallPath + md.StationDatabaseName;
