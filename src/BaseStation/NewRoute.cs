@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using CyveVo.Library;
 
 namespace CyveVo.BaseStation
 {
@@ -58,6 +59,15 @@ namespace CyveVo.BaseStation
                     {
                         throw new Exception("Failed to add the new route");
                     }
+                }
+                // A new destination gets a default station row, so the field station setup lists it.
+                DatabaseControl db = new DatabaseControl();
+                if (!db.Read_AllRadioIDs().Contains(buffer1[0]))
+                {
+                    if (_isTCP_IPMode)
+                        db.Create_ActiveFieldStationDefault(buffer1[0], "", _networkSettings);
+                    else
+                        db.Create_ActiveFieldStationDefault(buffer1[0], "", "", 0);
                 }
                 this.DialogResult = DialogResult.OK;
             }
