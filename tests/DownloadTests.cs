@@ -33,7 +33,7 @@ namespace CyveVo.Tests
             rm.AquaflexDatabaseSelection = "False";
             rm.AquaflexDatabase = _aqd;
             rm.DownloadInterval = "1";
-            Process device = DeviceStandIn.Start(extra, out ns);
+            Process device = DeviceTests.StartDevice(extra, out ns);
             ns.NetworkCodeNumber = 1;
             ns.NetworkName = "Farm";
             new DatabaseControl().Create_Network(ns);
