@@ -18,7 +18,8 @@ namespace CyveVo.Tests
     [Collection("Station database")]
     public class DownloadTests
     {
-        string _aqd = Path.Combine(Path.GetTempPath(), "DownloadTests.AQD");
+        // beside the station database, so test runs with their own PUBLIC do not share it
+        string _aqd = new MachineDetails().DefaultInstallPath + "DownloadTests.AQD";
         StringWriter _log = new StringWriter();
 
         /// <summary>
