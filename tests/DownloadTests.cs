@@ -33,7 +33,6 @@ namespace CyveVo.Tests
             RegistryManager rm = new RegistryManager();
             rm.AquaflexDatabaseSelection = "False";
             rm.AquaflexDatabase = _aqd;
-            rm.DownloadInterval = "1";
             Process device = DeviceTests.StartDevice(extra, out ns);
             ns.NetworkCodeNumber = 1;
             ns.NetworkName = "Farm";
