@@ -21,7 +21,7 @@ namespace CyveVo.Tests
         public void NewRouteIsReadBackAmongTheActiveRoutes()
         {
             NetworkSettings ns;
-            Process device = DeviceStandIn.Start("", out ns);
+            Process device = DeviceTests.StartDevice("", out ns);
             try
             {
                 using (BaseStationWorker worker = new BaseStationWorker())

@@ -18,7 +18,8 @@ namespace CyveVo.Tests
     [Collection("Station database")]
     public class DownloadTests
     {
-        string _aqd = Path.Combine(Path.GetTempPath(), "DownloadTests.AQD");
+        // beside the station database, so test runs with their own PUBLIC do not share it
+        string _aqd = new MachineDetails().DefaultInstallPath + "DownloadTests.AQD";
         StringWriter _log = new StringWriter();
 
         /// <summary>
@@ -32,8 +33,7 @@ namespace CyveVo.Tests
             RegistryManager rm = new RegistryManager();
             rm.AquaflexDatabaseSelection = "False";
             rm.AquaflexDatabase = _aqd;
-            rm.DownloadInterval = "1";
-            Process device = DeviceStandIn.Start(extra, out ns);
+            Process device = DeviceTests.StartDevice(extra, out ns);
             ns.NetworkCodeNumber = 1;
             ns.NetworkName = "Farm";
             new DatabaseControl().Create_Network(ns);

@@ -25,7 +25,7 @@ namespace CyveVo.Tests
         {
             string db = DatabaseTests.StartWithoutStationDatabase();
             NetworkSettings ns;
-            Process device = DeviceStandIn.Start("", out ns);
+            Process device = DeviceTests.StartDevice("", out ns);
             DatabaseTests.Sqlite3(db, "INSERT INTO NetworkSettings (NetworkCode, IPNumber, Port) VALUES (1, '127.0.0.1', " + ns.PortNumber + ");" +
                 "INSERT INTO tblASHUnits (StationNumber, RadioID, StationName, StationVersion, Active, FrostMonitor) VALUES " + stations);
             File.Delete(_aqd);
