@@ -21,6 +21,7 @@ namespace CyveVo.Tests
         [Fact]
         public void StartCreatesTheStationDatabaseAndRegistersTheDebugListener()
         {
+            ProgramWindows.Ensure();   // its serial log stays under the old %PUBLIC%
             // A %PUBLIC% of its own: no station database yet, and a serial log no other listener holds.
             string oldPublic = Environment.GetEnvironmentVariable("PUBLIC");
             Environment.SetEnvironmentVariable("PUBLIC", Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
