@@ -57,7 +57,7 @@ namespace CyveVo.Tests
             return Path.Combine(Path.GetDirectoryName(here), "..", "stubs", "Aquaflex.sql");
         }
 
-        static DataBlock_FieldStation Station(string radioID)
+        internal static DataBlock_FieldStation Station(string radioID)
         {
             DataBlock_FieldStation st = new DataBlock_FieldStation();
             st.StationNumber = 12;
