@@ -156,38 +156,29 @@ namespace CyveVo.Tests
         [Fact]
         public void StatusCheckInRadioModeReportsAnOverdueStationAndItsLowBattery()
         {
-            // a %PUBLIC% of its own, as in StartTests: the test windows' serial log stays in the old one
-            ProgramWindows.Ensure();
-            string oldPublic = Environment.GetEnvironmentVariable("PUBLIC");
-            Environment.SetEnvironmentVariable("PUBLIC", Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
             RegistryManager rm = new RegistryManager();
-            string oldStationDatabase = rm.StationDatabase;
-            DatabaseTests.StartWithoutStationDatabase();
-            DataBlock_FieldStation st = DatabaseTests.Station("0038E8680639");
-            st.BatteryVoltage = "11.20";
-            DatabaseControl dc = new DatabaseControl();
-            dc.Create_ActiveFieldStation(st);
-            // hourly downloads allow six hours without data
-            dc.UpdateFieldStation_LastRecordTime(st.RadioID, "12", DateTime.Now.AddHours(-7));
-            rm.Mode = "1";
-            rm.DownloadInterval = "1";
-            rm.WarningBoxEnabled = "On";
-
             string shown = null;
-            ProgramWindows.OnUiThread(() =>
+            ProgramWindows.WithMainWindow(() =>
             {
-                frmMain main = new frmMain();
-                BindingFlags field = BindingFlags.NonPublic | BindingFlags.Instance;
-                typeof(frmMain).GetMethod("tmrStatusChecker_Tick", field).Invoke(main, new object[] { null, EventArgs.Empty });
-                WarningMessageBox box = (WarningMessageBox)typeof(frmMain).GetField("_warnLastDownloadDate", field).GetValue(main);
-                shown = ((TextBox)typeof(WarningMessageBox).GetField("textDisplay", field).GetValue(box)).Text;
+                DatabaseTests.StartWithoutStationDatabase();
+                DataBlock_FieldStation st = DatabaseTests.Station("0038E8680639");
+                st.BatteryVoltage = "11.20";
+                DatabaseControl dc = new DatabaseControl();
+                dc.Create_ActiveFieldStation(st);
+                // hourly downloads allow six hours without data
+                dc.UpdateFieldStation_LastRecordTime(st.RadioID, "12", DateTime.Now.AddHours(-7));
+                rm.Mode = "1";
+                rm.DownloadInterval = "1";
+                rm.WarningBoxEnabled = "On";
+            }, main =>
+            {
+                BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Instance;
+                typeof(frmMain).GetMethod("tmrStatusChecker_Tick", hidden).Invoke(main, new object[] { null, EventArgs.Empty });
+                WarningMessageBox box = (WarningMessageBox)typeof(frmMain).GetField("_warnLastDownloadDate", hidden).GetValue(main);
+                shown = ((TextBox)typeof(WarningMessageBox).GetField("textDisplay", hidden).GetValue(box)).Text;
                 box.Dispose();
-                ((System.Timers.Timer)typeof(frmMain).GetField("_sensorDownload", field).GetValue(main)).Dispose();
-                main.Dispose();
             });
             rm.Mode = "0";
-            Environment.SetEnvironmentVariable("PUBLIC", oldPublic);
-            rm.StationDatabase = oldStationDatabase;
 
             Assert.Contains("Station 12, Top paddock has not had any data downloads in the last 7 hours", shown);
             Assert.Contains("Station 12, Top paddock Low battery voltage detected", shown);

@@ -1,6 +1,9 @@
 using System;
+using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using CyveVo.Library.SystemEnviromentManager;
 using Xunit;
 
 // The tests share the station database, the registry and the trace listeners: run them one at a time.
@@ -47,6 +50,35 @@ namespace CyveVo.Tests
         {
             Ensure();
             _debug.Invoke(action);
+        }
+
+        /// <summary>
+        /// Starts the main window as Program.Main does, under a %PUBLIC% of its own (the test
+        /// windows' serial log stays in the old one), after prepare has run there. Then it hands
+        /// the window to use on the UI thread and disposes it as at exit, its scheduled download
+        /// stopped so that it does not run in later tests. %PUBLIC% and the registry's station
+        /// database path are put back; the station database the start used is returned.
+        /// </summary>
+        public static string WithMainWindow(Action prepare, Action<frmMain> use)
+        {
+            Ensure();
+            string oldPublic = Environment.GetEnvironmentVariable("PUBLIC");
+            Environment.SetEnvironmentVariable("PUBLIC", Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
+            RegistryManager rm = new RegistryManager();
+            string oldStationDatabase = rm.StationDatabase;
+            prepare?.Invoke();
+            OnUiThread(() =>
+            {
+                frmMain main = new frmMain();
+                use(main);
+                ((System.Timers.Timer)typeof(frmMain).GetField("_sensorDownload", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main)).Dispose();
+                main.Dispose();
+            });
+            MachineDetails md = new MachineDetails();
+            string db = md.DefaultInstallPath + md.StationDatabaseName;
+            Environment.SetEnvironmentVariable("PUBLIC", oldPublic);
+            rm.StationDatabase = oldStationDatabase;
+            return db;
         }
     }
 }
