@@ -20,7 +20,7 @@ namespace CyveVo.Tests
     {
         const string Station7 = "0038E8680639";
 
-        internal static Process StartDevice(string extra, out NetworkSettings ns)
+        internal static Process StartDevice(string extra, out NetworkSettings ns, string stations = "stubs/stations.example.json")
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(dir, "stubs", "device_standin.py")))
@@ -32,7 +32,7 @@ namespace CyveVo.Tests
             int port = ((IPEndPoint)probe.LocalEndpoint).Port / 2;
             probe.Stop();
             ProcessStartInfo psi = new ProcessStartInfo("python3",
-                "stubs/device_standin.py stubs/stations.example.json " + port + extra);
+                "stubs/device_standin.py \"" + stations + "\" " + port + extra);
             psi.WorkingDirectory = dir;
             psi.UseShellExecute = false;
             psi.RedirectStandardOutput = true;

@@ -103,6 +103,33 @@ namespace CyveVo.Tests
         }
 
         [Fact]
+        public void EachDownloadWritesTheBatteryVoltageItReadToTheAquaflexDatabase()
+        {
+            NetworkSettings ns;
+            Process device = Start(" --direct", out ns);
+            string stations = Path.GetTempFileName();
+            try
+            {
+                AddStation(ns, "");
+                Download(false);
+                device.Kill();
+                File.WriteAllText(stations, File.ReadAllText(Path.Combine(device.StartInfo.WorkingDirectory,
+                    "stubs", "stations.example.json")).Replace("\"battery\": 12.6,", "\"battery\": 11.4,"));
+                device = DeviceTests.StartDevice(" --direct", out ns, stations);
+                DatabaseTests.Sqlite3(new RegistryManager().StationDatabase, "UPDATE NetworkSettings SET Port = " + ns.PortNumber);
+                Download(false);
+
+                // the battery rows are stamped with the time of the download
+                Assert.Equal("12.6\n11.4", Sql("SELECT MOISTURE_RAW FROM tblLocationData WHERE DATE_TIME > '2025-01-01 00:00' ORDER BY rowid").Replace("\r", ""));
+            }
+            finally
+            {
+                device.Kill();
+                File.Delete(stations);
+            }
+        }
+
+        [Fact]
         public void StationWhoseConfigurationCrcDiffersIsReportedForEachNetworkAndNothingIsStored()
         {
             NetworkSettings ns;

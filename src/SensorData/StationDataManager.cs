@@ -40,6 +40,7 @@ namespace CyveVo.SensorData
         private int _COMNetworkCode = 0;
         private bool _useCRCmode = false;
         private bool _doFastDownload = false;
+        private string _statusBatteryVoltage;
 
         public StationDataManager(bool radiomode, List<string> cyvevoClockOutError, string baudrate)
         {
@@ -780,11 +781,12 @@ namespace CyveVo.SensorData
         }
 
         /// <summary>
-        /// Stores the battery voltage as sensor type 16. It always returns true, so the code-19
+        /// Stores the battery voltage FieldStationStatusCheck last read as sensor type 16. It always returns true, so the code-19
         /// entry in the caller is never added. Failures are only written to the trace log.
         /// </summary>
         private bool InsertBatteryVoltage_Aquaflex(DataBlock_FieldStation fieldStation)
         {
+            fieldStation.BatteryVoltage = _statusBatteryVoltage;
             string t = string.Empty;
             double d = 0.0;
             bool status = Double.TryParse(fieldStation.BatteryVoltage, out d);
@@ -875,6 +877,7 @@ namespace CyveVo.SensorData
             {
                 //returns batt, log running and numchan
                 fieldStation = _sensorDataWorker.ReadStatusFieldStationDetails(radioID, secondTry, frmMain.useCRCcomsMode( fieldStation.StationMinorVersion,_useCRCmode));
+                _statusBatteryVoltage = fieldStation.BatteryVoltage;
                 fieldStation.StationDatabaseID = dbId;
                 fieldStation.StationVersion = version;
                 fieldStation.StationNumber = num;
