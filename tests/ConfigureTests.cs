@@ -1,3 +1,5 @@
+using System.Collections.Concurrent;
+using System.Threading;
 using System.Windows.Forms;
 using CyveVo;
 using CyveVo.Library;
@@ -84,6 +86,40 @@ namespace CyveVo.Tests
             Assert.Equal("127.0.0.1", ns.IPAddress);
             Assert.Equal(5001, ns.PortNumber);
             Assert.Equal("Farm " + code, Find<ComboBox>(configure, "cmbNetwork").SelectedItem);
+        }
+
+        [Fact]
+        public void SettingsReadBackUnchangedWhileThreeThreadsUseTheRegistryAtOnce()
+        {
+            RegistryManager rm = new RegistryManager();
+            rm.SMTPServerHost = "127.0.0.1";
+            rm.SMTPServerFromEmailAddress = "cyvevo@example.org";
+            rm.DownloadIntervalMinutes = "5";
+            ConcurrentBag<string> wrong = new ConcurrentBag<string>();
+            // as the UI thread saves while the download timer and the email worker read
+            Thread[] threads = new Thread[3];
+            for (int t = 0; t < threads.Length; t++)
+            {
+                bool writes = t == 0;
+                threads[t] = new Thread(() =>
+                {
+                    for (int i = 0; i < 2000; i++)
+                    {
+                        RegistryManager r = new RegistryManager();
+                        if (writes && i % 10 == 0)
+                            r.DownloadInterval = "1";
+                        string read = r.SMTPServerHost + "|" + r.SMTPServerFromEmailAddress + "|" + r.DownloadIntervalMinutes;
+                        if (read != "127.0.0.1|cyvevo@example.org|5")
+                            wrong.Add(read);
+                    }
+                });
+                threads[t].Start();
+            }
+            foreach (Thread thread in threads)
+                thread.Join();
+
+            Assert.Empty(wrong);
+            Assert.Equal("127.0.0.1|cyvevo@example.org", rm.SMTPServerHost + "|" + rm.SMTPServerFromEmailAddress);
         }
     }
 }

@@ -703,6 +703,10 @@ namespace CyveVo.Library
             #endregion
 
             #region reg functions
+            // The UI thread, the download timer and the email worker all use the registry, and
+            // Mono's registry can answer null to a read made while another thread writes.
+            static readonly object registryLock = new object();
+
             /// <summary>
             /// Requires the CyveVo key to already exist under HKLM. OpenSubKey returns null
             /// otherwise, and the resulting error is caught and only logged, so nothing is written.
@@ -710,6 +714,7 @@ namespace CyveVo.Library
             /// </summary>
             private void CreateNewSubKey(string name, object value)
             {
+                lock (registryLock)
                 using (RegistryKey key = Registry.LocalMachine.OpenSubKey(KEY_SUB_CYVEVO, true))
                 {
                     try
@@ -739,6 +744,7 @@ namespace CyveVo.Library
 
             private void CreateNewSubKey(string name)
             {
+                lock (registryLock)
                 using (RegistryKey key = Registry.LocalMachine.OpenSubKey(KEY_SUB_CYVEVO, true))
                 {
                     try
@@ -767,6 +773,7 @@ namespace CyveVo.Library
             /// </summary>
             private string Read(string keyName)
             {
+                lock (registryLock)
                 using (RegistryKey rk = Registry.LocalMachine.OpenSubKey(KEY_SUB_CYVEVO))
                 {
                     if (rk == null) return null;
@@ -801,6 +808,7 @@ namespace CyveVo.Library
             /// </summary>
             private string Read(string subKey, string keyName)
             {
+                lock (registryLock)
                 using (RegistryKey rk = Registry.LocalMachine.OpenSubKey(subKey))
                 {
                     if (rk == null) return null;
@@ -829,6 +837,7 @@ namespace CyveVo.Library
             /// </summary>
             private string ReadAquaflexReg()
             {
+                lock (registryLock)
                 using (RegistryKey rk = Registry.CurrentUser.OpenSubKey(KEY_SUB_AQUAFLEX_DATABASE))
                 {
                     if (rk == null) return "";
@@ -862,6 +871,7 @@ namespace CyveVo.Library
             {
                 // Registry.LocalMachine is a shared root key, and disposing it here also closes
                 // that same instance.
+                lock (registryLock)
                 using (RegistryKey rk = Registry.LocalMachine)
                 {
                     try
@@ -888,6 +898,7 @@ namespace CyveVo.Library
 
             private bool DeleteKey(string KeyName)
             {
+                lock (registryLock)
                 try
                 {
                     // The Delete/Count helpers below work under HKCU, while Read and Write use
@@ -911,6 +922,7 @@ namespace CyveVo.Library
 
             private bool DeleteSubKeyTree()
             {
+                lock (registryLock)
                 try
                 {
                     RegistryKey rk = Registry.CurrentUser;
@@ -929,6 +941,7 @@ namespace CyveVo.Library
 
             private int SubKeyCount()
             {
+                lock (registryLock)
                 try
                 {
                     RegistryKey rk = Registry.CurrentUser;
@@ -949,6 +962,7 @@ namespace CyveVo.Library
 
             private int ValueCount()
             {
+                lock (registryLock)
                 try
                 {
                     RegistryKey rk = Registry.CurrentUser;
