@@ -1,4 +1,5 @@
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Threading;
 using System.Windows.Forms;
 using CyveVo;
@@ -86,6 +87,35 @@ namespace CyveVo.Tests
             Assert.Equal("127.0.0.1", ns.IPAddress);
             Assert.Equal(5001, ns.PortNumber);
             Assert.Equal("Farm " + code, Find<ComboBox>(configure, "cmbNetwork").SelectedItem);
+        }
+
+        [Fact]
+        public void IPEndPointWithAPortTheStationDatabaseCannotHoldShowsItsErrorAndStoresNothing()
+        {
+            DatabaseTests.StartWithoutStationDatabase();
+            new DatabaseControl().Create_Network(new NetworkSettings { NetworkCodeNumber = 1, NetworkName = "Farm", IPAddress = "127.0.0.1", PortNumber = 5001 });
+            frmConfigure configure = OpenDialog(new StatusStrip());
+            Find<TextBox>(configure, "txtNetworkName").Text = "Hill";
+            Find<TextBox>(configure, "txtNetworkCode").Text = "2";
+            Find<TextBox>(configure, "txtIPNumber").Text = "127.0.0.1";
+            Find<TextBox>(configure, "txtPort").Text = "40000";
+            List<string> shown = new List<string>();
+            int listed;
+            using (StationDatabaseViewTests.Answer(DialogResult.OK, shown))
+            {
+                Assert.False(configure.AddIPEndPoint());
+                using (frmNetworkDatabaseView view = new frmNetworkDatabaseView())
+                {
+                    view.Show();
+                    Application.DoEvents();
+                    listed = ((DataGridView)view.Controls["dataGridView1"]).Rows.Count;
+                }
+            }
+
+            Assert.Single(shown);
+            Assert.StartsWith("Unable to add the network due to a Station Database error", shown[0]);
+            Assert.Equal("", new DatabaseControl().Read_NetworkName(2));
+            Assert.Equal(1, listed);
         }
 
         [Fact]

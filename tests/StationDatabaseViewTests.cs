@@ -18,7 +18,7 @@ namespace CyveVo.Tests
     public class StationDatabaseViewTests
     {
         /// <summary>Answers every message box shown on this thread, keeping its text, until disposed.</summary>
-        static Timer Answer(DialogResult answer, List<string> texts)
+        internal static Timer Answer(DialogResult answer, List<string> texts)
         {
             Timer timer = new Timer { Interval = 50, Enabled = true };
             timer.Tick += (s, e) =>

@@ -2,8 +2,9 @@
 -- stand-in (stubs/OleDb). It holds the tables as they stand before Install's steps 4 to 7, which
 -- add the remaining tblASHUnits columns and set the version to 7.
 -- Rebuild: sqlite3 "Station Database.mdb" < "Station Database.sql"
--- Text compares without case as in Jet. AnalogZero and AnalogSlope are declared as the text that
--- step 5 makes of them, since the stand-in cannot alter a column.
+-- Text compares without case as in Jet, and NetworkSettings' SMALLINT columns refuse what
+-- overflows Jet's Integer. AnalogZero and AnalogSlope are declared as the text that step 5 makes
+-- of them, since the stand-in cannot alter a column.
 CREATE TABLE tblASHUnits (
     Id INTEGER PRIMARY KEY AUTOINCREMENT,
     StationNumber SMALLINT,
@@ -56,9 +57,9 @@ INSERT INTO DatabaseVersion (VersionNumber) VALUES (3);
 CREATE TABLE NetworkSettings (
     ID INTEGER PRIMARY KEY AUTOINCREMENT,
     Download YESNO DEFAULT 1,
-    NetworkCode SMALLINT NOT NULL UNIQUE,
+    NetworkCode SMALLINT NOT NULL UNIQUE CHECK (NetworkCode BETWEEN -32768 AND 32767),
     NetworkName TEXT(100) COLLATE NOCASE,
     IPNumber TEXT(50) COLLATE NOCASE,
-    Port SMALLINT DEFAULT 0,
+    Port SMALLINT DEFAULT 0 CHECK (Port BETWEEN -32768 AND 32767),
     AquaflexDBPath TEXT(250) COLLATE NOCASE
 );
