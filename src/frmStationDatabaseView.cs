@@ -128,7 +128,7 @@ namespace CyveVo
 				if (new DatabaseControl().Delete_StationDatabaseRow("Id = " + Convert.ToInt32(id)) > 0)
 				{
 					_rowChangedList.Remove(id);
-					dataGridView1.Rows.Remove(workingRow);
+					DisplayStationDatabase();
 				}
 				else
 				{

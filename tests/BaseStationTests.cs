@@ -1,10 +1,13 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Windows.Forms;
 using CyveVo.BaseStation;
 using CyveVo.Library.SystemEnviromentManager;
 using Xunit;
@@ -13,7 +16,8 @@ namespace CyveVo.Tests
 {
     /// <summary>
     /// Base station routes over TCP/IP against the device stand-in (stubs/device_standin.py with
-    /// its example file), through BaseStationWorker as the NewRoute form and Show All Routes use it.
+    /// its example file), through BaseStationWorker as the NewRoute form and Show All Routes use it,
+    /// and through the routes window Show All Routes opens.
     /// </summary>
     public class BaseStationTests
     {
@@ -32,6 +36,43 @@ namespace CyveVo.Tests
                     string[] route = routes.Cast<string[]>().Single(r => r[1] == "0038E868063B");
                     Assert.Equal("2", route[5]);
                     Assert.Equal("0038E8680639", route[6]);
+                }
+            }
+            finally
+            {
+                device.Kill();
+            }
+        }
+
+        [Fact]
+        public void TwoRemovalsInOneRoutesWindowRemoveTheTwoRoutesChosen()
+        {
+            NetworkSettings ns;
+            Process device = DeviceTests.StartDevice("", out ns);
+            try
+            {
+                using (BaseStationWorker worker = new BaseStationWorker())
+                using (frmActiveRoutesDetail window = new frmActiveRoutesDetail(true, ns))
+                {
+                    worker.NetworkSetting = ns;
+                    Assert.True(worker.NewRoute("1 0038E868063E", false));
+                    window.SetData(worker.GetActiveDetails(), worker.GetSecondaryActiveDetails());
+                    window.Show();
+                    ListView list = (ListView)window.Controls["lvRoutes"];
+                    List<string> shown = new List<string>();
+                    using (StationDatabaseViewTests.Answer(DialogResult.OK, shown))
+                    {
+                        foreach (string radioID in new[] { "0038E8680639", "0038E868063A" })
+                        {
+                            list.Items.Cast<ListViewItem>().First(i => i.Text == "Primary" && i.SubItems[2].Text == radioID).Selected = true;
+                            typeof(frmActiveRoutesDetail).GetMethod("btnRemoveRoute_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { null, EventArgs.Empty });
+                        }
+                    }
+
+                    Assert.Empty(shown);
+                    Assert.Equal(new[] { "0038E868063E" }, worker.GetActiveDetails().Cast<string[]>().Select(r => r[1]));
+                    Assert.Equal(new[] { "Primary 1 0038E868063E", "Secondary 1 0038E868063A" },
+                        list.Items.Cast<ListViewItem>().Select(i => i.Text + " " + i.SubItems[1].Text + " " + i.SubItems[2].Text));
                 }
             }
             finally

@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using CyveVo;
@@ -90,32 +93,39 @@ namespace CyveVo.Tests
         }
 
         [Fact]
-        public void IPEndPointWithAPortTheStationDatabaseCannotHoldShowsItsErrorAndStoresNothing()
+        public void IPEndPointWithAPortTheStationDatabaseCannotHoldShowsItsErrorAndTheNetworkViewListsAndDeletesTheOthers()
         {
             DatabaseTests.StartWithoutStationDatabase();
             new DatabaseControl().Create_Network(new NetworkSettings { NetworkCodeNumber = 1, NetworkName = "Farm", IPAddress = "127.0.0.1", PortNumber = 5001 });
+            new DatabaseControl().Create_Network(new NetworkSettings { NetworkCodeNumber = 3, NetworkName = "Creek", IPAddress = "127.0.0.1", PortNumber = 5003 });
             frmConfigure configure = OpenDialog(new StatusStrip());
             Find<TextBox>(configure, "txtNetworkName").Text = "Hill";
             Find<TextBox>(configure, "txtNetworkCode").Text = "2";
             Find<TextBox>(configure, "txtIPNumber").Text = "127.0.0.1";
             Find<TextBox>(configure, "txtPort").Text = "40000";
             List<string> shown = new List<string>();
-            int listed;
-            using (StationDatabaseViewTests.Answer(DialogResult.OK, shown))
+            string listed, left;
+            using (StationDatabaseViewTests.Answer(DialogResult.Yes, shown))
             {
                 Assert.False(configure.AddIPEndPoint());
                 using (frmNetworkDatabaseView view = new frmNetworkDatabaseView())
                 {
                     view.Show();
                     Application.DoEvents();
-                    listed = ((DataGridView)view.Controls["dataGridView1"]).Rows.Count;
+                    DataGridView grid = (DataGridView)view.Controls["dataGridView1"];
+                    listed = string.Join(",", grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Network Name"].Value));
+                    grid.CurrentCell = grid.Rows[0].Cells["Network Name"];
+                    typeof(frmNetworkDatabaseView).GetMethod("btnDeleteRecord_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, new object[] { null, EventArgs.Empty });
+                    left = string.Join(",", grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Network Name"].Value));
                 }
             }
 
-            Assert.Single(shown);
+            Assert.Equal(2, shown.Count);   // the error, then the question before the delete
             Assert.StartsWith("Unable to add the network due to a Station Database error", shown[0]);
             Assert.Equal("", new DatabaseControl().Read_NetworkName(2));
-            Assert.Equal(1, listed);
+            Assert.Equal("Farm,Creek", listed);
+            Assert.Equal("Creek", left);
+            Assert.Equal("Creek", string.Join(",", new DatabaseControl().Read_AllNetworkNames().Cast<string>()));
         }
 
         [Fact]

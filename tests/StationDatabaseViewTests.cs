@@ -36,8 +36,8 @@ namespace CyveVo.Tests
             return timer;
         }
 
-        /// <summary>A new station database holding two stations; returns the view with them shown.</summary>
-        static frmStationDatabaseView ViewOfTwoStations()
+        /// <summary>A new station database holding three stations; returns the view with them shown.</summary>
+        static frmStationDatabaseView ViewOfThreeStations()
         {
             new RegistryManager().ComType = "";
             MachineDetails md = new MachineDetails();
@@ -46,6 +46,7 @@ namespace CyveVo.Tests
             DatabaseControl dc = new DatabaseControl();
             dc.Create_ActiveFieldStationDefault("0038E8680639", "Top paddock", "127.0.0.1", 4001);
             dc.Create_ActiveFieldStationDefault("0038E868063A", "Low paddock", "127.0.0.1", 4001);
+            dc.Create_ActiveFieldStationDefault("0038E868063E", "Creek", "127.0.0.1", 4001);
 
             frmStationDatabaseView view = new frmStationDatabaseView(null);
             view.Show();
@@ -66,15 +67,16 @@ namespace CyveVo.Tests
         [Fact]
         public void EditIsSavedAndSelectedStationDeleted()
         {
-            using (frmStationDatabaseView view = ViewOfTwoStations())
+            using (frmStationDatabaseView view = ViewOfThreeStations())
             {
                 DataGridView grid = Grid(view);
                 DatabaseControl dc = new DatabaseControl();
-                Assert.Equal(2, grid.Rows.Count);
+                Assert.Equal(3, grid.Rows.Count);
                 int topId = dc.Read_IsRadioIDAvaliable("0038E8680639");
                 int lowId = dc.Read_IsRadioIDAvaliable("0038E868063A");
-                DataGridViewRow top = grid.Rows[0].Cells["Id"].Value.Equals(topId) ? grid.Rows[0] : grid.Rows[1];
-                DataGridViewRow low = top == grid.Rows[0] ? grid.Rows[1] : grid.Rows[0];
+                int creekId = dc.Read_IsRadioIDAvaliable("0038E868063E");
+                DataGridViewRow top = grid.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["Id"].Value.Equals(topId));
+                DataGridViewRow low = grid.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["Id"].Value.Equals(lowId));
 
                 top.Cells["Station Name"].Value = "Top field";
                 top.Cells["Download"].Value = false;
@@ -91,14 +93,15 @@ namespace CyveVo.Tests
                 Assert.Empty(dc.Read_StationDetails("Download = True AND Id = " + topId));
                 Assert.Empty(dc.Read_StationDetails("Id = " + lowId));
                 Assert.Single(dc.Read_StationDetails("Id = " + topId));
-                Assert.Equal(1, grid.Rows.Count);
+                // the grid, which Create CSV File writes out, shows the stations that remain
+                Assert.Equal(new[] { topId, creekId }, grid.Rows.Cast<DataGridViewRow>().Select(r => (int)r.Cells["Id"].Value).OrderBy(i => i));
             }
         }
 
         [Fact]
         public void DownloadNowRefusesAStationNotTicked()
         {
-            using (frmStationDatabaseView view = ViewOfTwoStations())
+            using (frmStationDatabaseView view = ViewOfThreeStations())
             {
                 DataGridView grid = Grid(view);
                 grid.CurrentCell = grid.Rows[1].Cells["Station Name"];

@@ -63,8 +63,18 @@ namespace CyveVo.BaseStation
                     {
                         throw new Exception("Failed to remove route " + item.SubItems[1].Text);
                     }
+                    // The base station numbers its routes afresh after a removal, so they are read again
+                    lvRoutes.Items.Clear();
+                    ArrayList secondary = bWorker.GetSecondaryActiveDetails();
+                    try
+                    {
+                        SetData(bWorker.GetActiveDetails(), secondary);
+                    }
+                    catch (Exception ex) when (ex.Message == "Station response, but no active details")
+                    {
+                        SetData(new ArrayList(), secondary);
+                    }
                 }
-                lvRoutes.Items.Remove(item);
             }
             catch (Exception ex)
             {

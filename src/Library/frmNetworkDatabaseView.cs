@@ -189,8 +189,8 @@ namespace CyveVo.Library {
 								}
 							}
 
-                            //Remove row from the DataGridView
-							dataGridView1.Rows.Remove(workingRow);
+                            //Show the networks that remain
+							DisplayStationDatabase();
 
 						} else {
                             errorMessage = "Unable to delete the selected row!\r\nPlease check the integrity of the Station Database";
