@@ -1295,7 +1295,7 @@ namespace CyveVo
         /// </summary>
         private void frmMain_Resize(object sender, EventArgs e)
         {
-            if (FormWindowState.Minimized == this.WindowState)
+            if (FormWindowState.Minimized == this.WindowState && !_restoring)
             {
                 this.Hide();
             }
@@ -1311,11 +1311,16 @@ namespace CyveVo
             FormRestore();
         }
 
+        // Under Mono, Show raises Resize while the form is still minimized: it must not hide it again
+        private bool _restoring;
+
         private void FormRestore()
         {
+            _restoring = true;
             this.Show();
             this.BringToFront();
             this.WindowState = FormWindowState.Normal;
+            _restoring = false;
         }
 
         private void tst_Close_Click(object sender, EventArgs e)

@@ -2,6 +2,9 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
 using CyveVo.Library.SystemEnviromentManager;
 using Xunit;
 
@@ -30,6 +33,36 @@ namespace CyveVo.Tests
 
             Assert.True(File.Exists(db) && new FileInfo(db).Length > 0);
             Assert.Equal(listeners + 1, Trace.Listeners.OfType<DebugTraceListener>().Count());
+        }
+
+        /// <summary>Serves the window manager's replies for up to two seconds, until done.</summary>
+        static bool PumpUntil(Func<bool> done)
+        {
+            for (int i = 0; i < 40 && !done(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+            return done();
+        }
+
+        [Fact]
+        public void MinimiseHidesTheMainWindowAndADoubleClickOnTheTrayIconBringsItBack()
+        {
+            new RegistryManager().ComType = "";
+            bool hidden = false, restored = false;
+            ProgramWindows.WithMainWindow(null, main =>
+            {
+                main.Show();
+                PumpUntil(() => false);
+                main.WindowState = FormWindowState.Minimized;
+                hidden = PumpUntil(() => !main.Visible);
+                typeof(frmMain).GetMethod("notifyIcon_DoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { null, EventArgs.Empty });
+                PumpUntil(() => false);
+                restored = main.Visible && main.WindowState == FormWindowState.Normal;
+            });
+
+            Assert.Equal("True True", hidden + " " + restored);
         }
     }
 }
