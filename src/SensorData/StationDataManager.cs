@@ -781,8 +781,9 @@ namespace CyveVo.SensorData
         }
 
         /// <summary>
-        /// Stores the battery voltage FieldStationStatusCheck last read as sensor type 16. It always returns true, so the code-19
-        /// entry in the caller is never added. Failures are only written to the trace log.
+        /// Stores the battery voltage FieldStationStatusCheck last read as sensor type 16. It always
+        /// returns true, so the code-19 entry in the caller is never added. Failures are only written
+        /// to the trace log.
         /// </summary>
         private bool InsertBatteryVoltage_Aquaflex(DataBlock_FieldStation fieldStation)
         {
