@@ -550,8 +550,6 @@ namespace CyveVo
 
             try
             {
-                // If this call throws, retVal keeps its initial true, so a failure here still
-                // reports success.
                 retVal   = SocketSendAndReceive("x", ref returnedData, false);
 
                 SocketSendAndReceive("#FR", ref returnedData, true);   
@@ -562,6 +560,7 @@ namespace CyveVo
             }
             catch (Exception ex)
             {
+                retVal = false;
                 _debugListnener.WriteLine("Manual Reset of the base Station Failed\r\n" + ex.Message + Environment.NewLine + ex.Message);
             }
             

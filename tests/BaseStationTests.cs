@@ -80,5 +80,17 @@ namespace CyveVo.Tests
                 device.Kill();
             }
         }
+
+        [Fact]
+        public void ResetOfABaseStationThatDoesNotAnswerFails()
+        {
+            NetworkSettings ns;
+            DeviceTests.StartDevice("", out ns).Kill();
+            using (BaseStationWorker worker = new BaseStationWorker())
+            {
+                worker.NetworkSetting = ns;
+                Assert.False(worker.ManualResetProcedure());
+            }
+        }
     }
 }
