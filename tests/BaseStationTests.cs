@@ -92,5 +92,54 @@ namespace CyveVo.Tests
                 Assert.False(worker.ManualResetProcedure());
             }
         }
+
+        [Theory]
+        [InlineData("2.20", "", false)]
+        [InlineData("2.31", "de-DE", true)]
+        public void BaseStationSetupOffersASecondNetworkLetterOnlyAboveVersion25(string version, string culture, bool offered)
+        {
+            NetworkSettings ns;
+            string stations = Path.GetTempFileName();
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "stubs", "stations.example.json")))
+                dir = Path.GetDirectoryName(dir.TrimEnd('/', '\\'));
+            File.WriteAllText(stations, File.ReadAllText(Path.Combine(dir, "stubs", "stations.example.json")).Replace("\"version\": \"2.31\"", "\"version\": \"" + version + "\""));
+            Process device = DeviceTests.StartDevice("", out ns, stations);
+            System.Globalization.CultureInfo old = null;
+            frmBaseStationSetup form = null;
+            try
+            {
+                ProgramWindows.OnUiThread(() =>
+                {
+                    old = System.Threading.Thread.CurrentThread.CurrentCulture;
+                    System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(culture);
+                    form = new frmBaseStationSetup(true);
+                    ((BaseStationWorker)typeof(frmBaseStationSetup).GetField("_bs", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).NetworkSetting = ns;
+                    form.Show();
+                });
+                string shown = "";
+                for (int i = 0; i < 100 && shown == ""; i++)
+                {
+                    System.Threading.Thread.Sleep(300);
+                    ProgramWindows.OnUiThread(() => shown = form.Controls.Find("lblSoftwareVersionValue", true)[0].Text);
+                }
+                Assert.Equal(version, shown);
+                ProgramWindows.OnUiThread(() =>
+                {
+                    Assert.Equal(offered, form.Controls.Find("cmbNetworkID2", true)[0].Visible);
+                    Assert.Equal(offered ? 38 : 77, form.Controls.Find("cmbNetworkID", true)[0].Width);
+                });
+            }
+            finally
+            {
+                ProgramWindows.OnUiThread(() =>
+                {
+                    form?.Dispose();
+                    System.Threading.Thread.CurrentThread.CurrentCulture = old;
+                });
+                device.Kill();
+                File.Delete(stations);
+            }
+        }
     }
 }

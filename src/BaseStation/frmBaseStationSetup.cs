@@ -7,6 +7,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.IO;
 using System.Media;
+using System.Globalization;
 
 namespace CyveVo.BaseStation
 {
@@ -99,7 +100,7 @@ namespace CyveVo.BaseStation
 
             // Extract the minor version value and decide whether to process the multi-network id.
             double version;
-            bool isOkay = Double.TryParse(baseStationInfo[0], out version);
+            bool isOkay = Double.TryParse(baseStationInfo[0], NumberStyles.Float, CultureInfo.InvariantCulture, out version);
             if (isOkay == true)
             {
                 // Obtains decimal digitss only.
@@ -143,7 +144,7 @@ namespace CyveVo.BaseStation
             else
             {
                 cmbNetworkID.Width = 77;
-                cmbNetworkID2.Visible = !b;
+                cmbNetworkID2.Visible = b;
             }
         }
 
