@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace CyveVo
 {
@@ -210,9 +211,9 @@ namespace CyveVo
                 if (this._stationVersion != null)
                 {
                     double d;
-                    // Uses the current culture, so a version written with a period only parses
-                    // where the period is the decimal separator.
-                    bool is_valid = Double.TryParse(this._stationVersion, out d);
+                    // Stations write the version with a period, so it is read with the invariant
+                    // culture whatever the machine's decimal separator.
+                    bool is_valid = Double.TryParse(this._stationVersion, NumberStyles.Float, CultureInfo.InvariantCulture, out d);
                     if (is_valid)
                     {
                         d = (d - Math.Truncate(d)) * 100;

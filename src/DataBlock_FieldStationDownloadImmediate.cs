@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace CyveVo
 {
@@ -31,7 +32,7 @@ namespace CyveVo
             get
             {
                 double d;
-                if (StationVersion == null || !Double.TryParse(StationVersion, out d))
+                if (StationVersion == null || !Double.TryParse(StationVersion, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
                     return 0;
                 return Convert.ToInt32((d - Math.Truncate(d)) * 100);
             }
