@@ -1188,7 +1188,7 @@ namespace CyveVo.FieldStation
                 case _COMMAND_DA_CRC:
                 case _COMMAND_CL_CRC:
                     if (dataBlock.Contains(BAD_CRC_RESPONSE))
-                        return false;
+                        return true;
                     break;
             }
             return false;
