@@ -314,13 +314,12 @@ namespace CyveVo.FieldStation
             }
             catch (Exception ex)
             {
+                throw new Exception(ex.Message);
             }
             finally
             {
                 base.CleanupSerial();
             }
-            // This returns the last decoded version, which can be left over from an earlier read
-            // if this query fails.
             return _stationVersionNumber;
         }
 
