@@ -633,11 +633,14 @@ namespace CyveVo.FieldStation
                                 this.OnUpdate(currentPercent);
                                 break;
                             }
+                            else if (retryAttempt == 9)
+                                throw new Exception("No data received from the Station after 10 attempts of command " + command);
                         }
                         catch (Exception ex)
                         {
                             // A failure on the time command ends the write at once, without
-                            // retrying. Other commands fail only on the tenth attempt.
+                            // retrying. Other commands fail only on the tenth attempt, whether
+                            // the last one threw or went unacknowledged.
                             if (command == _COMMAND_ST || command == _COMMAND_ST_CRC)
                                 throw new Exception(ex.Message);
                             else if (retryAttempt == 9)
