@@ -658,8 +658,7 @@ namespace CyveVo.FieldStation
             }
             finally
             {
-                // The intermission is set back to 2000 here, while the read path restores 5000.
-                _intermission = 2000;
+                _intermission = 5000;
                 base.CleanupSerial();
             }
         }
