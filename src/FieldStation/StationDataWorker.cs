@@ -280,7 +280,7 @@ namespace CyveVo.FieldStation
             }
             catch (Exception ex)   
             {
-                
+                throw new Exception(ex.Message);
             }
             finally
             {
