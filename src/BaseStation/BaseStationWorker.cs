@@ -47,7 +47,8 @@ namespace CyveVo.BaseStation
             int progress = 20;
             bool result = true;
             // Entries go in command order: [0] version, [1] network ID, [2] serial number. Each
-            // step adds exactly one entry, even on a fallback, so these indexes stay fixed.
+            // step adds exactly one entry, even on a fallback, so these indexes stay fixed; a
+            // failed step ends the loop and the result is false.
             _baseStationInfo = new StringCollection();
             
             string[] commands = new string[] { _COMMAND_BV, _COMMAND_RN, _COMMAND_RA };
@@ -82,7 +83,11 @@ namespace CyveVo.BaseStation
                         result = result && true; 
                         OnUpdate(progress);
                     }
-                    else result = false;
+                    else
+                    {
+                        result = false;
+                        break;
+                    }
                 }
             }
             catch (Exception e)
@@ -128,8 +133,9 @@ namespace CyveVo.BaseStation
                 stationType = _stationType;
                 CleanupSerial();
             }
-            // Only the version is returned. #BV also updates _stationType through
-            // Decode_StationType.
+            // Only the version is returned, or an empty string when the station gave none. #BV
+            // also updates _stationType through Decode_StationType.
+            if (!result) return "";
             return _baseStationInfo[0]; // Return version number
         }
 
