@@ -260,7 +260,8 @@ namespace CyveVo
                 // connection.
                 if (tcpSocket != null)
                 {
-                    tcpSocket.Shutdown(SocketShutdown.Both);
+                    if (tcpSocket.Connected)
+                        tcpSocket.Shutdown(SocketShutdown.Both);
                     tcpSocket.Close(1); 
                 }
             }
