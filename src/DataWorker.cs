@@ -333,6 +333,7 @@ namespace CyveVo
                 catch (Exception ex) 
                 {
                     Console.WriteLine("Exception: {0}", ex.Message);
+                    throw new Exception(ex.Message);
                 }
 
             }
