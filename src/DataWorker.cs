@@ -226,8 +226,9 @@ namespace CyveVo
                     str = string.Empty;
                     System.Threading.Thread.Sleep(500);
 
-                    // Reads only what has already arrived. The read buffer is 8 KB.
-                    intCount = tcpSocket.Receive(readData, tcpSocket.Available, SocketFlags.None);
+                    // Reads only what has already arrived, at most the 8 KB the buffer holds; the
+                    // rest is read on the next poll.
+                    intCount = tcpSocket.Receive(readData, Math.Min(tcpSocket.Available, readData.Length), SocketFlags.None);
 
                     str = Encoding.ASCII.GetString(readData, 0, intCount);
                     returnedData += str;
