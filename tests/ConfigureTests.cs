@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -126,6 +128,46 @@ namespace CyveVo.Tests
             Assert.Equal("Farm,Creek", listed);
             Assert.Equal("Creek", left);
             Assert.Equal("Creek", string.Join(",", new DatabaseControl().Read_AllNetworkNames().Cast<string>()));
+        }
+
+        static void Call(frmNetworkDatabaseView view, string handler, object sender)
+        {
+            typeof(frmNetworkDatabaseView).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, new object[] { sender, EventArgs.Empty });
+        }
+
+        [Fact]
+        public void NetworkViewOfAMissingStationDatabaseShowsItsErrorAndAnEmptyListTakesADoubleClick()
+        {
+            DatabaseTests.StartWithoutStationDatabase();
+            ProgramWindows.Ensure();
+            using (frmNetworkDatabaseView view = new frmNetworkDatabaseView())
+            {
+                view.Show();
+                Application.DoEvents();
+                DataGridView grid = (DataGridView)view.Controls["dataGridView1"];
+                Assert.Equal(0, grid.Rows.Count);
+                Call(view, "dataGridView1_DoubleClick", grid);
+            }
+
+            RegistryManager rm = new RegistryManager();
+            string stationDatabase = rm.StationDatabase;
+            TraceListener debug = Trace.Listeners.Cast<TraceListener>().Last(l => l.GetType().Name == "DebugTraceListener");
+            List<string> shown = new List<string>();
+            rm.StationDatabase = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Trace.Listeners.Remove(debug);
+            try
+            {
+                using (StationDatabaseViewTests.Answer(DialogResult.OK, shown))
+                using (frmNetworkDatabaseView view = new frmNetworkDatabaseView())
+                    Call(view, "DataForm_Shown", view);
+            }
+            finally
+            {
+                Trace.Listeners.Add(debug);
+                rm.StationDatabase = stationDatabase;
+            }
+
+            Assert.StartsWith("There is a problem with viewing the Station database", Assert.Single(shown));
         }
 
         [Fact]

@@ -60,12 +60,10 @@ namespace CyveVo.Library {
 			OleDbConnection sql_connect = new OleDbConnection(_station_db_con);
 			OleDbDataAdapter dAdapter = new OleDbDataAdapter();
 			dAdapter.SelectCommand = new OleDbCommand(display_query,sql_connect);
-			// The connection is opened before the try block, so a failure to open is not caught
-			// here and passes out to the Shown handler.
-			sql_connect.Open();
 
 			try 
 			{
+				sql_connect.Open();
 				DataTable table1 = new DataTable();
 				dAdapter.Fill(table1);
 
@@ -84,15 +82,19 @@ namespace CyveVo.Library {
 				} else {
 					MessageBox.Show("There is a problem with viewing the Station database.\r\nPlease check you have the latest database version" + Environment.NewLine + oleDbEx.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
-				_debugListnener.Flush();
-				_debugListnener.WriteLine("Station Database Read Error\r\n" + oleDbEx.Message);
+				if (_debugListnener != null) {
+					_debugListnener.Flush();
+					_debugListnener.WriteLine("Station Database Read Error\r\n" + oleDbEx.Message);
+				}
 			}
 
 			catch (Exception ex) 
 			{
 				MessageBox.Show("There is a problem with viewing the Station database.\r\nPlease check you have the latest database version" + Environment.NewLine + ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-				_debugListnener.Flush();
-				_debugListnener.WriteLine("Station Database Read Error\r\n" + ex.Message);
+				if (_debugListnener != null) {
+					_debugListnener.Flush();
+					_debugListnener.WriteLine("Station Database Read Error\r\n" + ex.Message);
+				}
 
 			}
 
@@ -151,10 +153,8 @@ namespace CyveVo.Library {
 			
 			//ok lets clear things up清理一些东西
 			if (!e.Cancel) {
-				// The listener may be null when no matching listener was found in the constructor.
-				if (_debugListnener != null) {
-					_debugListnener.Dispose();
-				}
+				// The debug listener is the application's, still registered: let it go, do not dispose it.
+				_debugListnener = null;
 			}
 		}
 		//-------------------------------------------------------------
@@ -261,17 +261,17 @@ namespace CyveVo.Library {
 								    // A count below 1 means no record matched the row's ID, so
 								    // nothing was written.
 								    if (recUpdate < 1) {
-									    errorMessage = "Network Name - " + item.Cells["Network Name"].Value.ToString();
+									    errorMessage += "Network Name - " + item.Cells["Network Name"].Value.ToString() + Environment.NewLine;
 								    } else {
                                         //Update the changed rows array
 									    _rowChangedList.Remove(currentRowID);
 								    }
                                 } else {
-                                    errorMessage = "Error updating network - " + item.Cells["Network Name"].Value.ToString() + Environment.NewLine;
+                                    errorMessage += "Error updating network - " + item.Cells["Network Name"].Value.ToString() + Environment.NewLine;
                                 }
 
 							} catch (Exception ex) {
-                                errorMessage = "Error updating network - " + item.Cells["Network Name"].Value.ToString() + Environment.NewLine + ex.Message;
+                                errorMessage += "Error updating network - " + item.Cells["Network Name"].Value.ToString() + Environment.NewLine + ex.Message + Environment.NewLine;
 							}
 						}
 					}
@@ -406,12 +406,10 @@ namespace CyveVo.Library {
             DataGridView dataGridView = (DataGridView)sender;
 
             //Check to see if it the Aquaflex Database column (6th column)
-            if (dataGridView.CurrentCell.ColumnIndex == 5) {
-
-                openFileDialog.ShowDialog(this);
+            if (dataGridView.CurrentCell != null && dataGridView.CurrentCell.ColumnIndex == 5) {
 
                 //Check to see if user has chosen any file
-                if (openFileDialog.FileName.ToString().Length != 0) {
+                if (openFileDialog.ShowDialog(this) == DialogResult.OK && openFileDialog.FileName.ToString().Length != 0) {
                     dataGridView.CurrentCell.Value = openFileDialog.FileName.ToString();
 
                     //Commit the DataGrid changes ie. update the file path cell.
@@ -437,7 +435,7 @@ namespace CyveVo.Library {
 
             if (_debugListnener != null)
             {
-                _debugListnener.Dispose();
+                _debugListnener = null;
             }
 
             if (_systemSettings != null)
