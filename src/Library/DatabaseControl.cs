@@ -2731,6 +2731,9 @@ namespace CyveVo.Library
 
         internal int Update_FieldStation_ActiveFlag(StringCollection stations, bool active)
         {
+            // No stations, no IN list: nothing to update.
+            if (stations.Count == 0)
+                return 0;
             int records_affected = -1;
             OleDbConnection conn = new OleDbConnection(_station_db_con);
             OleDbCommand cmd;
@@ -3281,9 +3284,9 @@ namespace CyveVo.Library
 						cmd.ExecuteNonQuery();
 					}
 				}
-				catch (Exception)
+				catch (Exception e)
 				{
-					
+					throw new Exception("Error in Update_AllNetworkCodesInFieldStation: Failed to create a database connection.\r\n" + e.Message);
 				}
 				
 			}
@@ -3421,9 +3424,9 @@ namespace CyveVo.Library
 				records_affected = cmd.ExecuteNonQuery();
 				cmd.Dispose();
 			}
-			catch
+			catch (Exception e)
 			{
-				records_affected = -1;
+				throw new Exception("Error in Update_NetworkDatabaseRow: Failed to create a database connection.\r\n" + e.Message);
 			}
 			finally
 			{
