@@ -29,8 +29,8 @@ namespace CyveVo.Library
             try
             {
                 // Skips the write when the stream cannot be written, for example after it has been
-                // closed.
-                if (_target != null && _target.BaseStream.CanWrite)
+                // closed (a closed writer has no BaseStream).
+                if (_target != null && _target.BaseStream != null && _target.BaseStream.CanWrite)
                 {
                     _invokeWrite(message);
                 }
@@ -46,7 +46,7 @@ namespace CyveVo.Library
         {
             try
             {
-                if (_target != null && _target.BaseStream.CanWrite)
+                if (_target != null && _target.BaseStream != null && _target.BaseStream.CanWrite)
                 {
                     _invokeWrite(message + Environment.NewLine);
                 }
