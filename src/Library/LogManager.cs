@@ -29,6 +29,7 @@ namespace CyveVo.Library
 		private int hourToSend=0;
 		private int minToSend=0;
         private int dayToSend = -1;
+		private DateTime lastSendTime = DateTime.MinValue;
 		private string emailSubject=null;
 		public int maxStationDownloadHoursOut=6;
 		public double lowBattThreshold=11.0;
@@ -453,14 +454,20 @@ namespace CyveVo.Library
 		/// Lines are the comma separated records built by CreatCVSLineForEmailProcessing. Fields 1,
 		/// 4, 5 and 7 are the station name, station number, network id and alert text. Two alerts
 		/// count as duplicates when all four match, even if the time or voltage differ. A comma
-		/// inside any value shifts these positions.
+		/// inside any value shifts these positions. A station Id not in the database gives an empty
+		/// line, which has nothing to send.
 		/// </summary>
 		private void WriteEmailMessage(string message)
 		{
+			if (message.Length == 0)
+				return;
 			//don't send duplicate messages if they're alerts of the same type
 			string[] parts;
 			string[] messageParts = message.Split(new char[]{','});
 			bool match = false;
+			// the timer thread sends and clears the list and the save thread writes it out
+			lock (EmailMessageList)
+			{
 			foreach(string item in EmailMessageList)
 			{
 				parts = item.Split(new char[]{','});
@@ -474,6 +481,7 @@ namespace CyveVo.Library
 				}
 			}
 			if (!match)  EmailMessageList.Add(message);
+			}
 		}
 
 
@@ -492,9 +500,12 @@ namespace CyveVo.Library
 					return false;
 			}
 			// The timer fires every 20 s, so a matching hour and minute is seen on more than one
-			// tick within that minute.
-			if((hourToSend==DateTime.Now.Hour) &&(minToSend==DateTime.Now.Minute))
+			// tick within that minute: only the first of them sends.
+			if((hourToSend==DateTime.Now.Hour) &&(minToSend==DateTime.Now.Minute) && DateTime.Now.Subtract(lastSendTime).TotalSeconds>=60)
+			{
+				lastSendTime=DateTime.Now;
 				return true;
+			}
 
 			return false;
 
@@ -513,6 +524,7 @@ namespace CyveVo.Library
 				// The file is overwritten each time with "<Email>", one "index<TAB>line" row per
 				// queued alert, then "<\Email>". LoadSaveLogContents reads this same layout back.
 				using(StreamWriter sw = new StreamWriter(logSaveFile, false))
+				lock (EmailMessageList)
 				{
 					sw.WriteLine("<Email>");
 					for(int n=0; n < EmailMessageList.Count; n++)
@@ -593,7 +605,7 @@ namespace CyveVo.Library
 		}
 		private void ClearLogContents()
 		{
-			EmailMessageList.Clear();
+			lock (EmailMessageList) EmailMessageList.Clear();
             stationCounter.Clear();
 		}
 
@@ -609,8 +621,8 @@ namespace CyveVo.Library
 
 
 		/// <summary>
-		/// The database scan (type 1) is rebuilt on every send. Only the queued alerts (type 2) are
-		/// cleared, and only after a successful send.
+		/// The database scan (type 1) is rebuilt on every send. Only the queued alerts (type 2) that
+		/// the email carried are cleared, and only after a successful send.
 		/// </summary>
 		private void SendLogContents()
 		{
@@ -618,7 +630,12 @@ namespace CyveVo.Library
 			string emailContent=getEmailAlertMessageType1();
 			
 			//append the contents of the list
-			emailContent+=getEmailAlertMessageType2();
+			int sentCount;
+			lock (EmailMessageList)
+			{
+				sentCount=EmailMessageList.Count;
+				emailContent+=getEmailAlertMessageType2();
+			}
 
 			if(SendViaEmail==true)
 			{
@@ -640,9 +657,11 @@ namespace CyveVo.Library
 				{
 			
 					WriteToDebugLog("ErrorManager has sent an email");
-					ClearLogContents();
+					// an alert queued while the email was built and sent stays for the next one
+					lock (EmailMessageList) EmailMessageList.RemoveRange(0, sentCount);
+					stationCounter.Clear();
 					//remove temp file if not being used!
-					if(saveLogThread.ThreadState==ThreadState.Stopped)
+					if(saveLogThread.ThreadState==ThreadState.Stopped || saveLogThread.ThreadState==ThreadState.Unstarted)
 					{
 						DeleteSaveLogContents();
 					}
@@ -757,7 +776,7 @@ namespace CyveVo.Library
 			}
 			catch(Exception e)
 			{
-				Console.WriteLine(e.Message);
+				WriteToDebugLog("Warning: Can not check the stations' battery and download times- "+e.Message);
 			}
 
 			return emailMessage;
