@@ -25,7 +25,12 @@ namespace System.IO.Ports
 
         public event SerialDataReceivedEventHandler DataReceived;
         public event SerialErrorReceivedEventHandler ErrorReceived { add { } remove { } } // never raised
-        public string PortName { get; set; }
+        string _portName;
+        public string PortName
+        {
+            get { return _portName; }
+            set { if (IsOpen) throw new InvalidOperationException("The port is already open."); _portName = value; } // as SerialPort
+        }
         public int BaudRate { get; set; }
         public int DataBits { get; set; }
         public StopBits StopBits { get; set; }

@@ -4,8 +4,11 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
+using System.Windows.Forms;
 using CyveVo;
 using CyveVo.BaseStation;
+using CyveVo.Library;
 using CyveVo.Library.SystemEnviromentManager;
 using CyveVo.SensorData;
 using Xunit;
@@ -109,6 +112,63 @@ namespace CyveVo.Tests
             finally
             {
                 device.Kill();
+            }
+        }
+
+        /// <summary>
+        /// A serial device at path that sends back what it is sent (socat linking a pty to cat).
+        /// </summary>
+        static Process EchoDevice(string path)
+        {
+            Process socat = Process.Start(new ProcessStartInfo("socat", "pty,raw,echo=0,link=" + path + " EXEC:cat") { UseShellExecute = false });
+            for (int i = 0; i < 100 && !File.Exists(path); i++)
+                Thread.Sleep(50);
+            return socat;
+        }
+
+        [Fact]
+        public void SerialPortTakesANewNameWhileOpenEchoesEachCommandAndKeepsTheReply()
+        {
+            ProgramWindows.Ensure();
+            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            string file = Path.Combine(dir, "port"), echo = Path.Combine(dir, "echo");
+            File.WriteAllText(file, "");
+            Process device = EchoDevice(echo);
+            RichTextBox uiWindow = null;
+            ProgramWindows.OnUiThread(() => { uiWindow = new RichTextBox(); IntPtr h = uiWindow.Handle; });
+            try
+            {
+                using (CyveVoPorter porter = new CyveVoPorter(CyveVoPorter.LOW_SPEED_BAUDRATE))
+                using (RichTextBox window = new RichTextBox())
+                {
+                    IntPtr handle = window.Handle;
+                    porter.PortName = file;
+                    porter.OpenComPort();
+                    porter.DisplayWindow = window;   // written from the window's own thread
+                    porter.WriteLineToComPort("#VE");
+                    Assert.Contains("#VE", window.Text);
+
+                    porter.PortName = echo;
+                    porter.DisplayWindow = uiWindow;   // written from another thread, as the workers write
+                    // repeated, as a reply is lost only when it comes in before the echo is written
+                    for (int i = 0; i < 20; i++)
+                    {
+                        porter.FlushCom();
+                        porter.WriteLineToComPort("#VE");
+                        for (int t = 0; t < 50 && porter.ComReturnData_String.Length < 4; t++)
+                            Thread.Sleep(20);
+                        Assert.Equal("#VE\r", porter.ComReturnData_String);
+                    }
+                    Assert.True(porter.IsSerialPortOpen);
+                    Assert.Equal("#VE\r", File.ReadAllText(file));
+                }
+            }
+            finally
+            {
+                device.Kill();
+                ProgramWindows.OnUiThread(() => uiWindow.Dispose());
+                Directory.Delete(dir, true);
             }
         }
     }

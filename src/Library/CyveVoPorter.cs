@@ -66,14 +66,18 @@ namespace CyveVo.Library
         public string PortName
         {
             get { return _sp.PortName; }
-            // Closing and reopening makes a new name take effect on an open port. The reopen
-            // throws if the new port cannot be opened.
+            // An open port is closed for the new name (SerialPort refuses it while open) and
+            // reopened. The reopen throws if the new port cannot be opened.
             set 
             {
-                _sp.PortName = value;
-                if (_sp.IsOpen)
+                bool wasOpen = _sp.IsOpen;
+                if (wasOpen)
                 {
                     _sp.Close();
+                }
+                _sp.PortName = value;
+                if (wasOpen)
+                {
                     _sp.Open();
                 }
                 _isComPortSet = true;
@@ -219,7 +223,8 @@ namespace CyveVo.Library
                 _sp.DiscardInBuffer();
                 _sp.DiscardOutBuffer();
             }
-            _comReturnData = "";
+            // The same lock as the receive handler's append, so neither the flush nor new data is lost.
+            lock (_sp) _comReturnData = "";
         }
 
         public String[] GetPortNames()
@@ -325,11 +330,11 @@ namespace CyveVo.Library
         void sp_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
             int bytesToRead = _sp.BytesToRead;
-            Byte[] receiveBytes = new byte[2048];
+            Byte[] receiveBytes = new byte[bytesToRead];
             int bytesread = _sp.Read(receiveBytes, 0, bytesToRead);
             System.Text.ASCIIEncoding asii = new System.Text.ASCIIEncoding();
-            String readstring = asii.GetString(receiveBytes,0,bytesToRead);
-            _comReturnData += readstring;
+            String readstring = asii.GetString(receiveBytes,0,bytesread);
+            lock (_sp) _comReturnData += readstring;
             Console.Write(readstring);
         }
 
@@ -339,9 +344,9 @@ namespace CyveVo.Library
             MethodInvoker inv = null;
             try
             {
-                if ((_displayWindow != null) && (_displayWindow.InvokeRequired))
+                if (_displayWindow != null)
                 {
-                    _displayWindow.BeginInvoke(inv = new MethodInvoker
+                    inv = new MethodInvoker
                     (() =>
                         {
                             _displayWindow.SelectionBackColor = _messageColor;
@@ -349,12 +354,13 @@ namespace CyveVo.Library
                             _displayWindow.Refresh();
                             _displayWindow.ScrollToCaret();
                             _messageColor = Color.White;
-							// Both port buffers are discarded after each echo, so reply bytes not
-							// yet read at that moment are dropped.
-							_sp.DiscardOutBuffer();
-				    		_sp.DiscardInBuffer();
                         }
-                    ));
+                    );
+                    // On the window's own thread the echo is written straight away.
+                    if (_displayWindow.InvokeRequired)
+                        _displayWindow.BeginInvoke(inv);
+                    else
+                        inv();
                 }
             }
             catch
