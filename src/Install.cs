@@ -169,17 +169,26 @@ namespace CyveVo
         }
 
         /// <summary>
-        /// Blanks the columns added for version 5/6 on every row; this runs after those columns
+        /// Blanks the columns added for version 5/6 where a row holds no value in them yet, so
+        /// values already stored (a version 5 database) stay; this runs after those columns
         /// exist, so the UPDATE can name them.
         /// </summary>
         private void InitialiseNewDataFieldsUpToVersion6()
         {
             _station_db_con = _JET_OLEDB_CONNECTION + _regSettings.StationDatabase;
-            string updateCommand = "UPDATE tblASHUnits SET P1MaxFlowRate = '', P2MaxFlowRate = '', " +
-                                   "RadioFirmwareVersion = '', DownloadInterval = '', Aqua1Min = '', Aqua1Max = '', " +
-                                   "Aqua2Min = '', Aqua2Max = '', AlarmEmail = '', AlarmPhone = '', " +
-                                   "WellDepthMax = '', AnalogMaxValue = '', AnalogMinValue = '', HydrologgerMax = '', " +
-                                   "HydrologgerMin = '', LoggingInterval = ''";
+            string updateCommand = "UPDATE tblASHUnits SET P1MaxFlowRate = IIF(P1MaxFlowRate Is Null, '', P1MaxFlowRate), " +
+                                   "P2MaxFlowRate = IIF(P2MaxFlowRate Is Null, '', P2MaxFlowRate), " +
+                                   "RadioFirmwareVersion = IIF(RadioFirmwareVersion Is Null, '', RadioFirmwareVersion), " +
+                                   "DownloadInterval = IIF(DownloadInterval Is Null, '', DownloadInterval), " +
+                                   "Aqua1Min = IIF(Aqua1Min Is Null, '', Aqua1Min), Aqua1Max = IIF(Aqua1Max Is Null, '', Aqua1Max), " +
+                                   "Aqua2Min = IIF(Aqua2Min Is Null, '', Aqua2Min), Aqua2Max = IIF(Aqua2Max Is Null, '', Aqua2Max), " +
+                                   "AlarmEmail = IIF(AlarmEmail Is Null, '', AlarmEmail), AlarmPhone = IIF(AlarmPhone Is Null, '', AlarmPhone), " +
+                                   "WellDepthMax = IIF(WellDepthMax Is Null, '', WellDepthMax), " +
+                                   "AnalogMaxValue = IIF(AnalogMaxValue Is Null, '', AnalogMaxValue), " +
+                                   "AnalogMinValue = IIF(AnalogMinValue Is Null, '', AnalogMinValue), " +
+                                   "HydrologgerMax = IIF(HydrologgerMax Is Null, '', HydrologgerMax), " +
+                                   "HydrologgerMin = IIF(HydrologgerMin Is Null, '', HydrologgerMin), " +
+                                   "LoggingInterval = IIF(LoggingInterval Is Null, '', LoggingInterval)";
 
             string getWellSensor = "SELECT WellSensorDepth FROM tblASHUnits";
                     
@@ -191,11 +200,10 @@ namespace CyveVo
 
                     using (OleDbCommand cmd = new OleDbCommand(getWellSensor, conn))
                     {
-                        // ExecuteScalar gives null only when the table has no rows; a row with an
-                        // empty value gives DBNull, not null. So the extra assignment is added
-                        // only for an empty table.
-                        if (cmd.ExecuteScalar() == null)
-                            updateCommand = updateCommand + ", WellSensorDepth = '0'";
+                        // ExecuteScalar gives null only when the table has no rows; otherwise the
+                        // rows whose depth is empty (DBNull) get '0' and stored depths stay.
+                        if (cmd.ExecuteScalar() != null)
+                            updateCommand = updateCommand + ", WellSensorDepth = IIF(WellSensorDepth Is Null, '0', WellSensorDepth)";
                     }
 
                     using (OleDbCommand cmd = new OleDbCommand(updateCommand, conn))
@@ -587,7 +595,7 @@ namespace CyveVo
             _station_db_con = _JET_OLEDB_CONNECTION + _regSettings.StationDatabase;
             string addLoggingIntervalFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN LoggingInterval TEXT(250) WITH COMPRESSION DEFAULT ''";
             // WellSensorDepth keeps '0' as its default, matching the value the version 6
-            // initialisation writes to an empty table.
+            // initialisation writes to empty depths.
             string alterWellSensorDepthFieldCommand = "ALTER TABLE tblASHUnits ALTER COLUMN WellSensorDepth TEXT(250) WITH COMPRESSION DEFAULT '0'";
             string alterP1MaxFlowRateFieldCommand = "ALTER TABLE tblASHUnits ALTER COLUMN P1MaxFlowRate TEXT(250) WITH COMPRESSION DEFAULT ''";
             string alterP2MaxFlowRateFieldCommand = "ALTER TABLE tblASHUnits ALTER COLUMN P2MaxFlowRate TEXT(250) WITH COMPRESSION DEFAULT ''";

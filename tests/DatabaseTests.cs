@@ -121,8 +121,10 @@ namespace CyveVo.Tests
             string db = StartWithoutStationDatabase();
             DatabaseControl dc = new DatabaseControl();
             dc.Create_ActiveFieldStation(Station("0038E8680639"));
-            // a version 5 database whose station watches for frost
-            Sqlite3(db, "UPDATE DatabaseVersion SET VersionNumber = 5; UPDATE tblASHUnits SET FrostMonitor = 1");
+            // a version 5 database (no version 6 and 7 columns) whose station watches for frost
+            // and has its alarm email and phone set
+            Sqlite3(db, "UPDATE DatabaseVersion SET VersionNumber = 5; UPDATE tblASHUnits SET FrostMonitor = 1, AlarmEmail = 'farm@example.org', AlarmPhone = '021 555';" +
+                " ALTER TABLE tblASHUnits DROP COLUMN LoggingInterval; ALTER TABLE tblASHUnits DROP COLUMN Comments; ALTER TABLE tblASHUnits DROP COLUMN GroupSel");
 
             List<string> messages = new List<string>();
             Start(messages);
@@ -132,6 +134,7 @@ namespace CyveVo.Tests
             DataBlock_FieldStation st = dc.Read_AllStationDetails(dc.Read_IsRadioIDAvaliable("0038E8680639"));
             Assert.Equal("Top paddock", st.StationName);
             Assert.True(st.FrostMonitor);
+            Assert.Equal("farm@example.org 021 555", st.AlarmEmail + " " + st.AlarmPhone);
         }
 
         [Fact]
