@@ -752,7 +752,8 @@ namespace CyveVo
         }
 
         /// <summary>
-        /// Returns the stored schema version, or 0 when it cannot be read.
+        /// Returns the stored schema version, or 0 when the version table is missing; any other
+        /// provider error is thrown.
         /// </summary>
         private int CheckStationDBVersion()
         {
@@ -784,7 +785,8 @@ namespace CyveVo
                 // version table does not exist
                 if (e.ErrorCode == -2147217865)
                     dbVersionNumber = 0;
-                
+                else
+                    throw new Exception(e.Message);
             }
             finally
             {
