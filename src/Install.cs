@@ -825,19 +825,23 @@ namespace CyveVo
                         station.NetworkSetting = net;
                     }
                     int mode = -1;
+                    string error = "";
 
                     try
                     {
-                        // Errors from the query are swallowed; mode then stays -1 and is handled
-                        // by the check below.
+                        // The query's error is kept; mode then stays -1 and is handled by the
+                        // check below.
                         _version = station.GetBaseStationVersion(out mode);
                     }
-                    catch
-                    {}
+                    catch (Exception e)
+                    {
+                        error = e.Message;
+                    }
                     
-                    // No reply is reported through the outer catch as a failure to set the mode.
+                    // No reply is reported through the outer catch as a failure to set the mode,
+                    // with the query's error.
                     if (mode == -1)
-                        throw new Exception();
+                        throw new Exception(error);
 
                     switch (mode)
                     {
