@@ -130,8 +130,8 @@ namespace CyveVo
                     csvData += ",";
                 }
             }
-            // TrimEnd removes every trailing comma, so rows ending in empty cells lose those
-            // columns too, e.g. "a,,," becomes "a".
+            // Trailing empty headings are trimmed here; each row below drops only its last comma,
+            // so rows ending in empty cells keep those columns, e.g. "a,,," becomes "a,,".
             csvData = csvData.TrimEnd(',') + Environment.NewLine;
 
             foreach (DataGridViewRow dataGridViewRow1 in dataGridView1.Rows)
@@ -148,7 +148,7 @@ namespace CyveVo
                         dr += ",";
                     }
                 }
-                dr = dr.TrimEnd(',') + Environment.NewLine;
+                dr = dr.Remove(dr.Length - 1) + Environment.NewLine;
 
                 datarows += dr;
             }
@@ -203,7 +203,7 @@ namespace CyveVo
                             lines += ",";
                         }
                     }
-                    lines = lines.TrimEnd(',') + Environment.NewLine;
+                    lines = lines.Remove(lines.Length - 1) + Environment.NewLine;
                     datarows += lines;
                 }
             }
@@ -232,8 +232,8 @@ namespace CyveVo
                     csvData += ",";
                 }
             }
-            //trim off trailing commas
-            csvData = csvData.TrimEnd(',');
+            //trim off the trailing comma
+            csvData = csvData.Remove(csvData.Length - 1);
             //return string
             return csvData;
 
