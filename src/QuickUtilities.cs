@@ -271,10 +271,11 @@ namespace CyveVo
             if (attempt == true)
             {
                 bsi = bw.BaseStationInfo;
-                // Moves item 0 to position 2 so the base values line up with the Network ID, Base
-                // version, Base Radio ID headings. The insert happens before the removal, so index
-                // 2 here means the final position is index 2 after item 0 is removed.
-                bsi.Insert(2, bsi[0]); //move base station radio id as third parameter, will help with sorting later
+                // The list reads version, network ID, radio ID. Item 0 (the version) is moved behind
+                // the network ID so the base values line up with the Network ID, Base version, Base
+                // Radio ID headings: the insert comes before the removal, so the version ends at
+                // index 1 and the radio ID stays at index 2.
+                bsi.Insert(2, bsi[0]); //move base station version as second parameter, keeps the radio id third
                 bsi.RemoveAt(0);
             }
             bw.Dispose();
