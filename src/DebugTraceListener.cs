@@ -16,6 +16,8 @@ namespace CyveVo
 
         private RichTextBox _target;
         private StringSendDelegate _invokeWrite;
+        private Font _boldFont;
+        private Font _regularFont;
 
         public DebugTraceListener(RichTextBox target)
         {
@@ -71,11 +73,17 @@ namespace CyveVo
                     if (message.StartsWith("$"))
                     {    // if the message starts with a dollar sign - it is seen as a disclaimer msg
                         message = message.Remove(0, 1);
+                        // the bold and regular fonts are made once and reused by every such message
+                        if (_boldFont == null)
+                        {
+                            _boldFont = new Font(_target.SelectionFont, FontStyle.Bold);
+                            _regularFont = new Font(_target.SelectionFont, FontStyle.Regular);
+                        }
                         // we want the disclaimer in bold font, so set it to bold and write message..
-                        _target.SelectionFont = new Font(_target.SelectionFont, FontStyle.Bold);
+                        _target.SelectionFont = _boldFont;
                         _target.AppendText(String.Format("{0:dd/MM/yy HH:mm:ss}",DateTime.Now) + " - " + message);
                         // ..then set it back to Regular font for the next call to write or WriteLine
-                        _target.SelectionFont = new Font(_target.SelectionFont, FontStyle.Regular);
+                        _target.SelectionFont = _regularFont;
                     }
                     else
                     {
