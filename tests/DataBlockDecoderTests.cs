@@ -47,6 +47,36 @@ namespace CyveVo.Tests
             Assert.Equal(new[] { 1, -1 }, second.Records);
         }
 
+        [Fact]
+        public void StatusLineWithASingleDigitConfigVersionGivesEachField()
+        {
+            ProgramWindows.Ensure();
+            Decoder worker = new Decoder();
+
+            Assert.Equal(1, worker.Decode("\r\n5 12.60 001150 000562 B l 0038E8680639\r\nSI.88 007>", "#DE"));
+
+            DataBlock_FieldStation st = worker.FieldStation;
+            Assert.Equal(5, st.ConfigVersion);
+            Assert.Equal("12.60", st.BatteryVoltage);
+            Assert.Equal(1150, st.AquaflexSN1);
+            Assert.Equal(562, st.AquaflexSN2);
+            Assert.True(st.BatteryOK);
+            Assert.False(st.LoggingStarted);
+            Assert.Equal("0038E8680639", st.RadioID);
+        }
+
+        [Fact]
+        public void RouteReplyWithoutStationIdsFailsAndKeepsNoEarlierList()
+        {
+            ProgramWindows.Ensure();
+            Decoder worker = new Decoder();
+            Assert.Equal(1, worker.Decode("\r\n*0038E8680639*0038E868063A\r\nSI.92>", "#AR"));
+            Assert.Equal(2, worker.ActiveFieldStations.Count);
+
+            Assert.Equal(0, worker.Decode("\r\n\r\nSI.92>", "#AR"));
+            Assert.Null(worker.ActiveFieldStations);
+        }
+
         [Theory]
         [InlineData(39, true, false)]
         [InlineData(40, true, true)]

@@ -139,8 +139,7 @@ namespace CyveVo.SensorData
         private int _StationNumber;
         /// <summary>
         /// Static and shared across instances. The read methods replace it before sending, and
-        /// Decode_TimeDateBlock writes into it, so it must not be null when a time reply is
-        /// decoded.
+        /// Decode_TimeDateBlock writes into it.
         /// </summary>
         private static DataBlock_FieldStation _fieldStation;
         private StringCollection _activeFieldStation;
@@ -257,9 +256,9 @@ namespace CyveVo.SensorData
         /// <returns>A StringCollection of active field stations</returns>
         public StringCollection GetActiveRoutes()
         {
-            // _readSuccess is only set to true here and is never reset, so after a failed call it
-            // can still hold an earlier true. The station list comes from Decode_ActiveRouteList
-            // and is null if no reply ever matched.
+            // _readSuccess is true only when this query succeeds. The station list comes from
+            // Decode_ActiveRouteList and is null when the reply held no station ID.
+            _readSuccess = false;
             try
             {
                 // Problems using the port will throw an exception here
@@ -310,6 +309,7 @@ namespace CyveVo.SensorData
                 }
 
                 // Problems using the port will throw an exception here
+                _readSuccess = false;
                 if (SendAndReceive(COMMAND_RT(useCRC), rID,true))
                 {
                     _readSuccess = true;
@@ -340,6 +340,7 @@ namespace CyveVo.SensorData
         {
             // -1 stays the result unless Decode_StationNumber parses a number from the reply.
             _StationNumber = -1;
+            _readSuccess = false;
 
             try
             {
@@ -987,7 +988,7 @@ namespace CyveVo.SensorData
         /// <returns>Returns true of decode of datablock was successfull, false otherwise</returns>
         private bool Decode_ActiveRouteList(string dataBlock)
         {
-            bool _flag = true;
+            bool _flag = false;
 
             // Each station ID in the reply is preceded by '*'.
             char cmdCode = '*';
@@ -999,6 +1000,7 @@ namespace CyveVo.SensorData
 
             // Here is where we try and match the above pattern with the DataBlock sent in
             Match m = rx.Match(dataBlock);
+            _activeFieldStation = null;
             if (m.Success)
             {
 
@@ -1016,6 +1018,7 @@ namespace CyveVo.SensorData
                             _activeFieldStation.Add(str);    
                         }
                     }
+                    _flag = true;
                 }
                 catch (Exception e)
                 {
@@ -1024,8 +1027,7 @@ namespace CyveVo.SensorData
 #endregion
 
             }
-            // Returns true even when nothing matches. In that case _activeFieldStation keeps its
-            // previous value, which is null on a first call.
+            // Returns false when no station ID matches; _activeFieldStation is then null.
             return _flag;
         }
 
@@ -1297,26 +1299,24 @@ namespace CyveVo.SensorData
 
             // Expect this kind of block:
             //0 1.06 001150 000562 B L 0038E8680639\r\n
-            Regex rx = new Regex(@"[0-9]{1,2} [0-9]{1,2}.[0-9]{1,2} [0-9]{1,6} [0-9]{1,6} [Bb] [Ll] [0-9A-F]{1,12}");
+            Regex rx = new Regex(@"([0-9]{1,2}) ([0-9]{1,2}.[0-9]{1,2}) ([0-9]{1,6}) ([0-9]{1,6}) ([Bb]) ([Ll]) ([0-9A-F]{1,12})");
 
             // Here is where we try and match the above pattern with the DataBlock sent in
             Match m = rx.Match(dataBlock);
             if (m.Success)
             {
-                // Takes 40 characters from the match position. A reply shorter than that throws
-                // ArgumentOutOfRangeException.
-                dataBlock = System.Convert.ToString(dataBlock.Substring(m.Index, 40));
-                _fieldStation.ConfigVersion = System.Convert.ToInt32(dataBlock.Substring(0, 2));
-                _fieldStation.BatteryVoltage = dataBlock.Substring(3, 5);
-                _fieldStation.AquaflexSN1 = System.Convert.ToInt32(dataBlock.Substring(9, 6));
-                _fieldStation.AquaflexSN2 = System.Convert.ToInt32(dataBlock.Substring(16, 6));
+                // Each field is read from its own group of the match, whatever its width.
+                _fieldStation.ConfigVersion = System.Convert.ToInt32(m.Groups[1].Value);
+                _fieldStation.BatteryVoltage = m.Groups[2].Value;
+                _fieldStation.AquaflexSN1 = System.Convert.ToInt32(m.Groups[3].Value);
+                _fieldStation.AquaflexSN2 = System.Convert.ToInt32(m.Groups[4].Value);
                 // The flags are only ever set to true; a new DataBlock_FieldStation supplies the
                 // false default.
-                if (dataBlock.Substring(23, 1) == "B")
+                if (m.Groups[5].Value == "B")
                     _fieldStation.BatteryOK = true;
-                if (dataBlock.Substring(25, 1) == "L")
+                if (m.Groups[6].Value == "L")
                     _fieldStation.LoggingStarted = true;
-                _fieldStation.RadioID = dataBlock.Substring(27, 12);
+                _fieldStation.RadioID = m.Groups[7].Value;
                 _flag = true;
             }
             #endregion
