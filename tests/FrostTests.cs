@@ -76,6 +76,24 @@ namespace CyveVo.Tests
         }
 
         [Fact]
+        public void ThresholdsOfZeroAndBelowApply()
+        {
+            Process device = Setup("(8, '0038E868063A', 'South Block', '2.41', 1, 1)", "0", "-1", "Off", "Off");
+            try
+            {
+                FastDownloadManager fm = new FastDownloadManager();
+                fm.Process(false);
+
+                Assert.True(fm.ContinueFastDownloadMode);
+                Assert.True(((DataBlock_FieldStationDownloadImmediate)Assert.Single(fm.FieldStations)).IsCritical);
+            }
+            finally
+            {
+                device.Kill();
+            }
+        }
+
+        [Fact]
         public void AboveReArmTheAlertsAreReArmedAndAboveLowerFastModeEnds()
         {
             Process device = Setup("(7, '0038E8680639', 'North Block', '2.41', 1, 1)", "2", "Off", "Off", "2");

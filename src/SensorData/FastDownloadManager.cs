@@ -338,9 +338,9 @@ namespace CyveVo.SensorData
                 if (_regManager.LowerFrostThreshold != CONSTANTS.OFF)
                 {
                     int _lower = this.StringToTemperature(_regManager.LowerFrostThreshold);
-                    // Because only results above zero are used, a threshold of 0, a negative
-                    // threshold or unparsable text is treated as off.
-                    if (_lower > 0)
+                    // -1 marks unparsable text, which is treated as off; 0 and negative
+                    // thresholds apply.
+                    if (_lower != -1)
                     {
                         // Thresholds are in tenths, like AirTempValue. A threshold of "3" means
                         // 30, which is 3.0 degrees.
@@ -353,7 +353,7 @@ namespace CyveVo.SensorData
                 if (_regManager.FrostThreshold_Critical != CONSTANTS.OFF)
                 {
                     int _critical = this.StringToTemperature(_regManager.FrostThreshold_Critical);
-                    if (_critical > 0)
+                    if (_critical != -1)
                     {
                         if (data.AirTempValue <= _critical)
                         {
@@ -379,7 +379,7 @@ namespace CyveVo.SensorData
                 if (_regManager.FrostThreshold_Warning != CONSTANTS.OFF)
                 {
                     int _warning = this.StringToTemperature(_regManager.FrostThreshold_Warning);
-                    if (_warning > 0)
+                    if (_warning != -1)
                     {
                         if (data.AirTempValue <= _warning)
                         {
@@ -403,7 +403,7 @@ namespace CyveVo.SensorData
                 if (_regManager.FrostThreshold_ReArm != CONSTANTS.OFF)
                 {
                     int _rearm = this.StringToTemperature(_regManager.FrostThreshold_ReArm);
-                    if (_rearm > 0)
+                    if (_rearm != -1)
                     {
                         if (data.AirTempValue >= _rearm)
                         {
@@ -417,7 +417,7 @@ namespace CyveVo.SensorData
                 if (_regManager.UpperFrostThreshold != CONSTANTS.OFF)
                 {
                     int _upper = this.StringToTemperature(_regManager.UpperFrostThreshold);
-                    if (_upper > 0)
+                    if (_upper != -1)
                     {
                         if (data.AirTempValue >= _upper)
                         {
