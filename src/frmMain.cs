@@ -520,9 +520,13 @@ namespace CyveVo
                             }
                         }
 
-                        foreach (String s in _stationClockOutError)
+                        // A download on a timer thread clears and fills the list: it is locked.
+                        lock (_stationClockOutError)
                         {
-                            messageSummary = messageSummary + s + Environment.NewLine;
+                            foreach (String s in _stationClockOutError)
+                            {
+                                messageSummary = messageSummary + s + Environment.NewLine;
+                            }
                         }
 
 
@@ -547,9 +551,8 @@ namespace CyveVo
                     }
 
 
-                    // Rescheduling happens only after a completed check. If an exception reaches
-                    // the catch below, the timer stays stopped until something else calls
-                    // SetTheStatusTimer.
+                    // Rescheduling happens after a completed check, and in the catch below after
+                    // a failed one.
                     SetTheStatusTimer();
 
                 }
@@ -563,6 +566,7 @@ namespace CyveVo
             catch (Exception msgError)
             {
                 _debugListnener.WriteLine(msgError.Message);
+                SetTheStatusTimer();
             }
         }
 
@@ -729,6 +733,7 @@ namespace CyveVo
                 if (msgError.Message == "duplicate records")
                 {
                     SetupNextFastDownload();
+                    fm.Dispose();
                     return false;
                 }
                 
@@ -769,8 +774,7 @@ namespace CyveVo
                 }
             }
 
-            // The manager is disposed only on paths that reach this line. The duplicate-records
-            // path returns before it.
+            // The duplicate-records path disposes the manager before it returns.
             fm.Dispose();
 
             return doRetry;
@@ -786,9 +790,7 @@ namespace CyveVo
 
                 ee.ToEmailAddress = rm.FrostAlertMobilePhoneNumber;
                 _debugListnener.WriteLine("Sending email - text and voice messages");
-                // RunWorkerAsync throws if the worker is already busy, so two alert sends cannot
-                // overlap.
-                EmailbackgroundWorker1.RunWorkerAsync(ee);
+                RunEmailWorker(ee);
             }
         }
 
@@ -906,8 +908,9 @@ namespace CyveVo
                 UpdateStatusMessage("Data being downloaded");
 
                 // The clock-error list is shared by reference with the new manager and read later
-                // by the status check, so it is cleared before each run.
-                _stationClockOutError.Clear();
+                // by the status check, so it is cleared before each run, under the check's lock.
+                lock (_stationClockOutError)
+                    _stationClockOutError.Clear();
                 _stationManager = new SensorData.StationDataManager(_isRadioMode, _stationClockOutError, _baudRate);
 
                 _stationManager.Updated += new ProcessUpdate(StationManager_OnUpdated);
@@ -982,7 +985,7 @@ namespace CyveVo
                     if (rm.AllowToSendEmail)
                     {
                         EmailEngine ee = new EmailEngine(rm.ClientsEmailAddress, msg, false);
-                        EmailbackgroundWorker1.RunWorkerAsync(ee);
+                        RunEmailWorker(ee);
                     }
                     else
                     {
@@ -1568,6 +1571,22 @@ namespace CyveVo
         }
 
         #endregion Cyvevo Manager closing methods
+
+        /// <summary>
+        /// Sends the email on EmailbackgroundWorker1, or on a worker of its own while that one is
+        /// still sending an earlier email.
+        /// </summary>
+        private void RunEmailWorker(EmailEngine ee)
+        {
+            BackgroundWorker worker = EmailbackgroundWorker1;
+            if (worker.IsBusy)
+            {
+                worker = new BackgroundWorker();
+                worker.DoWork += new DoWorkEventHandler(this.EmailbackgroundWorker1_DoWork);
+                worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(this.EmailbackgroundWorker1_RunWorkerCompleted);
+            }
+            worker.RunWorkerAsync(ee);
+        }
 
         /// <summary>
         /// Runs on a worker thread. The engine is passed back as the result so the completion

@@ -210,5 +210,28 @@ namespace CyveVo.Tests
             Assert.Contains("Station 12, Top paddock has not had any data downloads in the last 7 hours", shown);
             Assert.Contains("Station 12, Top paddock Low battery voltage detected", shown);
         }
+
+        [Fact]
+        public void StatusCheckThatFailsIsScheduledAgain()
+        {
+            RegistryManager rm = new RegistryManager();
+            bool scheduled = false;
+            ProgramWindows.WithMainWindow(() =>
+            {
+                DatabaseTests.StartWithoutStationDatabase();
+                rm.Mode = "1";
+                rm.DownloadInterval = "1";
+            }, main =>
+            {
+                // the station database can no longer be read
+                DatabaseTests.Sqlite3(rm.StationDatabase, "DROP TABLE tblASHUnits");
+                BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Instance;
+                typeof(frmMain).GetMethod("tmrStatusChecker_Tick", hidden).Invoke(main, new object[] { null, EventArgs.Empty });
+                scheduled = ((System.Windows.Forms.Timer)typeof(frmMain).GetField("tmrStatusChecker", hidden).GetValue(main)).Enabled;
+            });
+            rm.Mode = "0";
+
+            Assert.True(scheduled);
+        }
     }
 }

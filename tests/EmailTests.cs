@@ -1,7 +1,13 @@
+using System;
+using System.Collections;
+using System.ComponentModel;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
+using System.Windows.Forms;
 using CyveVo;
 using CyveVo.Library.SystemEnviromentManager;
 using Xunit;
@@ -10,7 +16,7 @@ namespace CyveVo.Tests
 {
     /// <summary>
     /// EmailEngine sends through the SMTP settings in the registry: to a listener the test opens,
-    /// and to a port where nothing listens.
+    /// and to a port where nothing listens; the main window's email worker sends frost alerts.
     /// </summary>
     public class EmailTests
     {
@@ -86,6 +92,48 @@ namespace CyveVo.Tests
 
             Assert.False(ee.EmailSentOK);
             Assert.Contains("refused", ee.ExceptionMessages);
+        }
+
+        [Fact]
+        public void FrostAlertsGoOutWhileAnEarlierEmailIsStillBeingSent()
+        {
+            TcpListener slow = new TcpListener(IPAddress.Loopback, 0);
+            slow.Start();
+            SetSmtpPort(((IPEndPoint)slow.LocalEndpoint).Port);
+            string mail = null;
+            ProgramWindows.WithMainWindow(() =>
+            {
+                DatabaseTests.StartWithoutStationDatabase();
+                new RegistryManager().FrostAlertMobilePhoneNumber = "frost@alerts.example";
+            }, main =>
+            {
+                BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Instance;
+                BackgroundWorker worker = (BackgroundWorker)typeof(frmMain).GetField("EmailbackgroundWorker1", hidden).GetValue(main);
+                // the earlier email waits for the server's greeting
+                worker.RunWorkerAsync(new EmailEngine("client@alerts.example", "earlier", false));
+                TcpClient held = slow.AcceptTcpClient();
+                try
+                {
+                    Task<string> received = Listen();
+                    ArrayList stations = new ArrayList { new DataBlock_FieldStationDownloadImmediate { StationNumber = 8, StationName = "South Block", IsCritical = true } };
+                    typeof(frmMain).GetMethod("PrepareToSendFrostAlerts_ToEmail", hidden).Invoke(main, new object[] { stations });
+                    mail = received.Wait(30000) ? received.Result : "";
+                }
+                finally
+                {
+                    held.Close();
+                    slow.Stop();
+                }
+                // the earlier send ends and reports before the window goes
+                for (int i = 0; i < 300 && worker.IsBusy; i++)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(100);
+                }
+                Application.DoEvents();
+            });
+
+            Assert.Contains("South Block (number 8) is at or below the critical", mail);
         }
     }
 }

@@ -845,7 +845,9 @@ namespace CyveVo.SensorData
                         _individualLog.Add(new LogEntry(16));
                         _debugListnener.WriteLine("$PC time and station time out-of-sync by " + integerVal + " minutes");
                         string message = "Station " + fieldStation.StationNumber + ", " + fieldStation.StationName + "PC time and station time are out-of-sync";
-                        _stationClockOutError.Add(message);
+                        // frmMain's status check reads the list under this lock
+                        lock (_stationClockOutError)
+                            _stationClockOutError.Add(message);
                     }
                     rValue = true;
                 }
