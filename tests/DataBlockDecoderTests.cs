@@ -52,6 +52,8 @@ namespace CyveVo.Tests
         {
             ProgramWindows.Ensure();
             Decoder worker = new Decoder();
+            // as the read methods do before they send #DE
+            worker.FieldStation = new DataBlock_FieldStation();
 
             Assert.Equal(1, worker.Decode("\r\n5 12.60 001150 000562 B l 0038E8680639\r\nSI.88 007>", "#DE"));
 
