@@ -540,9 +540,9 @@ namespace CyveVo
 
                             _debugListnener.WriteLine("$" + messageSummary);
 
-                        if (_warningMessageBox == null)
+                        if ((_warnLastDownloadDate == null) || (_warnLastDownloadDate.IsDisposed))
                         {
-                            _warningMessageBox = new WarningMessageBox();
+                            _warnLastDownloadDate = new WarningMessageBox();
                         }
 
                         _warnLastDownloadDate.MessageClear();
