@@ -34,8 +34,8 @@ namespace CyveVo
 
         protected Library.SystemEnviromentManager.RegistryManager _reg = new Library.SystemEnviromentManager.RegistryManager();
         protected Int32 _intermission = 5000;
-        protected TraceListener _serialListnener;
-        protected TraceListener _debugListnener;
+        protected TraceListener _serialListener;
+        protected TraceListener _debugListener;
         protected Library.CyveVoPorter  _serialPort;
         protected internal bool _radioMode;
         protected Int32 _stationType = -1;
@@ -76,11 +76,11 @@ namespace CyveVo
             {
                 if (items.GetType().Name == "SerialTraceListener")
                 {
-                    _serialListnener = items;
+                    _serialListener = items;
                 }
                 if (items.GetType().Name == "DebugTraceListener")
                 {
-                    _debugListnener = items;
+                    _debugListener = items;
                 }
             }
 
@@ -242,7 +242,7 @@ namespace CyveVo
                         // ts.Seconds is only the seconds component of the elapsed time, not the
                         // total.
                         Console.WriteLine("Success '>' terminator returned in {0} seconds", ts.Seconds);
-                        _debugListnener.WriteLine("Success '>' terminator returned in " + ts.Seconds + " seconds");
+                        _debugListener.WriteLine("Success '>' terminator returned in " + ts.Seconds + " seconds");
                         rv = true;
                         break;
                     }
@@ -292,7 +292,7 @@ namespace CyveVo
                 sleepReadWait = 250;
             }
 
-            _debugListnener.WriteLine("Sending " + command +  param + " command to the Station");
+            _debugListener.WriteLine("Sending " + command +  param + " command to the Station");
 
             if (_reg.ComType == "TCP/IP")
             {
@@ -328,7 +328,7 @@ namespace CyveVo
                 catch (SocketException ex)
                 {
                     Console.WriteLine("Socket Exception: {0}\nError Code - {1}", ex.Message, ex.ErrorCode);
-                    _debugListnener.WriteLine("Unable to connect to station via TCP/IP" + Environment.NewLine);
+                    _debugListener.WriteLine("Unable to connect to station via TCP/IP" + Environment.NewLine);
                     throw new Exception("Unable to connect to station via TCP/IP");
                 }
                 catch (Exception ex) 
@@ -380,7 +380,7 @@ namespace CyveVo
                             DateTime stop = DateTime.Now;
                             TimeSpan ts = stop.Subtract(start);
                             Console.WriteLine("Time taken to receive data from serial port - {0}m: {1}s: {2}ms", ts.Minutes, ts.Seconds, ts.Milliseconds);
-                            _debugListnener.WriteLine("Response time from the station was - " + ts.Minutes + "m: " + ts.Seconds + "s: " + ts.Milliseconds + "ms");
+                            _debugListener.WriteLine("Response time from the station was - " + ts.Minutes + "m: " + ts.Seconds + "s: " + ts.Milliseconds + "ms");
                             retval = true;
                             break;
                         }
@@ -400,19 +400,19 @@ namespace CyveVo
                 
                     if (displayErrorBoxOnTimeout == true)
                     {
-                        _debugListnener.WriteLine("No data received from the Station after " + ts.Seconds.ToString() + " seconds");
+                        _debugListener.WriteLine("No data received from the Station after " + ts.Seconds.ToString() + " seconds");
                         throw new Exception("No data received from the Station after " + ts.Seconds.ToString() + " seconds");
                     }
                     else
                     {
-                        _debugListnener.WriteLine("No data received from the Station after " + ts.Seconds.ToString() + " seconds");
+                        _debugListener.WriteLine("No data received from the Station after " + ts.Seconds.ToString() + " seconds");
                         throw new Exception("No data received from the Station after " + ts.Seconds.ToString() + " seconds");
                     }
                  }
             }
 
-            _serialListnener.WriteLine(returnedData);
-            _serialListnener.Flush();
+            _serialListener.WriteLine(returnedData);
+            _serialListener.Flush();
 
             // The override's result decides acknowledgement. SUCCESS (1) clears returnedData and
             // acknowledges, BAD_USER_CRC_ERROR (-1) throws, and any other value makes the method
@@ -432,7 +432,7 @@ namespace CyveVo
                 {
                     DateTime stop = DateTime.Now;
                     TimeSpan ts = stop.Subtract(start);
-                    _debugListnener.WriteLine("Bad user CRC");
+                    _debugListener.WriteLine("Bad user CRC");
                     throw new Exception("Bad user CRC");
                 }
             }
@@ -564,7 +564,7 @@ namespace CyveVo
             catch (Exception ex)
             {
                 retVal = false;
-                _debugListnener.WriteLine("Manual Reset of the base Station Failed\r\n" + ex.Message + Environment.NewLine + ex.Message);
+                _debugListener.WriteLine("Manual Reset of the base Station Failed\r\n" + ex.Message + Environment.NewLine + ex.Message);
             }
             
             return retVal;
@@ -591,14 +591,14 @@ namespace CyveVo
                 OnUpdate(30);
 
                 _serialPort.WriteToComPort("x");
-                _serialListnener.Write("x");
+                _serialListener.Write("x");
 
                 // Waits up to about 9 seconds for the "SI.92>" prompt before the reset is
                 // attempted.
                 if (!BaseResetSendandReceive())
                 {
                     retFailed = "No response after 8 seconds when sending 'x' char";
-                    _serialListnener.WriteLine("\r\nNo response after 8 seconds when sending 'x' char");
+                    _serialListener.WriteLine("\r\nNo response after 8 seconds when sending 'x' char");
 
                     return false;
                 }
@@ -609,7 +609,7 @@ namespace CyveVo
                 OnUpdate(60);
 
                 _serialPort.WriteLineToComPort("#FR");
-                _serialListnener.WriteLine("#FR");
+                _serialListener.WriteLine("#FR");
 
                 System.Threading.Thread.Sleep(100);
 
@@ -631,7 +631,7 @@ namespace CyveVo
                 OnUpdate(80);
 
                 _serialPort.WriteLineToComPort("#");
-                _serialListnener.WriteLine("#");
+                _serialListener.WriteLine("#");
 
                 if (!BaseResetSendandReceive())
                 {
@@ -642,12 +642,12 @@ namespace CyveVo
                 if (retFailed.Length > 0)
                 {
                     retVal = false;
-                    _debugListnener.WriteLine("Manual Reset of the base Station Failed\r\n" + retFailed + Environment.NewLine);
+                    _debugListener.WriteLine("Manual Reset of the base Station Failed\r\n" + retFailed + Environment.NewLine);
                 }
             }
             catch (Exception ex)
             {
-                _debugListnener.WriteLine("Manual Reset of the base Station Failed\r\n" + retFailed + Environment.NewLine + ex.Message);
+                _debugListener.WriteLine("Manual Reset of the base Station Failed\r\n" + retFailed + Environment.NewLine + ex.Message);
                 throw new Exception(ex.Message);
             }
             finally
@@ -681,7 +681,7 @@ namespace CyveVo
                     break;
                 default:
                     returnedMessage = "Unsupported baudrate " + speed;
-                    _debugListnener.WriteLine(returnedMessage);
+                    _debugListener.WriteLine(returnedMessage);
                     return retCheck;
             }
             try
@@ -692,7 +692,7 @@ namespace CyveVo
                 }
 
                 this._serialPort.WriteLineToComPort(send);
-                _debugListnener.WriteLine("Sending " + send + " command to the Station");
+                _debugListener.WriteLine("Sending " + send + " command to the Station");
 
                 // Waits up to about 5 seconds (50 polls at 100 ms) for the station to confirm the
                 // speed change.
@@ -707,7 +707,7 @@ namespace CyveVo
                         if (noResult.Contains(retvalidString))
                         {
                             retCheck = true;
-                            _serialListnener.WriteLine(noResult);
+                            _serialListener.WriteLine(noResult);
                             break;
                         }
                     }
@@ -717,7 +717,7 @@ namespace CyveVo
                 {
                     returnedMessage = retvalidString + " is missing from response.";
             
-                    _serialListnener.WriteLine(noResult);
+                    _serialListener.WriteLine(noResult);
                     throw new Exception(returnedMessage);
                 }
                 OnUpdate(50);
@@ -741,13 +741,13 @@ namespace CyveVo
             }
             catch (Exception ex)
             {
-                _debugListnener.WriteLine("Serial Change Speed of the Station to " + speed +" baud Failed \r\n" + Environment.NewLine + ex.Message);
+                _debugListener.WriteLine("Serial Change Speed of the Station to " + speed +" baud Failed \r\n" + Environment.NewLine + ex.Message);
             }
             finally
             {
                 CleanupSerial();
             }
-            _serialListnener.Flush();
+            _serialListener.Flush();
             // 100 is reported whether or not the change succeeded.
             OnUpdate(100);
             return retCheck;
@@ -792,13 +792,13 @@ namespace CyveVo
             }
             catch (Exception ex)
             {
-                _debugListnener.WriteLine("Unabled to determine baudrate \r\n" + Environment.NewLine + ex.Message );
+                _debugListener.WriteLine("Unabled to determine baudrate \r\n" + Environment.NewLine + ex.Message );
             }
             finally
             {
                 CleanupSerial();
             }
-            _serialListnener.WriteLine(response);
+            _serialListener.WriteLine(response);
 
             return retCheck;
         }
@@ -855,7 +855,7 @@ namespace CyveVo
                 {
                     if (retMessage.Contains("SI.92>"))
                     {
-                        _serialListnener.WriteLine("SI.92>");
+                        _serialListener.WriteLine("SI.92>");
                         retCheck = true;
                         break;
                     }
@@ -991,14 +991,14 @@ namespace CyveVo
         {
             try
             {
-                if (_serialListnener != null)
+                if (_serialListener != null)
                 {
-                    this._serialListnener.Dispose(); 
+                    this._serialListener.Dispose(); 
                 }
 
-                if (this._debugListnener != null)
+                if (this._debugListener != null)
                 {
-                    this._debugListnener.Dispose();
+                    this._debugListener.Dispose();
                 }
 
                 if (_serialPort != null)

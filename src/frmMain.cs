@@ -26,7 +26,7 @@ namespace CyveVo
         # region global private members
 
         SensorData.StationDataManager _stationManager;
-        TraceListener _debugListnener;
+        TraceListener _debugListener;
 
         private frmDebugWindow _debug = new frmDebugWindow();
         private frmSerialWindowView _serial = new frmSerialWindowView();
@@ -141,11 +141,11 @@ namespace CyveVo
             foreach (TraceListener tl in Trace.Listeners)
             {
                 if (tl.GetType().Name == "DebugTraceListener")
-                    _debugListnener = tl;
+                    _debugListener = tl;
             }
 
             //set up error manager
-            errorManager = new LogManager(_debugListnener);
+            errorManager = new LogManager(_debugListener);
 
             // Sensor data donwload
             _sensorDownload = new System.Timers.Timer();
@@ -349,7 +349,7 @@ namespace CyveVo
                 newinterval = timeUntilGo.TotalMilliseconds;
 
             // The logged figure is the interval rounded down to whole minutes.
-            _debugListnener.WriteLine("Station database listener set for every " + (int)(newinterval / 1000 / 60) + " minutes");
+            _debugListener.WriteLine("Station database listener set for every " + (int)(newinterval / 1000 / 60) + " minutes");
             // Sets the timer interval to  every n minutes;
             tmrStatusChecker.Interval = (int)newinterval;
 
@@ -373,7 +373,7 @@ namespace CyveVo
             }
 
             Console.WriteLine("Timer started - {0}", DateTime.Now);
-            _debugListnener.WriteLine("Station database last download check started");
+            _debugListener.WriteLine("Station database last download check started");
 
             try
             {
@@ -538,7 +538,7 @@ namespace CyveVo
                     if ((messageSummary.Length > 0) && (rm.WarningBoxEnabled == "On"))
                     {
 
-                            _debugListnener.WriteLine("$" + messageSummary);
+                            _debugListener.WriteLine("$" + messageSummary);
 
                         if ((_warnLastDownloadDate == null) || (_warnLastDownloadDate.IsDisposed))
                         {
@@ -565,7 +565,7 @@ namespace CyveVo
             }
             catch (Exception msgError)
             {
-                _debugListnener.WriteLine(msgError.Message);
+                _debugListener.WriteLine(msgError.Message);
                 SetTheStatusTimer();
             }
         }
@@ -668,7 +668,7 @@ namespace CyveVo
             try
             {
                 
-                _debugListnener.WriteLine("$Fast download process started");
+                _debugListener.WriteLine("$Fast download process started");
 
                 // Executed on Fast thread
                 if (_warningMessageBox.InvokeRequired)
@@ -710,14 +710,14 @@ namespace CyveVo
                 }
                 else
                 {
-                    _debugListnener.WriteLine("$Leaving fast download process");
+                    _debugListener.WriteLine("$Leaving fast download process");
                     _sensorDownload.Interval = GetTimeToNextHour();
                     if (!_sensorDownload.Enabled)
                         _sensorDownload.Enabled = true;
                     _isFastDownloadMode = false;
                 }
 
-                _debugListnener.Flush();
+                _debugListener.Flush();
             }
             catch (Exception msgError)
             {
@@ -789,7 +789,7 @@ namespace CyveVo
                 RegistryManager rm = new RegistryManager();
 
                 ee.ToEmailAddress = rm.FrostAlertMobilePhoneNumber;
-                _debugListnener.WriteLine("Sending email - text and voice messages");
+                _debugListener.WriteLine("Sending email - text and voice messages");
                 RunEmailWorker(ee);
             }
         }
@@ -810,7 +810,7 @@ namespace CyveVo
             String iv = String.Format("{0:T}", DateTime.Now.AddMilliseconds(interval));
             _fastDownload.Enabled = true;
             
-            _debugListnener.WriteLine("Continue in fast download mode, next download at " + iv);
+            _debugListener.WriteLine("Continue in fast download mode, next download at " + iv);
             UpdateStatusMessage(iv.ToString() + ", Fast Mode");
         }
 
@@ -861,7 +861,7 @@ namespace CyveVo
 
             if(ts.TotalMilliseconds < 0)
             {
-                _debugListnener.WriteLine("WARNING: NEGATIVE TIME TO NEXT DOWNLOAD CALCULATED!");
+                _debugListener.WriteLine("WARNING: NEGATIVE TIME TO NEXT DOWNLOAD CALCULATED!");
                 ts.Negate();
             }
 
@@ -904,7 +904,7 @@ namespace CyveVo
                              DeactiveWarningMessage();
                          }));
 
-                _debugListnener.WriteLine("$Download process started");
+                _debugListener.WriteLine("$Download process started");
                 UpdateStatusMessage("Data being downloaded");
 
                 // The clock-error list is shared by reference with the new manager and read later
@@ -930,7 +930,7 @@ namespace CyveVo
                 else
                 {
                     //shouldn't happen as created on app load up - but just in case
-                    errorManager = new LogManager(_debugListnener);
+                    errorManager = new LogManager(_debugListener);
                     errorManager.hoursBetweenEmails = Int32.Parse(rm.HoursBetweenEmails); ;
                     errorManager.maxWarningLogs = Int32.Parse(rm.MaxWarningsPerStation);
                     errorManager.maxStationDownloadHoursOut = Int32.Parse(rm.MaxHoursOutStationDownload);
@@ -1012,7 +1012,7 @@ namespace CyveVo
             }
             finally
             {
-                _debugListnener.WriteLine("$Download process finished");
+                _debugListener.WriteLine("$Download process finished");
 
                 if (_isRadioMode)
                 {
@@ -1024,7 +1024,7 @@ namespace CyveVo
                         _fastDownload.Interval = 61000;
                         String iv = String.Format("{0:T}", DateTime.Now.AddMilliseconds(_fastDownload.Interval));
                         Console.WriteLine("Fast download started, next download " + iv);
-                        _debugListnener.WriteLine("Fast mode, Next download " + iv);
+                        _debugListener.WriteLine("Fast mode, Next download " + iv);
                         UpdateStatusMessage(iv.ToString() + ", Fast Mode");
                         if (!_fastDownload.Enabled)
                             _fastDownload.Enabled = true;
@@ -1036,7 +1036,7 @@ namespace CyveVo
                 }
 
                 UpdateStatusMessage("");
-                _debugListnener.Flush();
+                _debugListener.Flush();
                 _isDownloading = false;
                 // This re-registers the manager for finalization, so a finalizer it defines can
                 // run again.
@@ -1514,11 +1514,11 @@ namespace CyveVo
 
                 if (_debug != null)
                 {
-                    _debugListnener.WriteLine("Windows is shutting down Cyvevo - goodbye");
+                    _debugListener.WriteLine("Windows is shutting down Cyvevo - goodbye");
                     _debug.SaveToFile(false);
                 }
 
-                ClearTraceListneners();
+                ClearTraceListeners();
             }
             else
             {
@@ -1551,17 +1551,17 @@ namespace CyveVo
 
                     if (_debug != null)
                     {
-                        _debugListnener.WriteLine("Cyvevo shutting down - goodbye");
+                        _debugListener.WriteLine("Cyvevo shutting down - goodbye");
                         _debug.SaveToFile(false);
                     }
 
 
-                    ClearTraceListneners();
+                    ClearTraceListeners();
                 }
             }
         }
 
-        private void ClearTraceListneners()
+        private void ClearTraceListeners()
         {
             _debug.Close();
             _serial.Close();

@@ -16,7 +16,7 @@ namespace CyveVo.Library
     {
         public event PortStatusChangedEventHandler _hasChanged;
         private SerialPort _sp = new SerialPort();
-        private TraceListener _serialListnener;
+        private TraceListener _serialListener;
 
         #region "Properties","Variables"
 		/// <summary>
@@ -139,7 +139,7 @@ namespace CyveVo.Library
             {
                 if (listener.GetType().Name == "SerialTraceListener")
                 {
-                    _serialListnener = listener;
+                    _serialListener = listener;
                 }
             }
 
@@ -185,7 +185,7 @@ namespace CyveVo.Library
                 try
                 {
                     _sp.Open();
-                    _serialListnener.WriteLine("COM Port - "+_sp.PortName+" Open");
+                    _serialListener.WriteLine("COM Port - "+_sp.PortName+" Open");
                     PortStatusChanged(EventArgs.Empty);
                 }
                 catch (Exception ex)
@@ -200,7 +200,7 @@ namespace CyveVo.Library
             if (_sp.IsOpen)
             {
                 _sp.Close();
-                _serialListnener.WriteLine("COM Port - " + _sp.PortName + " Closed");
+                _serialListener.WriteLine("COM Port - " + _sp.PortName + " Closed");
             }
         }
 
@@ -386,9 +386,9 @@ namespace CyveVo.Library
             {
                 try
                 {
-                    if (_serialListnener != null)
+                    if (_serialListener != null)
                     {
-                        _serialListnener.Dispose();
+                        _serialListener.Dispose();
                     }
                     
                     if (_sp != null)

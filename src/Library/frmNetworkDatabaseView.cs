@@ -15,7 +15,7 @@ namespace CyveVo.Library {
 		//Member variables
 		private string _station_db_con;
 		private SystemEnviromentManager.RegistryManager _systemSettings;
-		private System.Diagnostics.TraceListener _debugListnener;
+		private System.Diagnostics.TraceListener _debugListener;
 		private System.Collections.ArrayList _rowChangedList = new System.Collections.ArrayList();
 		private string _JET_OLEDB_CONNECTION = "Provider=Microsoft.Jet.OLEDB.4.0; data source=";
       
@@ -43,7 +43,7 @@ namespace CyveVo.Library {
 				// last one wins. The field stays null when none match.
 				if (item.GetType().Name == "DebugTraceListener")
 				{
-					_debugListnener = item;
+					_debugListener = item;
 				}
 			}
 		}
@@ -82,18 +82,18 @@ namespace CyveVo.Library {
 				} else {
 					MessageBox.Show("There is a problem with viewing the Station database.\r\nPlease check you have the latest database version" + Environment.NewLine + oleDbEx.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
-				if (_debugListnener != null) {
-					_debugListnener.Flush();
-					_debugListnener.WriteLine("Station Database Read Error\r\n" + oleDbEx.Message);
+				if (_debugListener != null) {
+					_debugListener.Flush();
+					_debugListener.WriteLine("Station Database Read Error\r\n" + oleDbEx.Message);
 				}
 			}
 
 			catch (Exception ex) 
 			{
 				MessageBox.Show("There is a problem with viewing the Station database.\r\nPlease check you have the latest database version" + Environment.NewLine + ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-				if (_debugListnener != null) {
-					_debugListnener.Flush();
-					_debugListnener.WriteLine("Station Database Read Error\r\n" + ex.Message);
+				if (_debugListener != null) {
+					_debugListener.Flush();
+					_debugListener.WriteLine("Station Database Read Error\r\n" + ex.Message);
 				}
 
 			}
@@ -154,7 +154,7 @@ namespace CyveVo.Library {
 			//ok lets clear things up清理一些东西
 			if (!e.Cancel) {
 				// The debug listener is the application's, still registered: let it go, do not dispose it.
-				_debugListnener = null;
+				_debugListener = null;
 			}
 		}
 		//-------------------------------------------------------------
@@ -433,9 +433,9 @@ namespace CyveVo.Library {
 				}
 			}
 
-            if (_debugListnener != null)
+            if (_debugListener != null)
             {
-                _debugListnener = null;
+                _debugListener = null;
             }
 
             if (_systemSettings != null)

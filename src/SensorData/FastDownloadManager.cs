@@ -56,7 +56,7 @@ namespace CyveVo.SensorData
 
         #region -> members
         private DatabaseControl _dataBase = new DatabaseControl();
-        private TraceListener _debugListnener = null;
+        private TraceListener _debugListener = null;
         private ArrayList _fieldStations = new ArrayList();
         private bool _doFastDownload = true;
         #endregion
@@ -87,7 +87,7 @@ namespace CyveVo.SensorData
                 // kept.
                 if (t.GetType().Name == "DebugTraceListener")
                 {
-                    _debugListnener = t;
+                    _debugListener = t;
                 }
             }
         }
@@ -125,7 +125,7 @@ namespace CyveVo.SensorData
                     {
                         foreach (DataBlock_FieldStationDownloadImmediate _fieldStationWithFrostAlarm in _fieldStationsWithFrostAlarm)
                         {
-                            _debugListnener.WriteLine("$Processing Station Radio Id - " + _fieldStationWithFrostAlarm.RadioID);
+                            _debugListener.WriteLine("$Processing Station Radio Id - " + _fieldStationWithFrostAlarm.RadioID);
                             this.OnUpdate("Processing Station Radio Id - " + _fieldStationWithFrostAlarm.RadioID);
                             DataBlock_FieldStationDownloadImmediate _downloadData = _worker.GetFieldStationDownloadImmediate(_fieldStationWithFrostAlarm.RadioID, frmMain.useCRCcomsMode(_fieldStationWithFrostAlarm.StationMinorVersion, useCRC));
                             // A station number of zero or less is taken as no reply, and that
@@ -142,7 +142,7 @@ namespace CyveVo.SensorData
                                 {
                                     if (this.SensorData_ForAquaflex(_downloadData))
                                     {
-                                        _debugListnener.WriteLine("Station Number - " + _downloadData.StationNumber + ", successfully written to Aquaflex database");
+                                        _debugListener.WriteLine("Station Number - " + _downloadData.StationNumber + ", successfully written to Aquaflex database");
                                     }
                                     else
                                     {
@@ -160,7 +160,7 @@ namespace CyveVo.SensorData
                     }
                     else
                     {
-                        _debugListnener.WriteLine("No field stations to fast download from");
+                        _debugListener.WriteLine("No field stations to fast download from");
                     }
                 }
             }
@@ -199,19 +199,19 @@ namespace CyveVo.SensorData
                         // Air temperature is held in tenths of a degree, so a stored value of -50
                         // is logged as -5.
                         double _tempValue = _sensorValue / 10d;
-                        _debugListnener.WriteLine("Station Number - " + data.StationNumber.ToString() + ", Air temp value = " + _tempValue.ToString());
+                        _debugListener.WriteLine("Station Number - " + data.StationNumber.ToString() + ", Air temp value = " + _tempValue.ToString());
                     }
                     else if (s == CONSTANTS.AQUAFLEX_SENSOR_TYPE_STATE_IMMEDIATE_1)
                     {
                         // Stored states are offset from the raw state: state 1 is raw plus 1 and
                         // state 2 is raw plus 3. A raw 0 is stored as 1 and 3.
                         _sensorValue = data.State1Value + 1;
-                        _debugListnener.WriteLine("State 1 value = " + _sensorValue.ToString());
+                        _debugListener.WriteLine("State 1 value = " + _sensorValue.ToString());
                     } 
                     else if(s == CONSTANTS.AQUAFLEX_SENSOR_TYPE_STATE_IMMEDIATE_2)
                     {
                         _sensorValue = data.State2Value + 3;
-                        _debugListnener.WriteLine("State 2 value = " + _sensorValue.ToString());
+                        _debugListener.WriteLine("State 2 value = " + _sensorValue.ToString());
                     }
                     int _aquaflexConfigLocationID = this.GetAquaflexConfigLocation(data.StationNumber, data.StationName, s, ref _soilType);
                     int _return = _dataBase.Create_OtherSensorData(data.StationNumber, _aquaflexConfigLocationID, s, _sensorTime, _sensorValue);
@@ -219,7 +219,7 @@ namespace CyveVo.SensorData
                     // as written.
                     if (_return == 2)
                     {
-                        _debugListnener.WriteLine("Duplicate sensor record already in the database, Date and Time: " + _sensorTime);
+                        _debugListener.WriteLine("Duplicate sensor record already in the database, Date and Time: " + _sensorTime);
                     }
                     if (_return > 0)
                         _isWritten = true;
@@ -232,8 +232,8 @@ namespace CyveVo.SensorData
                 // _isWritten. Every other error is rethrown with a new message.
                 if (E.Message == "duplicate records")
                 {
-                    _debugListnener.WriteLine("Trying to ADD duplicate sensor records to the Database");
-                    _debugListnener.WriteLine("For Station No " + data.StationNumber.ToString() + "Date and Time " + _sensorTime);
+                    _debugListener.WriteLine("Trying to ADD duplicate sensor records to the Database");
+                    _debugListener.WriteLine("For Station No " + data.StationNumber.ToString() + "Date and Time " + _sensorTime);
                 }
                 else
                 {
@@ -241,20 +241,20 @@ namespace CyveVo.SensorData
                     // which branch runs.
                     if (E.Message == EXCEPTION_MESSAGES.NO_AQUAFLEX_CONFIG_LOCATION)
                     {
-                        _debugListnener.WriteLine("No config location the in the Aquaflex database, Station No " + data.StationNumber.ToString() + "Date and Time " + _sensorTime);
-                        _debugListnener.WriteLine(E.Message);
+                        _debugListener.WriteLine("No config location the in the Aquaflex database, Station No " + data.StationNumber.ToString() + "Date and Time " + _sensorTime);
+                        _debugListener.WriteLine(E.Message);
                         throw new Exception(E.Message);
                     }
                     else
                     {
                         if (E.InnerException != null)
                         {
-                            _debugListnener.WriteLine(EXCEPTION_MESSAGES.AQUAFLEX_NO_DATA_WRITE + Environment.NewLine + E.Message);
+                            _debugListener.WriteLine(EXCEPTION_MESSAGES.AQUAFLEX_NO_DATA_WRITE + Environment.NewLine + E.Message);
                             throw new Exception(EXCEPTION_MESSAGES.AQUAFLEX_NO_DATA_WRITE + Environment.NewLine + E.Message);
                         }
                         else
                         {
-                            _debugListnener.WriteLine(EXCEPTION_MESSAGES.AQUAFLEX_NO_DATA_WRITE + Environment.NewLine + E.Message);
+                            _debugListener.WriteLine(EXCEPTION_MESSAGES.AQUAFLEX_NO_DATA_WRITE + Environment.NewLine + E.Message);
                             throw new Exception(EXCEPTION_MESSAGES.AQUAFLEX_NO_DATA_WRITE + Environment.NewLine + E.Message);
                         }
                     }
@@ -371,7 +371,7 @@ namespace CyveVo.SensorData
                                 _fieldStations.Add(station);
                                 _criticalMessage += " - an alert will been sent";
                             }
-                            _debugListnener.WriteLine(_criticalMessage);
+                            _debugListener.WriteLine(_criticalMessage);
                             return;
                         }
                     }
@@ -395,7 +395,7 @@ namespace CyveVo.SensorData
                                 _fieldStations.Add(station);
                                 _warningMessage += " - an alert will been sent";
                             }
-                            _debugListnener.WriteLine(_warningMessage);
+                            _debugListener.WriteLine(_warningMessage);
                             return;
                         }
                     }
@@ -410,7 +410,7 @@ namespace CyveVo.SensorData
                             // At or above the re-arm threshold both sent flags are cleared in the
                             // database, so the next critical or warning hit queues a new alert.
                             _dataBase.Update_FrostMonitor_ReArm(false, false, station.StationDatabaseID);
-                            _debugListnener.WriteLine("Station: " + station.StationName + " is equal or above the re-arm threshold");
+                            _debugListener.WriteLine("Station: " + station.StationName + " is equal or above the re-arm threshold");
                         }
                     }
                 }
@@ -422,7 +422,7 @@ namespace CyveVo.SensorData
                         if (data.AirTempValue >= _upper)
                         {
                             _doFastDownload = _doFastDownload;
-                            _debugListnener.WriteLine("Station: " + station.StationName + " is equal or above the upper threshold");
+                            _debugListener.WriteLine("Station: " + station.StationName + " is equal or above the upper threshold");
                         }
                     }
                 }
@@ -435,7 +435,7 @@ namespace CyveVo.SensorData
         {
             try
             {
-                this._debugListnener.Dispose();
+                this._debugListener.Dispose();
                 GC.ReRegisterForFinalize(this);
             }
             catch

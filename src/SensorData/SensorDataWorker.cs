@@ -1108,8 +1108,8 @@ namespace CyveVo.SensorData
                             DataRecords dr = new DataRecords();
                             System.Console.WriteLine("Received " + records.Length.ToString() + " records");
                     
-                    _debugListnener.Flush();
-                            _debugListnener.WriteLine("Received " + records.Length.ToString() + " records");
+                    _debugListener.Flush();
+                            _debugListener.WriteLine("Received " + records.Length.ToString() + " records");
 
                             for (int i = 0; i < records.Length; ++i)
                             {

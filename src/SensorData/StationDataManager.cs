@@ -22,7 +22,7 @@ namespace CyveVo.SensorData
     {
         public LogManager erManager;
 
-        private TraceListener _debugListnener;
+        private TraceListener _debugListener;
         public event ProcessComplete Completed;
 
         public event ProcessUpdate Updated;
@@ -52,7 +52,7 @@ namespace CyveVo.SensorData
             {
                 if (tl.GetType().Name == "DebugTraceListener")
                 {
-                    _debugListnener = tl;
+                    _debugListener = tl;
                 }
             }
         }
@@ -129,24 +129,24 @@ namespace CyveVo.SensorData
                             {
                                 _sensorDataWorker.NetworkSetting = _ns;
                                 _stationDataWorker.NetworkSetting = _ns;
-                                _debugListnener.WriteLine("$#Processing Network - " + _ns.NetworkName + ", " + _ns.NetworkCodeNumber);
+                                _debugListener.WriteLine("$#Processing Network - " + _ns.NetworkName + ", " + _ns.NetworkCodeNumber);
                                 LastNetworkReadName = _ns.NetworkName + ", " + _ns.NetworkCodeNumber;
                                 BeginDownload(manualDownload, stationNumber);
                             }
                             catch (Exception e)
                             {
-                                _debugListnener.WriteLine(e.Message);
+                                _debugListener.WriteLine(e.Message);
                             }
                         }
                         else
                         {
-                            _debugListnener.WriteLine("Invalid network settings for " + _ns.NetworkName + " please check and correct");
+                            _debugListener.WriteLine("Invalid network settings for " + _ns.NetworkName + " please check and correct");
                             // Invalid settings are recorded against the network with Set = false.
                             // The network is skipped.
                             _ns.Set = false;
                             _networkProcessLog.Add(_ns.NetworkCodeNumber, _ns);
                         }
-                        _debugListnener.WriteLine("$#Processing finished - " + _ns.NetworkName + ", " + _ns.NetworkCodeNumber);
+                        _debugListener.WriteLine("$#Processing finished - " + _ns.NetworkName + ", " + _ns.NetworkCodeNumber);
                     }
                     return;
                 }
@@ -190,13 +190,13 @@ namespace CyveVo.SensorData
                     }
                 }
                 string s = _dataBase.Read_AquaflexDatabaseVersion();
-                _debugListnener.WriteLine("Aquaflex database version " + s + " available");
+                _debugListener.WriteLine("Aquaflex database version " + s + " available");
                 ArrayList _fieldStationDetails = GetFieldStation(manualDownload, stationNumber);
                 if (_fieldStationDetails == null)
                 {
                     throw new Exception("Cyvevo encountered a problem in getting active stations");
                 }
-                _debugListnener.WriteLine(_fieldStationDetails.Count + " stations to download data from");
+                _debugListener.WriteLine(_fieldStationDetails.Count + " stations to download data from");
                 ProcessStations(_fieldStationDetails);
                 // Retry only happens when something failed. Any failures still left are filed per
                 // network in TCP/IP mode.
@@ -261,7 +261,7 @@ namespace CyveVo.SensorData
                                 }
                                 if (bsw.NewRoute(secondaryString, true))
                                 {
-                                    _debugListnener.WriteLine("$Automatic secondary to primary route transfer for Station Radio ID " + details.ElementAt(1));
+                                    _debugListener.WriteLine("$Automatic secondary to primary route transfer for Station Radio ID " + details.ElementAt(1));
                                 }
                             }
                         }
@@ -275,7 +275,7 @@ namespace CyveVo.SensorData
             }
             catch (Exception exception)
             {
-                _debugListnener.WriteLine(exception.Message);
+                _debugListener.WriteLine(exception.Message);
                 throw (new Exception(exception.Message));
             }
         }
@@ -506,7 +506,7 @@ namespace CyveVo.SensorData
             foreach (DataBlock_FieldStation fieldStation in fieldStations)
             {
                 OnUpdate("Connecting to Station " + fieldStation.StationNumber);
-                _debugListnener.WriteLine("$Processing Station - " + fieldStation.StationNumber);
+                _debugListener.WriteLine("$Processing Station - " + fieldStation.StationNumber);
                 _individualLog = new ArrayList();
                 _individualLog.Add(new LogEntry(fieldStation.StationDatabaseID));
                 _individualLog.Add(new LogEntry(fieldStation.StationNumber));
@@ -516,7 +516,7 @@ namespace CyveVo.SensorData
                     //Clears UpToDate flag
                     if (_dataBase.Update_FieldStation_UpToDate(fieldStation.StationDatabaseID, false) == -1)
                     {
-                        _debugListnener.WriteLine("Unable to clear the UpToDate flag in the Station Database");
+                        _debugListener.WriteLine("Unable to clear the UpToDate flag in the Station Database");
                     }
                     // After a successful download, the route counts are reset. The second argument
                     // is 1 for the retry pass and 0 for the first pass.
@@ -540,7 +540,7 @@ namespace CyveVo.SensorData
                             OnUpdate("Station - " + fieldStation.StationNumber.ToString() + " up to date");
                             if (_dataBase.Update_FieldStation_UpToDate(fieldStation.StationDatabaseID, true) == -1)
                             {
-                                _debugListnener.WriteLine("Unable to set the UpToDate flag in the Station Database to true");
+                                _debugListener.WriteLine("Unable to set the UpToDate flag in the Station Database to true");
                             }
                             // When logging has stopped, the code tries one restart and then
                             // re-checks with logging on, so the result of the restart is recorded.
@@ -552,16 +552,16 @@ namespace CyveVo.SensorData
                                     reason = " logging stopped ";
                                 }
                                 OnUpdate("Station - " + fieldStation.StationNumber.ToString() + reason + ": Auto-recovering");
-                                _debugListnener.WriteLine("$Attempt to restart logging/re-sync in progress for Station " + fieldStation.StationNumber + ", " + fieldStation.StationName + " following " + reason);
+                                _debugListener.WriteLine("$Attempt to restart logging/re-sync in progress for Station " + fieldStation.StationNumber + ", " + fieldStation.StationName + " following " + reason);
                                 ResumeLogging(fieldStation, secondTry);
                                 FieldStationStatusCheck(fieldStation, secondTry, out loggingStopped, out clockOutOfSync, true);
                                 if (loggingStopped || clockOutOfSync)
                                 {
-                                    _debugListnener.WriteLine("$Failed Automatic Logging Restart/Clock Re-sync for Station " + fieldStation.StationNumber + ", " + fieldStation.StationName);
+                                    _debugListener.WriteLine("$Failed Automatic Logging Restart/Clock Re-sync for Station " + fieldStation.StationNumber + ", " + fieldStation.StationName);
                                 }
                                 else
                                 {
-                                    _debugListnener.WriteLine("$Successuful Automatic Logging Restart/Clock Re-sync for Station " + fieldStation.StationNumber + ", " + fieldStation.StationName);
+                                    _debugListener.WriteLine("$Successuful Automatic Logging Restart/Clock Re-sync for Station " + fieldStation.StationNumber + ", " + fieldStation.StationName);
                                 }
                             }
                             if (!InsertBatteryVoltage_Aquaflex(fieldStation))
@@ -647,12 +647,12 @@ namespace CyveVo.SensorData
                             }
                         }
                     }
-                    _debugListnener.WriteLine(error);
+                    _debugListener.WriteLine(error);
                 }
                 finally
                 {
                     LogEntry errorSingle;
-                    _debugListnener.WriteLine("$Finished processing Station " + fieldStation.StationNumber + ", " + fieldStation.StationName);
+                    _debugListener.WriteLine("$Finished processing Station " + fieldStation.StationNumber + ", " + fieldStation.StationName);
                     // The worker's queued error entries are drained into this station's log every
                     // time, even on success.
                     while ((errorSingle = _sensorDataWorker.GetErrorMessageSingle()) != null)
@@ -710,19 +710,19 @@ namespace CyveVo.SensorData
                 if (record.Records == null)
                 {
                     string t = "No sensor data found to download for Station " + fieldStation.StationNumber + ", " + fieldStation.StationName;
-                    _debugListnener.WriteLine(t);
+                    _debugListener.WriteLine(t);
                     return true;
                 }
                 OnUpdate("Processing Station " + fieldStation.StationNumber + ", block " + concurrentResult);
                 //Check configration block CRC
-                _debugListnener.WriteLine("Checking record block CRC: " + record.ConfigBlockCRC + ", station CRC: " + fieldStation.ConfigCRC);
+                _debugListener.WriteLine("Checking record block CRC: " + record.ConfigBlockCRC + ", station CRC: " + fieldStation.ConfigCRC);
                 // A config block CRC that differs from the stored one means the station was
                 // reconfigured. The download stops so the data is not stored against the old
                 // channel layout.
                 if (record.ConfigBlockCRC != fieldStation.ConfigCRC)
                 {
                     //Change to CRC does not match the one in the database
-					_debugListnener.WriteLine("CRC does not the one in the database");
+					_debugListener.WriteLine("CRC does not the one in the database");
                     _individualLog.Add(new LogEntry(1));
                     return false;
                 }
@@ -734,7 +734,7 @@ namespace CyveVo.SensorData
                 {
                     if (DateTime.Compare(record.FormattedLastTime, ldt) < 0)
                     {
-                        _debugListnener.WriteLine("Download date earlier than the current date");
+                        _debugListener.WriteLine("Download date earlier than the current date");
                         _individualLog.Add(new LogEntry(30));
                         return false;
                     }
@@ -749,7 +749,7 @@ namespace CyveVo.SensorData
                         int _returnValue = _dataBase.UpdateFieldStation_LastRecordTime(fieldStation.RadioID, fieldStation.StationNumber.ToString(), record.FormattedLastTime);
                         if (_returnValue == -1)
                         {
-                            _debugListnener.WriteLine("Unable to update the Station Database with the last record time");
+                            _debugListener.WriteLine("Unable to update the Station Database with the last record time");
                             _individualLog.Add(new LogEntry(10));
                             return false;
                         }
@@ -759,14 +759,14 @@ namespace CyveVo.SensorData
                     }
                     else
                     {
-                        _debugListnener.WriteLine(fieldStation.StationName + " failed to send data to Aquaflex, record time " + record.FormattedLastTime);
+                        _debugListener.WriteLine(fieldStation.StationName + " failed to send data to Aquaflex, record time " + record.FormattedLastTime);
                         _individualLog.Add(new LogEntry(11));
                         return false;
                     }
                 }
                 catch (Exception exception)
                 {
-                    _debugListnener.WriteLine(exception.Message + "\r\nAborting the download process for Field Station\r\n" + fieldStation.StationName + " - Station No. " + fieldStation.StationNumber);
+                    _debugListener.WriteLine(exception.Message + "\r\nAborting the download process for Field Station\r\n" + fieldStation.StationName + " - Station No. " + fieldStation.StationNumber);
                     // Only database-insert failures are rethrown, so ProcessStations can log them
                     // as code 11. Other failures just return false.
                     if (exception.Message.Contains("Unable to add sensor data to Aquaflex database"))
@@ -814,7 +814,7 @@ namespace CyveVo.SensorData
             {
                 t = "Station " + fieldStation.StationNumber + ", failed to send battery voltage value to Aquaflex" + Environment.NewLine + "Error converting " + fieldStation.BatteryVoltage + " to a number";
             }
-            _debugListnener.WriteLine(t);
+            _debugListener.WriteLine(t);
             return true;
         }
 
@@ -843,7 +843,7 @@ namespace CyveVo.SensorData
                     if (log)
                     {
                         _individualLog.Add(new LogEntry(16));
-                        _debugListnener.WriteLine("$PC time and station time out-of-sync by " + integerVal + " minutes");
+                        _debugListener.WriteLine("$PC time and station time out-of-sync by " + integerVal + " minutes");
                         string message = "Station " + fieldStation.StationNumber + ", " + fieldStation.StationName + "PC time and station time are out-of-sync";
                         // frmMain's status check reads the list under this lock
                         lock (_stationClockOutError)
@@ -887,7 +887,7 @@ namespace CyveVo.SensorData
                 // An all-zero radio id reply is replaced with the stored radio id.
                 if (fieldStation.RadioID == "000000000000")
                 {
-                    _debugListnener.WriteLine("Station No. " + num + " returned a radio ID of zero");
+                    _debugListener.WriteLine("Station No. " + num + " returned a radio ID of zero");
                     fieldStation.RadioID = retRadioId;
                 }
                 if (fieldStation.StationDatabaseID != 0)
@@ -907,7 +907,7 @@ namespace CyveVo.SensorData
                 {
                     if (log)
                     {
-                        _debugListnener.WriteLine("Logging has stopped");
+                        _debugListener.WriteLine("Logging has stopped");
                         //Change to field station logging stopped
                         _individualLog.Add(new LogEntry(6));
                     }
@@ -923,7 +923,7 @@ namespace CyveVo.SensorData
                 {
                     if (!log)
                     {
-                        _debugListnener.WriteLine("The battery is low");
+                        _debugListener.WriteLine("The battery is low");
                     }
                 }
                 double lowBatt = 0;
@@ -933,7 +933,7 @@ namespace CyveVo.SensorData
                     {
                         if (!log)
                         {
-                            _debugListnener.WriteLine("The battery is low");
+                            _debugListener.WriteLine("The battery is low");
                         }
                     }
                 }
@@ -973,26 +973,26 @@ namespace CyveVo.SensorData
                 }
                 if (_returnValue == -1)
                 {
-                    _debugListnener.WriteLine("Unable to set Stations ACTIVE value to FALSE in the Station Database");
+                    _debugListener.WriteLine("Unable to set Stations ACTIVE value to FALSE in the Station Database");
                 }
                 if (result)
                 {
-                    _debugListnener.WriteLine(_activeRoutes.Count + " - active routes");
+                    _debugListener.WriteLine(_activeRoutes.Count + " - active routes");
                     _returnValue = _dataBase.Update_FieldStation_ActiveFlag(_activeRoutes, true);
                     if (_returnValue == -1)
                     {
-                        _debugListnener.WriteLine("Unable to set Stations All ACTIVE value to TRUE in the Station Database");
+                        _debugListener.WriteLine("Unable to set Stations All ACTIVE value to TRUE in the Station Database");
                         throw (new Exception("Unable to set Stations All ACTIVE value to TRUE in the Station Database\r\n"));
                     }
                 }
                 else
                 {
-                    _debugListnener.WriteLine("0 (Zero) active routes found - check the Base Station");
+                    _debugListener.WriteLine("0 (Zero) active routes found - check the Base Station");
                 }
             }
             catch (Exception exception)
             {
-                _debugListnener.WriteLine(exception.Message);
+                _debugListener.WriteLine(exception.Message);
                 throw (new Exception("ERROR: Retrieving Active Routes\r\n" + exception.Message));
             }
         }
@@ -1108,7 +1108,7 @@ namespace CyveVo.SensorData
                                                 // written and is taken off realRecordNum.
                                                 if (x == 2)
                                                 {
-                                                    _debugListnener.WriteLine(
+                                                    _debugListener.WriteLine(
                                                         "Duplicate Aquaflex1 sensor record already in the database, Date and Time: " +
                                                         identityString);
                                                     realRecordNum--;
@@ -1193,7 +1193,7 @@ namespace CyveVo.SensorData
                                                     Convert.ToDouble(records.Records[i]), value_22, soilType2);
                                                 if (x == 2)
                                                 {
-                                                    _debugListnener.WriteLine(
+                                                    _debugListener.WriteLine(
                                                         "Duplicate Aquaflex2 sensor record already in the database, Date and Time: " +
                                                         identityString);
                                                     realRecordNum--;
@@ -1285,7 +1285,7 @@ namespace CyveVo.SensorData
                                                     {
                                                         if (_dataBase.Update_FrostMonitor_ReArm(false, false, _fieldStation.StationDatabaseID) < 1)
                                                         {
-                                                            _debugListnener.WriteLine("$WARNING: Unable to re-set the re-arming flags for frost monitor for this station");
+                                                            _debugListener.WriteLine("$WARNING: Unable to re-set the re-arming flags for frost monitor for this station");
                                                         }
                                                         int kelvinLocalThreshold = 0;
                                                         bool success = Int32.TryParse(alertModeValue, out kelvinLocalThreshold);
@@ -1315,7 +1315,7 @@ namespace CyveVo.SensorData
                                         if (x7 == 2)
                                         {
                                             //duplicate records error
-                                            _debugListnener.WriteLine(
+                                            _debugListener.WriteLine(
                                                 "Duplicate AirTemp sensor record already in the database, Date and Time: " +
                                                 identityString);
                                             realRecordNum--;
@@ -1389,7 +1389,7 @@ namespace CyveVo.SensorData
                                         if (x8 == 2)
                                         {
                                             //duplicate records error
-                                            _debugListnener.WriteLine(
+                                            _debugListener.WriteLine(
                                                 "Duplicate Pulse 1 sensor record already in the database, Date and Time: " +
                                                 identityString);
                                             realRecordNum--;
@@ -1456,7 +1456,7 @@ namespace CyveVo.SensorData
                                         if (x9 == 2)
                                         {
                                             //duplicate records error
-                                            _debugListnener.WriteLine(
+                                            _debugListener.WriteLine(
                                                 "Duplicate Pulse 2 sensor record already in the database, Date and Time: " +
                                                 identityString);
                                             realRecordNum--;
@@ -1479,7 +1479,7 @@ namespace CyveVo.SensorData
                                         if (x10 == 2)
                                         {
                                             //duplicate records error
-                                            _debugListnener.WriteLine(
+                                            _debugListener.WriteLine(
                                                 "Duplicate State 1 sensor record already in the database, Date and Time: " +
                                                 identityString);
                                             realRecordNum--;
@@ -1502,7 +1502,7 @@ namespace CyveVo.SensorData
                                         if (x11 == 2)
                                         {
                                             //duplicate records error
-                                            _debugListnener.WriteLine(
+                                            _debugListener.WriteLine(
                                                 "Duplicate State 2 sensor record already in the database, Date and Time: " +
                                                 identityString);
                                             realRecordNum--;
@@ -1531,7 +1531,7 @@ namespace CyveVo.SensorData
                                         if (x12 == 2)
                                         {
                                             //duplicate records error
-                                            _debugListnener.WriteLine(
+                                            _debugListener.WriteLine(
                                                 "Duplicate Analog sensor record already in the database, Date and Time: " +
                                                 identityString);
                                             realRecordNum--;
@@ -1553,7 +1553,7 @@ namespace CyveVo.SensorData
                                         if (x13 == 2)
                                         {
                                             //duplicate records error
-                                            _debugListnener.WriteLine(
+                                            _debugListener.WriteLine(
                                                 "Duplicate HydroLogger sensor record already in the database, Date and Time: " +
                                                 identityString);
                                             realRecordNum--;
@@ -1587,7 +1587,7 @@ namespace CyveVo.SensorData
                                         if (x14 == 2)
                                         {
                                             //duplicate records error
-                                            _debugListnener.WriteLine(
+                                            _debugListener.WriteLine(
                                                 "Duplicate Well Depth record already in the database, Date and Time: " +
                                                 identityString);
                                             realRecordNum--;
@@ -1622,7 +1622,7 @@ namespace CyveVo.SensorData
                                         if (x15 == 2)
                                         {
                                             //duplicate records error
-                                            _debugListnener.WriteLine(
+                                            _debugListener.WriteLine(
                                                 "Duplicate Pulse 3 sensor record already in the database, Date and Time: " +
                                                 identityString);
                                             realRecordNum--;
@@ -1657,7 +1657,7 @@ namespace CyveVo.SensorData
                                         if (x16 == 2)
                                         {
                                             //duplicate records error
-                                            _debugListnener.WriteLine(
+                                            _debugListener.WriteLine(
                                                 "Duplicate Pulse 4 sensor record already in the database, Date and Time: " +
                                                 identityString);
                                             realRecordNum--;
@@ -1679,7 +1679,7 @@ namespace CyveVo.SensorData
                                         if (x17 == 2)
                                         {
                                             //duplicate records error
-                                            _debugListnener.WriteLine(
+                                            _debugListener.WriteLine(
                                                 "Duplicate State 3 sensor record already in the database, Date and Time: " +
                                                 identityString);
                                             realRecordNum--;
@@ -1701,7 +1701,7 @@ namespace CyveVo.SensorData
                                         if (x18 == 2)
                                         {
                                             //duplicate records error
-                                            _debugListnener.WriteLine(
+                                            _debugListener.WriteLine(
                                                 "Duplicate State 4 sensor record already in the database, Date and Time: " +
                                                 identityString);
                                             realRecordNum--;
@@ -1730,7 +1730,7 @@ namespace CyveVo.SensorData
                                         if (x19 == 2)
                                         {
                                             //duplicate records error
-                                            _debugListnener.WriteLine("Duplicate " + _dataBase._SENSOR_TYPES[c + 3] +
+                                            _debugListener.WriteLine("Duplicate " + _dataBase._SENSOR_TYPES[c + 3] +
                                                                       " sensor record already in the database, Date and Time: " +
                                                                       identityString);
                                             realRecordNum--;
@@ -1753,7 +1753,7 @@ namespace CyveVo.SensorData
                                         if (x20 == 2)
                                         {
                                             //duplicate records error
-                                            _debugListnener.WriteLine(
+                                            _debugListener.WriteLine(
                                                 "Duplicate Air Flow sensor record already in the database, Date and Time: " +
                                                 identityString);
                                             realRecordNum--;
@@ -1779,9 +1779,9 @@ namespace CyveVo.SensorData
                             // rather than stopping the block.
                             if (exception.Message == "duplicate records")
                             {
-                                _debugListnener.WriteLine("Trying to ADD duplicate sensor records to the Database");
-                                _debugListnener.WriteLine("For Station No " + _fieldStation.StationNumber);
-                                _debugListnener.WriteLine("Date and Time " + identityString);
+                                _debugListener.WriteLine("Trying to ADD duplicate sensor records to the Database");
+                                _debugListener.WriteLine("For Station No " + _fieldStation.StationNumber);
+                                _debugListener.WriteLine("Date and Time " + identityString);
                                 result = true;
                             }
                             else
@@ -1816,7 +1816,7 @@ namespace CyveVo.SensorData
             }
             catch (Exception exception)
             {
-                _debugListnener.WriteLine("Unable to add sensor data to Aquaflex database" + Environment.NewLine +
+                _debugListener.WriteLine("Unable to add sensor data to Aquaflex database" + Environment.NewLine +
                                           exception.Message);
                 realRecordNum--;
                 return false;
@@ -1826,17 +1826,17 @@ namespace CyveVo.SensorData
                 // The summary is logged whether the method succeeded or failed.
                 if (recordswritten > 0)
                 {
-                    _debugListnener.WriteLine(recordswritten + " records written to Aquaflex database");
+                    _debugListener.WriteLine(recordswritten + " records written to Aquaflex database");
                 }
                 else
                 {
                     if (frostTrigger)
                     {
-                        _debugListnener.WriteLine("No record written to Aquaflex database, because it doesn't write if it's 999");
+                        _debugListener.WriteLine("No record written to Aquaflex database, because it doesn't write if it's 999");
                     }
                     else
                     {
-                        _debugListnener.WriteLine("No record written to Aquaflex database");
+                        _debugListener.WriteLine("No record written to Aquaflex database");
                     }
                 }
             }
@@ -1967,9 +1967,9 @@ namespace CyveVo.SensorData
         {
             try
             {
-                if (_debugListnener != null)
+                if (_debugListener != null)
                 {
-                    _debugListnener.Dispose();
+                    _debugListener.Dispose();
                 }
                 GC.ReRegisterForFinalize(this);
             }
