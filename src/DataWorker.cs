@@ -468,7 +468,7 @@ namespace CyveVo
         /// <returns></returns>
         protected virtual Int32 DecodeDataManager(string dataBlock, string command)
         {
-            return 1;
+            return SUCCESS;
         }
 
         /// <summary>

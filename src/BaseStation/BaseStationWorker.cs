@@ -463,8 +463,8 @@ namespace CyveVo.BaseStation
             }
 
             //  V2.18 Data manager now returns boolean result.  Return 1 for true, zero for false
-            if(result) return 1;
-            else return 0;
+            if(result) return SUCCESS;
+            else return GENERIC_ERROR;
         }
         //  ========================================================================
         private bool Decode_ActiveDetails(string dataBlock)

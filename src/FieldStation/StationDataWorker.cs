@@ -678,7 +678,7 @@ namespace CyveVo.FieldStation
             {
                 // -1 marks a rejected reply, 1 a decoded reply and 0 a failed decode. Commands
                 // with no case here also give 0.
-                return -1;
+                return BAD_USER_CRC_ERROR;
             }
 
             // Determine which command was sent and decode the response
@@ -729,9 +729,9 @@ namespace CyveVo.FieldStation
             }
 
             if (decodeSuccessful)
-                return 1;
+                return SUCCESS;
             else
-                return 0;
+                return GENERIC_ERROR;
         }
 
         
