@@ -153,7 +153,7 @@ namespace CyveVo.BaseStation
             try
             {
                 //  V3.30 Corruption after code update.  Use old "send and receive" command for TalkTo
-                if (SendAndReceive("#", "", true))
+                if (SendAndReceive(_COMMAND_STATION_TYPE, "", true))
                 {
                     result = result && true;
                     OnUpdate(80);
@@ -456,7 +456,7 @@ namespace CyveVo.BaseStation
                     OnUpdate(50);
                     result = StationOK_Response(dataBlock);
                     break;
-                case "#":
+                case _COMMAND_STATION_TYPE:
                     //  V3.30 Corruption after code update.  Use old "send and receive" command for TalkTo
                     result = Decode_StationType(dataBlock);
                     break;
