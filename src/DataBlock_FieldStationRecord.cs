@@ -45,9 +45,8 @@ namespace CyveVo
         {
             get 
             {
-               DateTime justDate = new DateTime();
                 // now convert the string back into a double
-                justDate = DateTime.FromOADate(Convert.ToDouble(this._lastTime.Substring(0, 5)));
+               DateTime justDate = DateTime.FromOADate(Convert.ToDouble(this._lastTime.Substring(0, 5)));
                 string finalDate = (String.Format("{0:yyyy/MM/dd}", justDate)) +" "+ this._lastTime.Substring(6, 5);
                 return Convert.ToDateTime(finalDate);
             }

@@ -913,7 +913,7 @@ namespace CyveVo
                 // InvalidCastException. Each element is treated as one byte.
                 foreach (Int32 items in frame)
                 {
-                    CRC = CRC ^ Convert.ToInt32(items);
+                    CRC = CRC ^ items;
                     int i = 0;
                     for (; i < 8; i++)
                     {
@@ -945,8 +945,7 @@ namespace CyveVo
            {
                Int32 a = Convert.ToInt32(data.Substring(start, 2), 16);
                Int32 b = Convert.ToInt32(data.Substring(start + 2, 2), 16);
-               Int16 x = (Int16)(a + 256 * b);
-               return x;
+               return (Int16)(a + 256 * b);
            }
            catch 
            {
@@ -965,8 +964,7 @@ namespace CyveVo
 
             Int32 a = Convert.ToInt32(data.Substring(start, 2), 16);
             Int32 b = Convert.ToInt32(data.Substring(start + 2, 2), 16);
-            Int32 x = (Int32)(a + 256 * b);
-            return x;
+            return a + 256 * b;
            }
            catch
            {

@@ -68,7 +68,7 @@ namespace CyveVo.BaseStation
                         // and below 8. For "2.10" it is 10, so #RA is sent. If parsing fails,
                         // major is 0 and #RA is skipped.
                         int major;
-                        int.TryParse(decoded[1].ToString(), out major);
+                        int.TryParse(decoded[1], out major);
                         if (major < 8)
                         {
                             // An empty serial keeps [2] present for callers. The break ends the

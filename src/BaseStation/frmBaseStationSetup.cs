@@ -471,16 +471,16 @@ namespace CyveVo.BaseStation
                                 {
                                     // The command is the node count followed by the nodes, e.g. "2
                                     // 0123456789AB 0123456789CD".
-                                    bWorker.NewRoute((current.Trim().Split(' ').Count() + " " + @current.Trim()), false);
+                                    bWorker.NewRoute((current.Trim().Split(' ').Count() + " " + current.Trim()), false);
                                 }
                                 else
                                 {
-                                    bWorker.NewSecondaryRoute((current.Trim().Split(' ').Count() + " " + @current.Trim()), false);
+                                    bWorker.NewSecondaryRoute((current.Trim().Split(' ').Count() + " " + current.Trim()), false);
                                 }
                                 // Each line adds an equal share of 100, e.g. 3 lines give 33, 66
                                 // and then 100 after truncation. Floating-point sums can slightly
                                 // pass 100, which updateProgressBar clamps.
-                                value = value + (100.0/ (double) lineNumber);
+                                value = value + (100.0/ lineNumber);
                                 updateProgressBar((int)value);
                             }
                         }

@@ -868,7 +868,7 @@ namespace CyveVo.FieldStation
                     _fieldStation.PulseInput2Vol = HexStringDecoder_TwoBytes_Unsigned(49, dataBlock);
                     // The network ID is sent as the hex code of a single character, so "41"
                     // becomes "A".
-                    _fieldStation.NetworkID = Char.ConvertFromUtf32(Convert.ToInt32(dataBlock.Substring(53, 2), 16)).ToString();
+                    _fieldStation.NetworkID = Char.ConvertFromUtf32(Convert.ToInt32(dataBlock.Substring(53, 2), 16));
 
                     if (_fieldStation.ConfigVersion > 2)
                     {
@@ -877,7 +877,7 @@ namespace CyveVo.FieldStation
                     }
                     if (_fieldStation.ConfigVersion > 3)
                     {
-                        _fieldStation.NetworkID2 = Char.ConvertFromUtf32(Convert.ToInt32(dataBlock.Substring(59, 2), 16)).ToString();
+                        _fieldStation.NetworkID2 = Char.ConvertFromUtf32(Convert.ToInt32(dataBlock.Substring(59, 2), 16));
                         // The eight hex digits are the raw bits of a 32-bit float, reinterpreted
                         // and not converted; for example "3F800000" gives 1.0.
                         uint analogZero = uint.Parse(dataBlock.Substring(61, 8), NumberStyles.AllowHexSpecifier);
@@ -1051,7 +1051,7 @@ namespace CyveVo.FieldStation
 
             if (matchFind.Success)
             {
-                dataBlock = Convert.ToString(dataBlock.Substring(matchFind.Index, 11));
+                dataBlock = dataBlock.Substring(matchFind.Index, 11);
 
                 _fieldStation.StationTime = dataBlock;
 
@@ -1138,7 +1138,7 @@ namespace CyveVo.FieldStation
                 // least that far or Substring throws. The offsets assume a two-digit first field,
                 // a five-character voltage and six-digit serials, for example "01 12.50 123456
                 // 654321 B L 0123456789AB" followed by one more character.
-                dataBlock = Convert.ToString(dataBlock.Substring(matchFind.Index, 40));
+                dataBlock = dataBlock.Substring(matchFind.Index, 40);
 
                 _fieldStation.BatteryVoltage = dataBlock.Substring(3, 5);
                 _fieldStation.AquaflexSN1 = Convert.ToInt32(dataBlock.Substring(9, 6));
