@@ -615,13 +615,13 @@ namespace CyveVo
 
                 // The current baud rate is saved before disposing, so the port is rebuilt at the
                 // same speed after the restart.
-                string returnMessage= _serialPort.BaudRate;
+                string baudRate= _serialPort.BaudRate;
                 _serialPort.Dispose();
 
                 // Gives the station 10 seconds to restart while the port is released.
                 System.Threading.Thread.Sleep(10000);
 
-                this._serialPort = new Library.CyveVoPorter(returnMessage);
+                this._serialPort = new Library.CyveVoPorter(baudRate);
 
                 if (_serialPort.IsSerialPortOpen == false)
                 {
@@ -663,8 +663,8 @@ namespace CyveVo
             string returnedMessage = "";
             
             String send;
-            string retvalidString = null;   
-            string noResult= null; 
+            string expectedReply = null;   
+            string response= null; 
             bool retCheck = false;
 
             // Only 115200 and 9600 are supported. Any other value is logged and returns false
@@ -673,11 +673,11 @@ namespace CyveVo
             {
                 case ("115200"):
                     send = _COMMAND_HS;
-                    retvalidString = "Changing to 115,200 baud";
+                    expectedReply = "Changing to 115,200 baud";
                     break;
                 case ("9600"):
                     send = _COMMAND_LS;
-                    retvalidString = "Changing to 9600 baud";
+                    expectedReply = "Changing to 9600 baud";
                     break;
                 default:
                     returnedMessage = "Unsupported baudrate " + speed;
@@ -700,14 +700,14 @@ namespace CyveVo
                 {
                     System.Threading.Thread.Sleep(100);
 
-                    noResult = this._serialPort.ComReturnData_String;
+                    response = this._serialPort.ComReturnData_String;
 
-                    if (noResult != null)
+                    if (response != null)
                     {
-                        if (noResult.Contains(retvalidString))
+                        if (response.Contains(expectedReply))
                         {
                             retCheck = true;
-                            _serialListener.WriteLine(noResult);
+                            _serialListener.WriteLine(response);
                             break;
                         }
                     }
@@ -715,9 +715,9 @@ namespace CyveVo
 
                 if (!retCheck)
                 {
-                    returnedMessage = retvalidString + " is missing from response.";
+                    returnedMessage = expectedReply + " is missing from response.";
             
-                    _serialListener.WriteLine(noResult);
+                    _serialListener.WriteLine(response);
                     throw new Exception(returnedMessage);
                 }
                 OnUpdate(50);
