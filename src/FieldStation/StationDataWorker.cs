@@ -742,7 +742,7 @@ namespace CyveVo.FieldStation
         {
             bool success = false;
  
-            char colon_char = '*';
+            char routeSeparator = '*';
 
             // The pattern matches one or more entries of '*' followed by exactly twelve upper-case
             // hex digits, for example "*0123456789AB*00112233AABB". Only the first such run in the
@@ -758,13 +758,13 @@ namespace CyveVo.FieldStation
 
                     // Splitting on '*' gives an empty first piece; the length check drops it and
                     // keeps only the twelve-character route IDs.
-                    string[] Array = dataBlock.Split(colon_char);
+                    string[] pieces = dataBlock.Split(routeSeparator);
 
                     // The list is replaced only when a match is found; if the reply has no routes,
                     // the previous list stays and false is returned.
                     _activeFieldStation = new ArrayList();
 
-                    foreach (string activeFieldStation in Array)
+                    foreach (string activeFieldStation in pieces)
                     {
                         if (activeFieldStation.Length == 12)
                         {
