@@ -790,7 +790,7 @@ namespace CyveVo.FieldStation
         private bool Decode_ConfigBlock(string dataBlock)
         {
             bool success = false;
-            int char_count = 0;
+            int frameLength = 0;
 
             // A config reply is '*', the body, '!' and a two-hex-digit checksum. Text around that
             // frame is ignored.
@@ -819,17 +819,17 @@ namespace CyveVo.FieldStation
                 switch (_fieldStation.ConfigVersion)
                 {
                     case 3:
-                        char_count = 62;
+                        frameLength = 62;
                         break;
                     case 4:
-                        char_count = 80;
+                        frameLength = 80;
                         break;
                     default:
-                        char_count = 58;
+                        frameLength = 58;
                         break;
                 }
 
-                if (char_count == 0)
+                if (frameLength == 0)
                 {
                     throw new Exception("Config version could not be found\n");
                 }
@@ -839,14 +839,14 @@ namespace CyveVo.FieldStation
                 // The checksum sums every character before the checksum itself, including '*' and
                 // '!', modulo 256. For a version 4 frame that is characters 0-77, compared with
                 // the hex at 78-79.
-                char[] charArray = dataBlock.ToCharArray(0, (char_count - 2));
+                char[] charArray = dataBlock.ToCharArray(0, (frameLength - 2));
 
                 foreach (char character in charArray)
                 {
                     checkSum += Convert.ToInt32(character);
                 }
 
-                if (((checkSum % 256) == Convert.ToInt32(dataBlock.Substring(char_count - 2, 2), 16)) || is513)
+                if (((checkSum % 256) == Convert.ToInt32(dataBlock.Substring(frameLength - 2, 2), 16)) || is513)
                 {
                     // Fixed offsets: station number 3-6, logging interval 7-10, channels in use
                     // 11-12, sixteen two-digit channel codes 13-44, pulse volumes 45-48 and 49-52,
@@ -881,23 +881,23 @@ namespace CyveVo.FieldStation
                         // The eight hex digits are the raw bits of a 32-bit float, reinterpreted
                         // and not converted; for example "3F800000" gives 1.0.
                         uint analogZero = uint.Parse(dataBlock.Substring(61, 8), NumberStyles.AllowHexSpecifier);
-                        byte[] stanbytes;
-                        stanbytes = BitConverter.GetBytes(analogZero);
-                        _fieldStation.AnalogZero = BitConverter.ToSingle(stanbytes, 0);
+                        byte[] floatBytes;
+                        floatBytes = BitConverter.GetBytes(analogZero);
+                        _fieldStation.AnalogZero = BitConverter.ToSingle(floatBytes, 0);
                         // The same 8-digit slot holds either the analog maximum or the well sensor
                         // depth, depending on whether any channel code is 14. Encode_ConfigBlock
                         // uses the same rule, so both sides must agree.
                         if (Array.IndexOf(channels, 14) < 0)
                         {
                             uint analogMax = uint.Parse(dataBlock.Substring(69, 8), NumberStyles.AllowHexSpecifier);
-                            stanbytes = BitConverter.GetBytes(analogMax);
-                            _fieldStation.AnalogMax = BitConverter.ToSingle(stanbytes, 0);
+                            floatBytes = BitConverter.GetBytes(analogMax);
+                            _fieldStation.AnalogMax = BitConverter.ToSingle(floatBytes, 0);
                         }
                         else
                         {
                             uint wellDepth = uint.Parse(dataBlock.Substring(69, 8), NumberStyles.AllowHexSpecifier);
-                            stanbytes = BitConverter.GetBytes(wellDepth);
-                            _fieldStation.WellSensorDepth = BitConverter.ToSingle(stanbytes, 0);
+                            floatBytes = BitConverter.GetBytes(wellDepth);
+                            _fieldStation.WellSensorDepth = BitConverter.ToSingle(floatBytes, 0);
                         }
                     }
 
@@ -988,24 +988,24 @@ namespace CyveVo.FieldStation
                     dataBlock += string.Format("{0:X2}", Char.ConvertToUtf32(fieldStation.NetworkID2, 0));
                 else
                     dataBlock += string.Format("{0:X2}", 0);
-                byte[] stanbytes;
-                int stanint;
+                byte[] floatBytes;
+                int floatBits;
                 // The float's bit pattern is written as eight hex digits, which mirrors the
                 // decoding in Decode_ConfigBlock.
-                stanbytes = BitConverter.GetBytes(fieldStation.AnalogZero);
-                stanint = BitConverter.ToInt32(stanbytes, 0);
-                dataBlock += string.Format("{0:X8}", stanint);
+                floatBytes = BitConverter.GetBytes(fieldStation.AnalogZero);
+                floatBits = BitConverter.ToInt32(floatBytes, 0);
+                dataBlock += string.Format("{0:X8}", floatBits);
                 if (Array.IndexOf(fieldStation.Channels, 14) < 0)
                 {
-                    stanbytes = BitConverter.GetBytes(fieldStation.AnalogMax);
-                    stanint = BitConverter.ToInt32(stanbytes, 0);
-                    dataBlock += string.Format("{0:X8}", stanint);
+                    floatBytes = BitConverter.GetBytes(fieldStation.AnalogMax);
+                    floatBits = BitConverter.ToInt32(floatBytes, 0);
+                    dataBlock += string.Format("{0:X8}", floatBits);
                 }
                 else
                 {
-                    stanbytes = BitConverter.GetBytes(fieldStation.WellSensorDepth);
-                    stanint = BitConverter.ToInt32(stanbytes, 0);
-                    dataBlock += string.Format("{0:X8}", stanint);
+                    floatBytes = BitConverter.GetBytes(fieldStation.WellSensorDepth);
+                    floatBits = BitConverter.ToInt32(floatBytes, 0);
+                    dataBlock += string.Format("{0:X8}", floatBits);
                 }
             }
             // The CRC is taken over the body before framing, matching the range used when
