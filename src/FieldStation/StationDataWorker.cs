@@ -327,7 +327,7 @@ namespace CyveVo.FieldStation
         /// Method for working in a separate thread to get the Field Station information
         /// Including the '#DC', '#DE', '#RT', and '#VE' blocks in the process
         /// </summary>
-        public void ReadAllFieldStationDetailsThread(object radioID)
+        public void ReadAllFieldStationDetailsThread(object args)
         {
             // The caller must pass a string[] of radio ID, useCRC and secondTry, where the last
             // two must parse as bool. A wrong type or length ends up in _errorMessage.
@@ -335,7 +335,7 @@ namespace CyveVo.FieldStation
 
             try
             {
-                string[] values = (string[])radioID;
+                string[] values = (string[])args;
                 this.ReadAllFieldStationDetails(values[0],bool.Parse(values[1]), bool.Parse(values[2]));
             }
             catch (Exception ex)
