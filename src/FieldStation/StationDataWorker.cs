@@ -422,7 +422,7 @@ namespace CyveVo.FieldStation
                             {
                                 // With secondTry, "#SE" is sent before every attempt, and its own
                                 // result is ignored.
-                                this.SendAndReceive("#SE", radioID, true);
+                                this.SendAndReceive(_COMMAND_SE, radioID, true);
                             }
 
                             if (this.SendAndReceive(command, radioID, true))
@@ -616,7 +616,7 @@ namespace CyveVo.FieldStation
                             {
                                 // Here "#SE" is sent with the full data block as its argument,
                                 // unlike the read path, which passes only the radio ID.
-                                this.SendAndReceive("#SE", dataBlock, true);
+                                this.SendAndReceive(_COMMAND_SE, dataBlock, true);
                             }
 
                             if (this.SendAndReceive(command, dataBlock, true))
