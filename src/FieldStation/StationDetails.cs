@@ -276,9 +276,9 @@ namespace CyveVo.FieldStation
                     System.Windows.Forms.MessageBox.Show(_stationManager._errorMessage + "  Unable to write to station", "Problem", MessageBoxButtons.OK);
                 }
             }
-            catch (Exception alFinishedRead)
+            catch (Exception ex)
             {
-                System.Windows.Forms.MessageBox.Show(alFinishedRead.Message, "Station Data Write Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                System.Windows.Forms.MessageBox.Show(ex.Message, "Station Data Write Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 bReadSuccess = false;
             }
             finally
@@ -370,9 +370,9 @@ namespace CyveVo.FieldStation
                         }
                     }
                 }
-                catch (Exception alBtnWrite)
+                catch (Exception ex)
                 {
-                    System.Windows.Forms.MessageBox.Show(alBtnWrite.Message, "Station Data Write Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    System.Windows.Forms.MessageBox.Show(ex.Message, "Station Data Write Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
                     if (_oThread != null)
                     {
@@ -542,9 +542,9 @@ namespace CyveVo.FieldStation
                     _taskInProgress = READ_IN_PROGRESS;
                     btn_Read.Text = read_btn_CANCEL;
                 }
-                catch (Exception alBtnRead)
+                catch (Exception ex)
                 {
-                    System.Windows.Forms.MessageBox.Show(alBtnRead.Message, "Station Data Read Error", MessageBoxButtons.OK);
+                    System.Windows.Forms.MessageBox.Show(ex.Message, "Station Data Read Error", MessageBoxButtons.OK);
 
                     if (_oThread != null)
                     {
