@@ -244,7 +244,7 @@ namespace CyveVo.FieldStation
 
         private void finishedWrite()
         {
-            bool bReadSuccess = false;
+            bool bWriteSuccess = false;
 
             try
             {
@@ -269,7 +269,7 @@ namespace CyveVo.FieldStation
                     }
 
                     updateProgressBar(100);
-                    bReadSuccess = true;
+                    bWriteSuccess = true;
                 }
                 else
                 {
@@ -279,7 +279,7 @@ namespace CyveVo.FieldStation
             catch (Exception ex)
             {
                 System.Windows.Forms.MessageBox.Show(ex.Message, "Station Data Write Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                bReadSuccess = false;
+                bWriteSuccess = false;
             }
             finally
             {
@@ -287,7 +287,7 @@ namespace CyveVo.FieldStation
                 // successful write. A failed write keeps the user's entries.
                 if (_cachedFormInfo)
                 {
-                    if (bReadSuccess)
+                    if (bWriteSuccess)
                     {
                         ClearForm();
 
