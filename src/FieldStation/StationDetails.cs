@@ -334,7 +334,7 @@ namespace CyveVo.FieldStation
                 
                 try
                 {
-                    _cachedFormInfo = VaildateForm();
+                    _cachedFormInfo = ValidateForm();
 
                     if (_cachedFormInfo)
                     {
@@ -685,7 +685,7 @@ namespace CyveVo.FieldStation
             this.Refresh();
         }
 
-        private bool VaildateForm()
+        private bool ValidateForm()
         {
             string errorState = "";
             bool isOk = true;
@@ -1427,7 +1427,7 @@ namespace CyveVo.FieldStation
         private void txtSensorDepth_KeyDown(object sender, KeyEventArgs e)
         {
             // Key codes 65 to 90 are the letters A to Z in Keys. Pasted text is not filtered here,
-            // so Validating and VaildateForm parse the text again.
+            // so Validating and ValidateForm parse the text again.
             if ((e.KeyValue > 64) && (e.KeyValue < 91))
             {
                 e.SuppressKeyPress = true;
@@ -1518,7 +1518,7 @@ namespace CyveVo.FieldStation
         }
         private void ValidatePulseInput(TextBox tb, ComboBox combox)
         {
-            // Empty text passes here. VaildateForm rejects it when the pulse input is ticked.
+            // Empty text passes here. ValidateForm rejects it when the pulse input is ticked.
             if (tb.Text.Length > 0)
             {
                 bool isSuccess;
