@@ -51,7 +51,7 @@ namespace CyveVo.FieldStation
         string _radioID;
         int _taskInProgress;
         string _cacheRadioID;
-        bool _cachedFormInfo;
+        bool _formValidated;
         private QuickUtilities Utilities = new QuickUtilities();
         System.Threading.Thread _oThread;
         private bool _isTCP_IPMode;
@@ -285,7 +285,7 @@ namespace CyveVo.FieldStation
             {
                 // The form is cleared and the station list reloaded only after a validated,
                 // successful write. A failed write keeps the user's entries.
-                if (_cachedFormInfo)
+                if (_formValidated)
                 {
                     if (bWriteSuccess)
                     {
@@ -314,7 +314,7 @@ namespace CyveVo.FieldStation
 
             // These are reset so finishedWrite clears the form only after a write whose entries
             // passed validation.
-            _cachedFormInfo = false;
+            _formValidated = false;
             _cacheRadioID = string.Empty;
             updateProgressBar(10);
 
@@ -334,9 +334,9 @@ namespace CyveVo.FieldStation
                 
                 try
                 {
-                    _cachedFormInfo = ValidateForm();
+                    _formValidated = ValidateForm();
 
-                    if (_cachedFormInfo)
+                    if (_formValidated)
                     {
                         DataBlock_FieldStation fieldStation = new DataBlock_FieldStation();
 
