@@ -512,31 +512,31 @@ namespace CyveVo.FieldStation
                     ClearForm();
                     updateProgressBar(10);
 
-                    string[] versionInfo = new string[3];
+                    string[] readArgs = new string[3];
                     DataBlock_FieldStation stationInfo = new DataBlock_FieldStation();
                     
-                    versionInfo[0] = sStationRadioID;
+                    readArgs[0] = sStationRadioID;
                     stationInfo.StationVersion = _database.Read_FieldStation_Version(sStationRadioID);
 
                     // With no version recorded in the database, the read starts without CRC.
                     // Otherwise frmMain decides from the minor version and the user's CRC setting.
                     if (stationInfo.StationVersion == "")
-                        versionInfo[1] = false.ToString();
+                        readArgs[1] = false.ToString();
                     else
-                        versionInfo[1] = frmMain.useCRCcomsMode(stationInfo.StationMinorVersion, _useCRC).ToString();
+                        readArgs[1] = frmMain.useCRCcomsMode(stationInfo.StationMinorVersion, _useCRC).ToString();
 
                     if (cbSecondaryroute.Checked)
                     {
-                        versionInfo[2] = true.ToString();
+                        readArgs[2] = true.ToString();
                     }
                     else
                     {
-                        versionInfo[2] = false.ToString();
+                        readArgs[2] = false.ToString();
                     }
 
                     // The worker receives three strings in this order: radio ID, CRC flag and
                     // secondary route flag. The flags are "True" or "False".
-                    _oThread.Start(versionInfo);
+                    _oThread.Start(readArgs);
 
                     _radioID = sStationRadioID;
                     _taskInProgress = READ_IN_PROGRESS;
