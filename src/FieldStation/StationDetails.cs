@@ -689,16 +689,16 @@ namespace CyveVo.FieldStation
         {
             string errorState = "";
             bool isOk = true;
-            string noerrorRadioID = "";
+            string selectedRadioID = "";
             if (_isRadioForm)
             {
                 if (cmbStation.SelectedItem != null)
                 {
-                    noerrorRadioID = SelectedRadioID(cmbStation.SelectedItem.ToString());
+                    selectedRadioID = SelectedRadioID(cmbStation.SelectedItem.ToString());
                 }
 
                 // A radio ID from either the station list or a previous read is enough.
-                if (noerrorRadioID.Length == 0 && lblRadioIDValue.Text.Length == 0)
+                if (selectedRadioID.Length == 0 && lblRadioIDValue.Text.Length == 0)
                 {
                     errorState += "Unable to reconcile the Radio ID for the Station\r\n";
                     isOk = false;
