@@ -898,7 +898,7 @@ namespace CyveVo.FieldStation
             // Station name, pulse types and volumes, analog range and well depth come from the
             // database record. Logging interval, network IDs, time, radio ID, serials and channels
             // come from the block read from the station.
-            DataBlock_FieldStation stDetails = dbc.Read_AllStationDetails(stationDetails.StationDatabaseID);
+            DataBlock_FieldStation storedDetails = dbc.Read_AllStationDetails(stationDetails.StationDatabaseID);
             bool bGoodData = true;
             string errorState = "Problems encounted with the Station details received\r\n";
 
@@ -915,14 +915,14 @@ namespace CyveVo.FieldStation
                     errorState += "Logging Interval\n" + stationDetails.LoggingInterval.ToString() + " minutes is no longer valid\r\n";
                 }
 
-                txtStationName.Text = Utilities.EmptyString(stDetails.StationName);
-                cmbPulseInput1Type.SelectedIndex = stDetails.PulseInput1Type;
-                cmbPulseInput2Type.SelectedIndex = stDetails.PulseInput2Type;
-                txtInput1Vol.Text = PulseInputVol_Value(stDetails.PulseInput1Type, stDetails.PulseInput1Vol);
-                txtInput2Vol.Text = PulseInputVol_Value(stDetails.PulseInput2Type, stDetails.PulseInput2Vol);
-                txtAnalogZero.Text = stDetails.AnalogZero.ToString();
-                txtAnalogMax.Text = stDetails.AnalogMax.ToString();
-                txtWellSensorDepth.Text = stDetails.WellSensorDepth.ToString();
+                txtStationName.Text = Utilities.EmptyString(storedDetails.StationName);
+                cmbPulseInput1Type.SelectedIndex = storedDetails.PulseInput1Type;
+                cmbPulseInput2Type.SelectedIndex = storedDetails.PulseInput2Type;
+                txtInput1Vol.Text = PulseInputVol_Value(storedDetails.PulseInput1Type, storedDetails.PulseInput1Vol);
+                txtInput2Vol.Text = PulseInputVol_Value(storedDetails.PulseInput2Type, storedDetails.PulseInput2Vol);
+                txtAnalogZero.Text = storedDetails.AnalogZero.ToString();
+                txtAnalogMax.Text = storedDetails.AnalogMax.ToString();
+                txtWellSensorDepth.Text = storedDetails.WellSensorDepth.ToString();
                 cmbNetworkID.SelectedItem = stationDetails.NetworkID;
                 if (stationDetails.ConfigVersion > 3)  //	Dual network
                 {
@@ -965,9 +965,9 @@ namespace CyveVo.FieldStation
                 lblAquaflexSerial1Value.Text = stationDetails.AquaflexSN1.ToString();
                 lblAquaflexSerial2Value.Text = stationDetails.AquaflexSN2.ToString();
 
-                if (stDetails.RadioFirmwareVersion != null)
+                if (storedDetails.RadioFirmwareVersion != null)
                 {
-                    lblRadioFirmwareVersionValue.Text = stDetails.RadioFirmwareVersion;
+                    lblRadioFirmwareVersionValue.Text = storedDetails.RadioFirmwareVersion;
                 }
                 else
                 {
