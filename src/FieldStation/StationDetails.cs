@@ -620,7 +620,7 @@ namespace CyveVo.FieldStation
         private int SelectedStationID(string comboText)
         {
             int selectedStationID = -1;
-            bool iSuccess;
+            bool bSuccess;
 
             foreach (string[] strArray in _stationsList)
             {
@@ -628,9 +628,9 @@ namespace CyveVo.FieldStation
                         strArray[1].Equals(cmbStation.SelectedItem.ToString()))
                 {
                     // Returns -1 when the stored station ID does not parse.
-                    iSuccess = Int32.TryParse(strArray[2], out selectedStationID);
+                    bSuccess = Int32.TryParse(strArray[2], out selectedStationID);
 
-                    if (iSuccess)
+                    if (bSuccess)
                     {
                         break;
                     }
