@@ -1629,29 +1629,29 @@ namespace CyveVo.FieldStation
         private void cmbInput1Sensor_SelectedIndexChanged(object sender, EventArgs e)
         {
             ComboBox cmb = (ComboBox)sender;
-            checkBox8.Checked = cmb.SelectedIndex == SENSOR_PULSE ? true : false;
-            checkBox10.Checked = cmb.SelectedIndex == SENSOR_STATE ? true : false;
+            checkBox8.Checked = cmb.SelectedIndex == SENSOR_PULSE;
+            checkBox10.Checked = cmb.SelectedIndex == SENSOR_STATE;
         }
 
         private void cmbInput2Sensor_SelectedIndexChanged(object sender, EventArgs e)
         {
             ComboBox cmb = (ComboBox)sender;
-            checkBox9.Checked = cmb.SelectedIndex == SENSOR_PULSE ? true : false;
-            checkBox11.Checked = cmb.SelectedIndex == SENSOR_STATE ? true : false;
+            checkBox9.Checked = cmb.SelectedIndex == SENSOR_PULSE;
+            checkBox11.Checked = cmb.SelectedIndex == SENSOR_STATE;
         }
 
         private void cmbInput3Sensor_SelectedIndexChanged(object sender, EventArgs e)
         {
             ComboBox cmb = (ComboBox)sender;
-            checkBox13.Checked = cmb.SelectedIndex == SENSOR_PULSE ? true : false;
-            checkBox6.Checked = cmb.SelectedIndex == SENSOR_STATE ? true : false;
+            checkBox13.Checked = cmb.SelectedIndex == SENSOR_PULSE;
+            checkBox6.Checked = cmb.SelectedIndex == SENSOR_STATE;
         }
 
         private void cmbInput4Sensor_SelectedIndexChanged(object sender, EventArgs e)
         {
             ComboBox cmb = (ComboBox)sender;
-            checkBox12.Checked = cmb.SelectedIndex == SENSOR_PULSE ? true : false;
-            checkBox14.Checked = cmb.SelectedIndex == SENSOR_STATE ? true : false;
+            checkBox12.Checked = cmb.SelectedIndex == SENSOR_PULSE;
+            checkBox14.Checked = cmb.SelectedIndex == SENSOR_STATE;
         }
 
         private void checkBox16_CheckedChanged(object sender, EventArgs e)
