@@ -31,9 +31,9 @@ namespace CyveVo.BaseStation
                 // The filled boxes make one route line: single-space delimited nodes.
                 string current = String.Join(" ", new TextBox[] { txtNode1, txtNode2, txtNode3, txtNode4, txtNode5 }
                     .Select(t => t.Text.Trim()).Where(s => s.Length > 0));
-                string[] buffer1 = current.Split(' ');
+                string[] nodes = current.Split(' ');
 
-                foreach (String s in buffer1)
+                foreach (String s in nodes)
                 {
                     if (s.Trim().Length != 12)
                     {
@@ -55,19 +55,19 @@ namespace CyveVo.BaseStation
                     {
                         bWorker.NetworkSetting = _networkSettings;
                     }
-                    if (!bWorker.NewRoute(buffer1.Count() + " " + current, false))
+                    if (!bWorker.NewRoute(nodes.Count() + " " + current, false))
                     {
                         throw new Exception("Failed to add the new route");
                     }
                 }
                 // A new destination gets a default station row, so the field station setup lists it.
                 DatabaseControl db = new DatabaseControl();
-                if (!db.Read_AllRadioIDs().Contains(buffer1[0]))
+                if (!db.Read_AllRadioIDs().Contains(nodes[0]))
                 {
                     if (_isTCP_IPMode)
-                        db.Create_ActiveFieldStationDefault(buffer1[0], "", _networkSettings);
+                        db.Create_ActiveFieldStationDefault(nodes[0], "", _networkSettings);
                     else
-                        db.Create_ActiveFieldStationDefault(buffer1[0], "", "", 0);
+                        db.Create_ActiveFieldStationDefault(nodes[0], "", "", 0);
                 }
                 this.DialogResult = DialogResult.OK;
             }

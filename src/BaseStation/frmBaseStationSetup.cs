@@ -407,16 +407,16 @@ namespace CyveVo.BaseStation
                             // Each line is one route: at most 5 nodes, each exactly 12 hex
                             // characters, separated by single spaces. A double space yields an
                             // empty token, which fails the length check.
-                            string[] buffer1 = current.Trim().Split(' ');
+                            string[] nodes = current.Trim().Split(' ');
 
-                            int count = buffer1.Count();
+                            int count = nodes.Count();
 
                             if (count > 5)
                             {
                                 throw new Exception("Invalid route file format : Max of 5 nodes per route and single space delimiter");
                             }
 
-                            foreach (String s in buffer1)
+                            foreach (String s in nodes)
                             {
                                 if (s.Trim().Length != 12)
                                 {
