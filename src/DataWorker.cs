@@ -301,12 +301,12 @@ namespace CyveVo
                 if (_networkSettings.IPAddress == null || _networkSettings.IPAddress.Length <1 || _networkSettings.PortNumber <1 )
                 {
                     Library.DatabaseControl dbControl = new Library.DatabaseControl(); 
-                    Int32 resultantStationNumber;
-                    bool isNumber = Int32.TryParse(_reg.NetworkCode,out  resultantStationNumber);
+                    Int32 networkCode;
+                    bool isNumber = Int32.TryParse(_reg.NetworkCode,out  networkCode);
 
                     if (isNumber)
                     {
-                         _networkSettings = dbControl.Read_NetworkSettings(resultantStationNumber);
+                         _networkSettings = dbControl.Read_NetworkSettings(networkCode);
                     }
                 }
 
