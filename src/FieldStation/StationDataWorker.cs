@@ -558,7 +558,7 @@ namespace CyveVo.FieldStation
         {
             string stationNo = "";
             string dataBlock = "";
-            string preambleBlock = "";
+            string payload = "";
             int currentPercent = 0;
 
             _writeSuccess = false;
@@ -588,15 +588,15 @@ namespace CyveVo.FieldStation
                     {
                         // The time block is built once before the retries, so every attempt
                         // resends the same time.
-                        preambleBlock = this.Encode_TimeDateBlock();
-                        dataBlock = stationNo + preambleBlock;
+                        payload = this.Encode_TimeDateBlock();
+                        dataBlock = stationNo + payload;
                     }
 
                     // User configuration is not a simple string hence incorporating the process code will not work
                     else if (command == _COMMAND_UC || command == _COMMAND_UC_CRC)
                     {
-                        preambleBlock = this.Encode_ConfigBlock(_fieldStation);
-                        dataBlock = stationNo + preambleBlock;
+                        payload = this.Encode_ConfigBlock(_fieldStation);
+                        dataBlock = stationNo + payload;
                     }
                     else
                     {
