@@ -885,17 +885,17 @@ namespace CyveVo
         protected string Encode_TimeDateBlock()
         {
             DayLightSaving clock = new DayLightSaving();
-            DateTime tt = clock.LocalAdjustedTime;
+            DateTime localTime = clock.LocalAdjustedTime;
 
             // Omit the time portion of the DateTime structure, setting time for Midnight
-            DateTime dt = Convert.ToDateTime(string.Format("{0:d}", tt));
+            DateTime dt = Convert.ToDateTime(string.Format("{0:d}", localTime));
 
             // The round trip through "{0:d}" and Convert.ToDateTime both use the current culture.
             // The date separator and the number format of the day count follow the machine's
             // regional settings.
             string retTimeDate = dt.ToOADate().ToString();
 
-            return retTimeDate + ":" + string.Format("{0:HH:mm}", tt);
+            return retTimeDate + ":" + string.Format("{0:HH:mm}", localTime);
 
         }
 
