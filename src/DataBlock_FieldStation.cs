@@ -11,7 +11,7 @@ namespace CyveVo
     /// </summary>
     public struct DataBlock_FieldStation
     {
-        private bool _UseReciprocalRoute;
+        private bool _useReciprocalRoute;
         private Int32 _id;
         private Int32 _configVersion;
         private String _networkID;
@@ -26,12 +26,12 @@ namespace CyveVo
         private Int32 _aquaflexSN1;
         private Int32 _aquaflexSN2;
         private Int32 _loggingInterval;
-        private String _ConfigCRC;
+        private String _configCRC;
         private String _stationsTime;
         private String _lastRecordTime;
         private Boolean _upToDate;
-        private String _BatteryVoltage;
-        private Boolean _BatteryOK;
+        private String _batteryVoltage;
+        private Boolean _batteryOK;
         private Boolean _loggingStarted;
         private int[] _channel;
         private Int32 _channelsInUse;
@@ -151,8 +151,8 @@ namespace CyveVo
 
         public bool UseReciprocalRoute
         {
-            get { return _UseReciprocalRoute; }
-            set { _UseReciprocalRoute = value; }
+            get { return _useReciprocalRoute; }
+            set { _useReciprocalRoute = value; }
         }
 
 
@@ -270,8 +270,8 @@ namespace CyveVo
 
         public String ConfigCRC
         {
-            get { return this._ConfigCRC; }
-            set { this._ConfigCRC = value; }
+            get { return this._configCRC; }
+            set { this._configCRC = value; }
         }
 
         public String StationTime
@@ -356,14 +356,14 @@ namespace CyveVo
 
         public String BatteryVoltage
         {
-            get { return this._BatteryVoltage; }
-            set { this._BatteryVoltage = value; }
+            get { return this._batteryVoltage; }
+            set { this._batteryVoltage = value; }
         }
 
         public Boolean BatteryOK
         {
-            get { return this._BatteryOK; }
-            set { this._BatteryOK = value; }
+            get { return this._batteryOK; }
+            set { this._batteryOK = value; }
         }
 
         public Boolean LoggingStarted
