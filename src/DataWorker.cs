@@ -72,15 +72,15 @@ namespace CyveVo
         public DataWorker(string baudrate)
         {
             // Set trace/debug switches
-            foreach (TraceListener items in Trace.Listeners)
+            foreach (TraceListener listener in Trace.Listeners)
             {
-                if (items.GetType().Name == "SerialTraceListener")
+                if (listener.GetType().Name == "SerialTraceListener")
                 {
-                    _serialListener = items;
+                    _serialListener = listener;
                 }
-                if (items.GetType().Name == "DebugTraceListener")
+                if (listener.GetType().Name == "DebugTraceListener")
                 {
-                    _debugListener = items;
+                    _debugListener = listener;
                 }
             }
 
