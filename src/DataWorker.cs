@@ -207,7 +207,7 @@ namespace CyveVo
 
                 tcpSocket.Send(writeData, writeData.Length, SocketFlags.None);
 
-                Int32 intCount = 0;
+                Int32 bytesRead = 0;
 
                 // After a forced reset the station restarts rather than replying, so no read is
                 // attempted. Success is reported as soon as the send completes.
@@ -228,9 +228,9 @@ namespace CyveVo
 
                     // Reads only what has already arrived, at most the 8 KB the buffer holds; the
                     // rest is read on the next poll.
-                    intCount = tcpSocket.Receive(readData, Math.Min(tcpSocket.Available, readData.Length), SocketFlags.None);
+                    bytesRead = tcpSocket.Receive(readData, Math.Min(tcpSocket.Available, readData.Length), SocketFlags.None);
 
-                    str = Encoding.ASCII.GetString(readData, 0, intCount);
+                    str = Encoding.ASCII.GetString(readData, 0, bytesRead);
                     returnedData += str;
                     Console.Write(str);
 
@@ -843,7 +843,7 @@ namespace CyveVo
             string retMessage = null;
 
             bool retCheck = false;
-            Int32 intCount = 0;
+            Int32 attempts = 0;
             do
             {
 
@@ -872,8 +872,8 @@ namespace CyveVo
                     retMessage = "";
                     
                 }
-                intCount++;
-            } while (retMessage.Length == 0 && intCount < 9);
+                attempts++;
+            } while (retMessage.Length == 0 && attempts < 9);
 
             return retCheck;
         }
