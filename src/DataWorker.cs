@@ -430,8 +430,6 @@ namespace CyveVo
 
                 if (decodeValue == BAD_USER_CRC_ERROR)
                 {
-                    DateTime stop = DateTime.Now;
-                    TimeSpan ts = stop.Subtract(start);
                     _debugListener.WriteLine("Bad user CRC");
                     throw new Exception("Bad user CRC");
                 }
