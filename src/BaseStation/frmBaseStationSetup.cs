@@ -342,9 +342,9 @@ namespace CyveVo.BaseStation
         private void btnNewRoute_Click(object sender, EventArgs e)
         {
             // The dialog is modal and disposed when closed.
-            using (NewRoute nu = new NewRoute(this._isTCP_IPMode, this._networkSettings))
+            using (NewRoute newRouteDialog = new NewRoute(this._isTCP_IPMode, this._networkSettings))
             {
-                nu.ShowDialog(this);
+                newRouteDialog.ShowDialog(this);
             }
         }
 
