@@ -131,20 +131,20 @@ namespace CyveVo.BaseStation
         /// <summary>
         /// Display the multi-network id drop down list in combination with the single network id.
         /// </summary>
-        /// <param name="b">True displays ID control 1 and 2.  False only displays control 1.</param>
-        private void DisplayMultiNetwork(bool b)
+        /// <param name="show">True displays ID control 1 and 2.  False only displays control 1.</param>
+        private void DisplayMultiNetwork(bool show)
         {
-            if (b)
+            if (show)
             {
                 // The two boxes at 38 each fit the space one 77-wide box fills when the second is
                 // hidden.
                 cmbNetworkID.Width = 38;
-                cmbNetworkID2.Visible = b;
+                cmbNetworkID2.Visible = show;
             }
             else
             {
                 cmbNetworkID.Width = 77;
-                cmbNetworkID2.Visible = b;
+                cmbNetworkID2.Visible = show;
             }
         }
 
