@@ -92,7 +92,7 @@ namespace CyveVo
 
             Library.SystemEnviromentManager.RegistryManager reg = new Library.SystemEnviromentManager.RegistryManager();
 
-            if (reg.ComType == "TCP/IP")
+            if (reg.ComType == CONSTANTS.TCP_IP)
             {
                 return; 
             }
@@ -294,7 +294,7 @@ namespace CyveVo
 
             _debugListener.WriteLine("Sending " + command +  param + " command to the Station");
 
-            if (_reg.ComType == "TCP/IP")
+            if (_reg.ComType == CONSTANTS.TCP_IP)
             {
 
                // find network settings ip of current station number.
@@ -811,7 +811,7 @@ namespace CyveVo
 
             try
             {
-                if (_reg.ComType == "TCP/IP")
+                if (_reg.ComType == CONSTANTS.TCP_IP)
                 {
                   retFinal =  TCP_IPManualReset();
                 }
