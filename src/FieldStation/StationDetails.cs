@@ -438,7 +438,7 @@ namespace CyveVo.FieldStation
                 PopulateToForm(fieldStation);
 
                 // The zero radio ID warning applies only on the radio form.
-                if (_isRadioForm && fieldStation.RadioID == "000000000000")
+                if (_isRadioForm && fieldStation.RadioID == CONSTANTS.BLANK_RADIO_ID)
                 {
                     System.Windows.Forms.MessageBox.Show("The station has returned a zero Radio ID", "Warning", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }
@@ -589,7 +589,7 @@ namespace CyveVo.FieldStation
             {
                 bEnter = false;
             }
-            if (_isRadioForm && st.RadioID == "000000000000")
+            if (_isRadioForm && st.RadioID == CONSTANTS.BLANK_RADIO_ID)
             {
                 bEnter = false;
             }
