@@ -459,8 +459,8 @@ namespace CyveVo
             string addP2MaxFlowRateFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN P2MaxFlowRate TEXT(250) WITH COMPRESSION DEFAULT ''";
             string addRadioFirmwareVersionFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN RadioFirmwareVersion TEXT(250) WITH COMPRESSION DEFAULT ''";
             string addDownloadIntervalFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN DownloadInterval TEXT(250) WITH COMPRESSION DEFAULT ''";
-            string addWarningAlertSentFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN Aqua1Min TEXT(250) WITH COMPRESSION DEFAULT ''";
-            string addAlertSendDateFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN Aqua1Max TEXT(250) WITH COMPRESSION DEFAULT ''";
+            string addAqua1MinFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN Aqua1Min TEXT(250) WITH COMPRESSION DEFAULT ''";
+            string addAqua1MaxFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN Aqua1Max TEXT(250) WITH COMPRESSION DEFAULT ''";
             string addAqua2MinFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN Aqua2Min TEXT(250) WITH COMPRESSION DEFAULT ''";
             string addAqua2MaxFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN Aqua2Max TEXT(250) WITH COMPRESSION DEFAULT ''";
             string addAlarmEmailFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN AlarmEmail TEXT(250) WITH COMPRESSION DEFAULT ''";
@@ -471,8 +471,8 @@ namespace CyveVo
             string addHydrologgerMaxCommand = "ALTER TABLE tblASHUnits ADD COLUMN HydrologgerMax TEXT(250) WITH COMPRESSION DEFAULT ''";
             string addHydrologgerMinCommand = "ALTER TABLE tblASHUnits ADD COLUMN HydrologgerMin TEXT(250) WITH COMPRESSION DEFAULT ''";
             // ALTER COLUMN, not ADD: AnalogZero and AnalogSlope must already exist in tblASHUnits.
-            string addAnalogZeroCommand = "ALTER TABLE tblASHUnits ALTER COLUMN AnalogZero TEXT(250) WITH COMPRESSION DEFAULT ''";
-            string addAnalogSlopeCommand = "ALTER TABLE tblASHUnits ALTER COLUMN AnalogSlope TEXT(250) WITH COMPRESSION DEFAULT ''";
+            string alterAnalogZeroCommand = "ALTER TABLE tblASHUnits ALTER COLUMN AnalogZero TEXT(250) WITH COMPRESSION DEFAULT ''";
+            string alterAnalogSlopeCommand = "ALTER TABLE tblASHUnits ALTER COLUMN AnalogSlope TEXT(250) WITH COMPRESSION DEFAULT ''";
             string setDVersiontCommand = "UPDATE DatabaseVersion SET VersionNumber = 5";
 
             using (OleDbConnection conn = new OleDbConnection(_station_db_con))
@@ -511,12 +511,12 @@ namespace CyveVo
                         cmd.ExecuteNonQuery();
                     }
 
-                    using (OleDbCommand cmd = new OleDbCommand(addWarningAlertSentFieldCommand, conn))
+                    using (OleDbCommand cmd = new OleDbCommand(addAqua1MinFieldCommand, conn))
                     {
                         cmd.ExecuteNonQuery();
                     }
 
-                    using (OleDbCommand cmd = new OleDbCommand(addAlertSendDateFieldCommand, conn))
+                    using (OleDbCommand cmd = new OleDbCommand(addAqua1MaxFieldCommand, conn))
                     {
                         cmd.ExecuteNonQuery();
                     }
@@ -566,12 +566,12 @@ namespace CyveVo
                         cmd.ExecuteNonQuery();
                     }
 
-                    using (OleDbCommand cmd = new OleDbCommand(addAnalogZeroCommand, conn))
+                    using (OleDbCommand cmd = new OleDbCommand(alterAnalogZeroCommand, conn))
                     {
                         cmd.ExecuteNonQuery();
                     }
 
-                    using (OleDbCommand cmd = new OleDbCommand(addAnalogSlopeCommand, conn))
+                    using (OleDbCommand cmd = new OleDbCommand(alterAnalogSlopeCommand, conn))
                     {
                         cmd.ExecuteNonQuery();
                     }
@@ -600,8 +600,8 @@ namespace CyveVo
             string alterP1MaxFlowRateFieldCommand = "ALTER TABLE tblASHUnits ALTER COLUMN P1MaxFlowRate TEXT(250) WITH COMPRESSION DEFAULT ''";
             string alterP2MaxFlowRateFieldCommand = "ALTER TABLE tblASHUnits ALTER COLUMN P2MaxFlowRate TEXT(250) WITH COMPRESSION DEFAULT ''";
             string alterDownloadIntervalFieldCommand = "ALTER TABLE tblASHUnits ALTER COLUMN DownloadInterval TEXT(250) WITH COMPRESSION DEFAULT ''";
-            string alterWarningAlertSentFieldCommand = "ALTER TABLE tblASHUnits ALTER COLUMN Aqua1Min TEXT(250) WITH COMPRESSION DEFAULT ''";
-            string alterAlertSendDateFieldCommand = "ALTER TABLE tblASHUnits ALTER COLUMN Aqua1Max TEXT(250) WITH COMPRESSION DEFAULT ''";
+            string alterAqua1MinFieldCommand = "ALTER TABLE tblASHUnits ALTER COLUMN Aqua1Min TEXT(250) WITH COMPRESSION DEFAULT ''";
+            string alterAqua1MaxFieldCommand = "ALTER TABLE tblASHUnits ALTER COLUMN Aqua1Max TEXT(250) WITH COMPRESSION DEFAULT ''";
             string alterAqua2MinFieldCommand = "ALTER TABLE tblASHUnits ALTER COLUMN Aqua2Min TEXT(250) WITH COMPRESSION DEFAULT ''";
             string alterAqua2MaxFieldCommand = "ALTER TABLE tblASHUnits ALTER COLUMN Aqua2Max TEXT(250) WITH COMPRESSION DEFAULT ''";
             string alterWellDepthMaxFieldCommand = "ALTER TABLE tblASHUnits ALTER COLUMN WellDepthMax TEXT(250) WITH COMPRESSION DEFAULT ''";
@@ -647,12 +647,12 @@ namespace CyveVo
                         cmd.ExecuteNonQuery();
                     }
 
-                    using (OleDbCommand cmd = new OleDbCommand(alterWarningAlertSentFieldCommand, conn))
+                    using (OleDbCommand cmd = new OleDbCommand(alterAqua1MinFieldCommand, conn))
                     {
                         cmd.ExecuteNonQuery();
                     }
 
-                    using (OleDbCommand cmd = new OleDbCommand(alterAlertSendDateFieldCommand, conn))
+                    using (OleDbCommand cmd = new OleDbCommand(alterAqua1MaxFieldCommand, conn))
                     {
                         cmd.ExecuteNonQuery();
                     }
