@@ -357,26 +357,25 @@ namespace CyveVo
                                                 "[IPNumber] TEXT(50) WITH COMPRESSION,\t" +
                                                 "[Port] SMALLINT DEFAULT 0,\t[AquaflexDBPath] TEXT(250) WITH COMPRESSION,\t" +
                                                 "CONSTRAINT [PrimaryKey] PRIMARY KEY ([ID]),\tCONSTRAINT [NetworkCode] UNIQUE ([NetworkCode]));";
-            // Despite the name, this adds the Download flag column, not a path column.
-            string addNetmonAquaflexDBPathField = "ALTER TABLE tblASHUnits ADD COLUMN Download YesNo DEFAULT True";
+            string addNetmonAquaflexDownloadField = "ALTER TABLE tblASHUnits ADD COLUMN Download YesNo DEFAULT True";
             // Existing rows get Download = True; the column default covers rows inserted later.
             string setNetmonAquaflexDownloadField = "UPDATE tblASHUnits SET Download = True";
 
             // aqua version 2.0
             OleDbConnection conn = new OleDbConnection(_station_db_con);
             OleDbCommand createDatabaseVersionTableCommand = new OleDbCommand(createDatabaseVersionTable, conn);
-            OleDbCommand setNetmonAquaflexDBPathCommand = new OleDbCommand(insertRow, conn);
+            OleDbCommand insertRowCommand = new OleDbCommand(insertRow, conn);
             OleDbCommand createNetworkSettingsTableCommand = new OleDbCommand(createNetworkSettingsTable, conn);
-            OleDbCommand addNetmonAquaflexDBPathFieldCommand = new OleDbCommand(addNetmonAquaflexDBPathField, conn);
+            OleDbCommand addNetmonAquaflexDownloadFieldCommand = new OleDbCommand(addNetmonAquaflexDownloadField, conn);
             OleDbCommand setNetmonAquaflexDownloadFieldCommand = new OleDbCommand(setNetmonAquaflexDownloadField, conn);
 
             try
             {
                 conn.Open();
                 createDatabaseVersionTableCommand.ExecuteNonQuery();
-                setNetmonAquaflexDBPathCommand.ExecuteNonQuery();
+                insertRowCommand.ExecuteNonQuery();
                 createNetworkSettingsTableCommand.ExecuteNonQuery();
-                addNetmonAquaflexDBPathFieldCommand.ExecuteNonQuery();
+                addNetmonAquaflexDownloadFieldCommand.ExecuteNonQuery();
                 setNetmonAquaflexDownloadFieldCommand.ExecuteNonQuery();
             }
             catch(OleDbException e)
@@ -387,9 +386,9 @@ namespace CyveVo
             finally
             {
                 createDatabaseVersionTableCommand.Dispose();
-                setNetmonAquaflexDBPathCommand.Dispose();
+                insertRowCommand.Dispose();
                 createNetworkSettingsTableCommand.Dispose();
-                addNetmonAquaflexDBPathFieldCommand.Dispose();
+                addNetmonAquaflexDownloadFieldCommand.Dispose();
                 setNetmonAquaflexDownloadFieldCommand.Dispose();
                 conn.Dispose();
             }
