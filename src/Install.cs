@@ -405,7 +405,7 @@ namespace CyveVo
             string addCriticalAlertSentFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN CriticalAlertSent YesNo DEFAULT False";
             string addWarningAlertSentFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN WarningAlertSent YesNo DEFAULT False";
             string addAlertSendDateFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN AlertSentDate DateTime";
-            string setDVersiontCommand = "UPDATE DatabaseVersion SET VersionNumber = 4";
+            string setDBVersionCommand = "UPDATE DatabaseVersion SET VersionNumber = 4";
 
             using (OleDbConnection conn = new OleDbConnection(_station_db_con))
             {
@@ -415,7 +415,7 @@ namespace CyveVo
 
                     // Statements run in the order shown on one connection; the first
                     // OleDbException ends the batch, so nothing after the failing statement runs.
-                    using (OleDbCommand cmd = new OleDbCommand(setDVersiontCommand, conn))
+                    using (OleDbCommand cmd = new OleDbCommand(setDBVersionCommand, conn))
                     {
                         cmd.ExecuteNonQuery();
                     }
@@ -472,7 +472,7 @@ namespace CyveVo
             // ALTER COLUMN, not ADD: AnalogZero and AnalogSlope must already exist in tblASHUnits.
             string alterAnalogZeroCommand = "ALTER TABLE tblASHUnits ALTER COLUMN AnalogZero TEXT(250) WITH COMPRESSION DEFAULT ''";
             string alterAnalogSlopeCommand = "ALTER TABLE tblASHUnits ALTER COLUMN AnalogSlope TEXT(250) WITH COMPRESSION DEFAULT ''";
-            string setDVersiontCommand = "UPDATE DatabaseVersion SET VersionNumber = 5";
+            string setDBVersionCommand = "UPDATE DatabaseVersion SET VersionNumber = 5";
 
             using (OleDbConnection conn = new OleDbConnection(_station_db_con))
             {
@@ -480,7 +480,7 @@ namespace CyveVo
                 {
                     conn.Open();
 
-                    using (OleDbCommand cmd = new OleDbCommand(setDVersiontCommand, conn))
+                    using (OleDbCommand cmd = new OleDbCommand(setDBVersionCommand, conn))
                     {
                         cmd.ExecuteNonQuery();
                     }
@@ -608,7 +608,7 @@ namespace CyveVo
             string alterAnalogMinValueCommand = "ALTER TABLE tblASHUnits ALTER COLUMN AnalogMinValue TEXT(250) WITH COMPRESSION DEFAULT ''";
             string alterHydrologgerMaxCommand = "ALTER TABLE tblASHUnits ALTER COLUMN HydrologgerMax TEXT(250) WITH COMPRESSION DEFAULT ''";
             string alterHydrologgerMinCommand = "ALTER TABLE tblASHUnits ALTER COLUMN HydrologgerMin TEXT(250) WITH COMPRESSION DEFAULT ''";
-            string setDVersiontCommand = "UPDATE DatabaseVersion SET VersionNumber = 6";
+            string setDBVersionCommand = "UPDATE DatabaseVersion SET VersionNumber = 6";
 
             using (OleDbConnection conn = new OleDbConnection(_station_db_con))
             {
@@ -616,7 +616,7 @@ namespace CyveVo
                 {
                     conn.Open();
 
-                    using (OleDbCommand cmd = new OleDbCommand(setDVersiontCommand, conn))
+                    using (OleDbCommand cmd = new OleDbCommand(setDBVersionCommand, conn))
                     {
                         cmd.ExecuteNonQuery();
                     }
@@ -713,7 +713,7 @@ namespace CyveVo
             _station_db_con = _JET_OLEDB_CONNECTION + _regSettings.StationDatabase;
             string addCommentFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN Comments TEXT(250) WITH COMPRESSION DEFAULT ''";
             string addGroupSelFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN GroupSel TEXT(250) WITH COMPRESSION DEFAULT ''";
-            string setDVersiontCommand = "UPDATE DatabaseVersion SET VersionNumber = 7";
+            string setDBVersionCommand = "UPDATE DatabaseVersion SET VersionNumber = 7";
 
             using (OleDbConnection conn = new OleDbConnection(_station_db_con))
             {
@@ -721,7 +721,7 @@ namespace CyveVo
                 {
                     conn.Open();
 
-                    using (OleDbCommand cmd = new OleDbCommand(setDVersiontCommand, conn))
+                    using (OleDbCommand cmd = new OleDbCommand(setDBVersionCommand, conn))
                     {
                         cmd.ExecuteNonQuery();
                     }
