@@ -297,13 +297,13 @@ namespace CyveVo
             {
                 dataBlock += regMan.ComType + ",";
             }
-            int fiveMinutes = 0; //temp holder for the download interval
-            bool parse = Int32.TryParse(regMan.DownloadInterval, out fiveMinutes);
+            int downloadInterval = 0; //temp holder for the download interval
+            bool parse = Int32.TryParse(regMan.DownloadInterval, out downloadInterval);
             if (parse == true)
             {
                 // The registry holds minutes; the database expects seconds, e.g. 5 becomes 300.
-                fiveMinutes = (fiveMinutes * 60); //convert from minutes to seconds for the database
-                dataBlock += fiveMinutes.ToString() + ","; //line2, download interval in seconds but displayed in minutes
+                downloadInterval = (downloadInterval * 60); //convert from minutes to seconds for the database
+                dataBlock += downloadInterval.ToString() + ","; //line2, download interval in seconds but displayed in minutes
             }
             else
             {
