@@ -98,8 +98,7 @@ namespace CyveVo
         {
             RegistryManager rm = new RegistryManager();
             DatabaseControl db = new DatabaseControl();
-            NetworkSettings ns = db.Read_NetworkSettings(network_code);
-            return ns;
+            return db.Read_NetworkSettings(network_code);
         }
 
         #region "CSV_DataGridView"
