@@ -14,7 +14,7 @@ namespace CyveVo
     /// </summary>
     public class EmailEngine
     {
-        public ArrayList FrostFrostMonitorStations = new ArrayList();
+        public ArrayList FrostMonitorStations = new ArrayList();
         public string ToEmailAddress;
         public string EmailSubject;
         public string BodyMessage;
@@ -39,7 +39,7 @@ namespace CyveVo
                 if (IsFrostMonitor)
                 {
                     BodyMessage = string.Empty;
-                    foreach (DataBlock_FieldStationDownloadImmediate station in FrostFrostMonitorStations)
+                    foreach (DataBlock_FieldStationDownloadImmediate station in FrostMonitorStations)
                     {
                         BodyMessage += "Frost alert: station " + station.StationName + " (number " + station.StationNumber + ") is at or below the " + (station.IsCritical ? "critical" : "warning") + " threshold" + Environment.NewLine;
                     }
@@ -63,7 +63,7 @@ namespace CyveVo
                 if (IsFrostMonitor)
                 {
                     DatabaseControl db = new DatabaseControl();
-                    foreach (DataBlock_FieldStationDownloadImmediate station in FrostFrostMonitorStations)
+                    foreach (DataBlock_FieldStationDownloadImmediate station in FrostMonitorStations)
                     {
                         db.Update_FrostMonitor_ReArm(station.IsCritical || station.CriticalAlarmSent, station.IsWarning || station.WarningAlarmSent, station.StationDatabaseID);
                         db.Update_FrostMonitor_AlertSentDate(station.StationDatabaseID);

@@ -785,7 +785,7 @@ namespace CyveVo
             if (stations.Count > 0)
             {               
                 EmailEngine ee = new EmailEngine("sender@alerts.example", "", true);
-                ee.FrostFrostMonitorStations = stations;
+                ee.FrostMonitorStations = stations;
                 RegistryManager rm = new RegistryManager();
 
                 ee.ToEmailAddress = rm.FrostAlertMobilePhoneNumber;

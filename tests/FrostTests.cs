@@ -61,7 +61,7 @@ namespace CyveVo.Tests
                 // the alert email records the alerts sent, so the next cycle queues none
                 Task<string> mail = EmailTests.Listen();
                 EmailEngine ee = new EmailEngine("frost@alerts.example", "", true);
-                ee.FrostFrostMonitorStations = fm.FieldStations;
+                ee.FrostMonitorStations = fm.FieldStations;
                 ee.SendEmail();
                 Assert.Contains("South Block (number 8) is at or below the critical", mail.Result);
                 fm = new FastDownloadManager();
