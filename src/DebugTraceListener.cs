@@ -24,7 +24,7 @@ namespace CyveVo
             _target = target;
             // Reading Handle forces the window handle to be created, so IsHandleCreated is true
             // and Invoke works from other threads.
-            IntPtr x = _target.Handle;
+            IntPtr handle = _target.Handle;
             _invokeWrite = SendString;
         }
 
