@@ -811,8 +811,8 @@ namespace CyveVo
                     // treated as serial.
                     if (_regSettings.ComType == "TCP/IP")
                     {
-                        QuickUtilities Q = new QuickUtilities();
-                        NetworkSettings net = Q.GetCurrentNetworkSettings();
+                        QuickUtilities utilities = new QuickUtilities();
+                        NetworkSettings net = utilities.GetCurrentNetworkSettings();
                         // Without stored network settings, detection stops here with a message,
                         // and no mode is saved.
                         if (!net.Set)
