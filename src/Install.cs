@@ -357,26 +357,25 @@ namespace CyveVo
                                                 "[IPNumber] TEXT(50) WITH COMPRESSION,\t" +
                                                 "[Port] SMALLINT DEFAULT 0,\t[AquaflexDBPath] TEXT(250) WITH COMPRESSION,\t" +
                                                 "CONSTRAINT [PrimaryKey] PRIMARY KEY ([ID]),\tCONSTRAINT [NetworkCode] UNIQUE ([NetworkCode]));";
-            // Despite the name, this adds the Download flag column, not a path column.
-            string addNetmonAquaflexDBPathField = "ALTER TABLE tblASHUnits ADD COLUMN Download YesNo DEFAULT True";
+            string addNetmonAquaflexDownloadField = "ALTER TABLE tblASHUnits ADD COLUMN Download YesNo DEFAULT True";
             // Existing rows get Download = True; the column default covers rows inserted later.
             string setNetmonAquaflexDownloadField = "UPDATE tblASHUnits SET Download = True";
 
             // aqua version 2.0
             OleDbConnection conn = new OleDbConnection(_station_db_con);
             OleDbCommand createDatabaseVersionTableCommand = new OleDbCommand(createDatabaseVersionTable, conn);
-            OleDbCommand setNetmonAquaflexDBPathCommand = new OleDbCommand(insertRow, conn);
+            OleDbCommand insertRowCommand = new OleDbCommand(insertRow, conn);
             OleDbCommand createNetworkSettingsTableCommand = new OleDbCommand(createNetworkSettingsTable, conn);
-            OleDbCommand addNetmonAquaflexDBPathFieldCommand = new OleDbCommand(addNetmonAquaflexDBPathField, conn);
+            OleDbCommand addNetmonAquaflexDownloadFieldCommand = new OleDbCommand(addNetmonAquaflexDownloadField, conn);
             OleDbCommand setNetmonAquaflexDownloadFieldCommand = new OleDbCommand(setNetmonAquaflexDownloadField, conn);
 
             try
             {
                 conn.Open();
                 createDatabaseVersionTableCommand.ExecuteNonQuery();
-                setNetmonAquaflexDBPathCommand.ExecuteNonQuery();
+                insertRowCommand.ExecuteNonQuery();
                 createNetworkSettingsTableCommand.ExecuteNonQuery();
-                addNetmonAquaflexDBPathFieldCommand.ExecuteNonQuery();
+                addNetmonAquaflexDownloadFieldCommand.ExecuteNonQuery();
                 setNetmonAquaflexDownloadFieldCommand.ExecuteNonQuery();
             }
             catch(OleDbException e)
@@ -387,9 +386,9 @@ namespace CyveVo
             finally
             {
                 createDatabaseVersionTableCommand.Dispose();
-                setNetmonAquaflexDBPathCommand.Dispose();
+                insertRowCommand.Dispose();
                 createNetworkSettingsTableCommand.Dispose();
-                addNetmonAquaflexDBPathFieldCommand.Dispose();
+                addNetmonAquaflexDownloadFieldCommand.Dispose();
                 setNetmonAquaflexDownloadFieldCommand.Dispose();
                 conn.Dispose();
             }
@@ -406,7 +405,7 @@ namespace CyveVo
             string addCriticalAlertSentFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN CriticalAlertSent YesNo DEFAULT False";
             string addWarningAlertSentFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN WarningAlertSent YesNo DEFAULT False";
             string addAlertSendDateFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN AlertSentDate DateTime";
-            string setDVersiontCommand = "UPDATE DatabaseVersion SET VersionNumber = 4";
+            string setDBVersionCommand = "UPDATE DatabaseVersion SET VersionNumber = 4";
 
             using (OleDbConnection conn = new OleDbConnection(_station_db_con))
             {
@@ -416,7 +415,7 @@ namespace CyveVo
 
                     // Statements run in the order shown on one connection; the first
                     // OleDbException ends the batch, so nothing after the failing statement runs.
-                    using (OleDbCommand cmd = new OleDbCommand(setDVersiontCommand, conn))
+                    using (OleDbCommand cmd = new OleDbCommand(setDBVersionCommand, conn))
                     {
                         cmd.ExecuteNonQuery();
                     }
@@ -459,8 +458,8 @@ namespace CyveVo
             string addP2MaxFlowRateFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN P2MaxFlowRate TEXT(250) WITH COMPRESSION DEFAULT ''";
             string addRadioFirmwareVersionFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN RadioFirmwareVersion TEXT(250) WITH COMPRESSION DEFAULT ''";
             string addDownloadIntervalFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN DownloadInterval TEXT(250) WITH COMPRESSION DEFAULT ''";
-            string addWarningAlertSentFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN Aqua1Min TEXT(250) WITH COMPRESSION DEFAULT ''";
-            string addAlertSendDateFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN Aqua1Max TEXT(250) WITH COMPRESSION DEFAULT ''";
+            string addAqua1MinFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN Aqua1Min TEXT(250) WITH COMPRESSION DEFAULT ''";
+            string addAqua1MaxFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN Aqua1Max TEXT(250) WITH COMPRESSION DEFAULT ''";
             string addAqua2MinFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN Aqua2Min TEXT(250) WITH COMPRESSION DEFAULT ''";
             string addAqua2MaxFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN Aqua2Max TEXT(250) WITH COMPRESSION DEFAULT ''";
             string addAlarmEmailFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN AlarmEmail TEXT(250) WITH COMPRESSION DEFAULT ''";
@@ -471,9 +470,9 @@ namespace CyveVo
             string addHydrologgerMaxCommand = "ALTER TABLE tblASHUnits ADD COLUMN HydrologgerMax TEXT(250) WITH COMPRESSION DEFAULT ''";
             string addHydrologgerMinCommand = "ALTER TABLE tblASHUnits ADD COLUMN HydrologgerMin TEXT(250) WITH COMPRESSION DEFAULT ''";
             // ALTER COLUMN, not ADD: AnalogZero and AnalogSlope must already exist in tblASHUnits.
-            string addAnalogZeroCommand = "ALTER TABLE tblASHUnits ALTER COLUMN AnalogZero TEXT(250) WITH COMPRESSION DEFAULT ''";
-            string addAnalogSlopeCommand = "ALTER TABLE tblASHUnits ALTER COLUMN AnalogSlope TEXT(250) WITH COMPRESSION DEFAULT ''";
-            string setDVersiontCommand = "UPDATE DatabaseVersion SET VersionNumber = 5";
+            string alterAnalogZeroCommand = "ALTER TABLE tblASHUnits ALTER COLUMN AnalogZero TEXT(250) WITH COMPRESSION DEFAULT ''";
+            string alterAnalogSlopeCommand = "ALTER TABLE tblASHUnits ALTER COLUMN AnalogSlope TEXT(250) WITH COMPRESSION DEFAULT ''";
+            string setDBVersionCommand = "UPDATE DatabaseVersion SET VersionNumber = 5";
 
             using (OleDbConnection conn = new OleDbConnection(_station_db_con))
             {
@@ -481,7 +480,7 @@ namespace CyveVo
                 {
                     conn.Open();
 
-                    using (OleDbCommand cmd = new OleDbCommand(setDVersiontCommand, conn))
+                    using (OleDbCommand cmd = new OleDbCommand(setDBVersionCommand, conn))
                     {
                         cmd.ExecuteNonQuery();
                     }
@@ -511,12 +510,12 @@ namespace CyveVo
                         cmd.ExecuteNonQuery();
                     }
 
-                    using (OleDbCommand cmd = new OleDbCommand(addWarningAlertSentFieldCommand, conn))
+                    using (OleDbCommand cmd = new OleDbCommand(addAqua1MinFieldCommand, conn))
                     {
                         cmd.ExecuteNonQuery();
                     }
 
-                    using (OleDbCommand cmd = new OleDbCommand(addAlertSendDateFieldCommand, conn))
+                    using (OleDbCommand cmd = new OleDbCommand(addAqua1MaxFieldCommand, conn))
                     {
                         cmd.ExecuteNonQuery();
                     }
@@ -566,12 +565,12 @@ namespace CyveVo
                         cmd.ExecuteNonQuery();
                     }
 
-                    using (OleDbCommand cmd = new OleDbCommand(addAnalogZeroCommand, conn))
+                    using (OleDbCommand cmd = new OleDbCommand(alterAnalogZeroCommand, conn))
                     {
                         cmd.ExecuteNonQuery();
                     }
 
-                    using (OleDbCommand cmd = new OleDbCommand(addAnalogSlopeCommand, conn))
+                    using (OleDbCommand cmd = new OleDbCommand(alterAnalogSlopeCommand, conn))
                     {
                         cmd.ExecuteNonQuery();
                     }
@@ -600,8 +599,8 @@ namespace CyveVo
             string alterP1MaxFlowRateFieldCommand = "ALTER TABLE tblASHUnits ALTER COLUMN P1MaxFlowRate TEXT(250) WITH COMPRESSION DEFAULT ''";
             string alterP2MaxFlowRateFieldCommand = "ALTER TABLE tblASHUnits ALTER COLUMN P2MaxFlowRate TEXT(250) WITH COMPRESSION DEFAULT ''";
             string alterDownloadIntervalFieldCommand = "ALTER TABLE tblASHUnits ALTER COLUMN DownloadInterval TEXT(250) WITH COMPRESSION DEFAULT ''";
-            string alterWarningAlertSentFieldCommand = "ALTER TABLE tblASHUnits ALTER COLUMN Aqua1Min TEXT(250) WITH COMPRESSION DEFAULT ''";
-            string alterAlertSendDateFieldCommand = "ALTER TABLE tblASHUnits ALTER COLUMN Aqua1Max TEXT(250) WITH COMPRESSION DEFAULT ''";
+            string alterAqua1MinFieldCommand = "ALTER TABLE tblASHUnits ALTER COLUMN Aqua1Min TEXT(250) WITH COMPRESSION DEFAULT ''";
+            string alterAqua1MaxFieldCommand = "ALTER TABLE tblASHUnits ALTER COLUMN Aqua1Max TEXT(250) WITH COMPRESSION DEFAULT ''";
             string alterAqua2MinFieldCommand = "ALTER TABLE tblASHUnits ALTER COLUMN Aqua2Min TEXT(250) WITH COMPRESSION DEFAULT ''";
             string alterAqua2MaxFieldCommand = "ALTER TABLE tblASHUnits ALTER COLUMN Aqua2Max TEXT(250) WITH COMPRESSION DEFAULT ''";
             string alterWellDepthMaxFieldCommand = "ALTER TABLE tblASHUnits ALTER COLUMN WellDepthMax TEXT(250) WITH COMPRESSION DEFAULT ''";
@@ -609,7 +608,7 @@ namespace CyveVo
             string alterAnalogMinValueCommand = "ALTER TABLE tblASHUnits ALTER COLUMN AnalogMinValue TEXT(250) WITH COMPRESSION DEFAULT ''";
             string alterHydrologgerMaxCommand = "ALTER TABLE tblASHUnits ALTER COLUMN HydrologgerMax TEXT(250) WITH COMPRESSION DEFAULT ''";
             string alterHydrologgerMinCommand = "ALTER TABLE tblASHUnits ALTER COLUMN HydrologgerMin TEXT(250) WITH COMPRESSION DEFAULT ''";
-            string setDVersiontCommand = "UPDATE DatabaseVersion SET VersionNumber = 6";
+            string setDBVersionCommand = "UPDATE DatabaseVersion SET VersionNumber = 6";
 
             using (OleDbConnection conn = new OleDbConnection(_station_db_con))
             {
@@ -617,7 +616,7 @@ namespace CyveVo
                 {
                     conn.Open();
 
-                    using (OleDbCommand cmd = new OleDbCommand(setDVersiontCommand, conn))
+                    using (OleDbCommand cmd = new OleDbCommand(setDBVersionCommand, conn))
                     {
                         cmd.ExecuteNonQuery();
                     }
@@ -647,12 +646,12 @@ namespace CyveVo
                         cmd.ExecuteNonQuery();
                     }
 
-                    using (OleDbCommand cmd = new OleDbCommand(alterWarningAlertSentFieldCommand, conn))
+                    using (OleDbCommand cmd = new OleDbCommand(alterAqua1MinFieldCommand, conn))
                     {
                         cmd.ExecuteNonQuery();
                     }
 
-                    using (OleDbCommand cmd = new OleDbCommand(alterAlertSendDateFieldCommand, conn))
+                    using (OleDbCommand cmd = new OleDbCommand(alterAqua1MaxFieldCommand, conn))
                     {
                         cmd.ExecuteNonQuery();
                     }
@@ -714,7 +713,7 @@ namespace CyveVo
             _station_db_con = _JET_OLEDB_CONNECTION + _regSettings.StationDatabase;
             string addCommentFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN Comments TEXT(250) WITH COMPRESSION DEFAULT ''";
             string addGroupSelFieldCommand = "ALTER TABLE tblASHUnits ADD COLUMN GroupSel TEXT(250) WITH COMPRESSION DEFAULT ''";
-            string setDVersiontCommand = "UPDATE DatabaseVersion SET VersionNumber = 7";
+            string setDBVersionCommand = "UPDATE DatabaseVersion SET VersionNumber = 7";
 
             using (OleDbConnection conn = new OleDbConnection(_station_db_con))
             {
@@ -722,7 +721,7 @@ namespace CyveVo
                 {
                     conn.Open();
 
-                    using (OleDbCommand cmd = new OleDbCommand(setDVersiontCommand, conn))
+                    using (OleDbCommand cmd = new OleDbCommand(setDBVersionCommand, conn))
                     {
                         cmd.ExecuteNonQuery();
                     }
@@ -812,8 +811,8 @@ namespace CyveVo
                     // treated as serial.
                     if (_regSettings.ComType == "TCP/IP")
                     {
-                        QuickUtilities Q = new QuickUtilities();
-                        NetworkSettings net = Q.GetCurrentNetworkSettings();
+                        QuickUtilities utilities = new QuickUtilities();
+                        NetworkSettings net = utilities.GetCurrentNetworkSettings();
                         // Without stored network settings, detection stops here with a message,
                         // and no mode is saved.
                         if (!net.Set)
