@@ -14,7 +14,7 @@ namespace CyveVo.Library
 		private EmailEngine emailEngine;
 		private System.Timers.Timer logTimer;
 		private Thread saveLogThread;
-		private System.Diagnostics.TraceListener debugListner;
+		private System.Diagnostics.TraceListener debugListener;
 
 		public bool SendViaEmail=false;
 		public bool SendByDayTime=false;
@@ -51,9 +51,9 @@ namespace CyveVo.Library
 		}
 
 		// Create debug Log with ref to Debug
-		public LogManager(System.Diagnostics.TraceListener debugList)
+		public LogManager(System.Diagnostics.TraceListener listener)
 		{
-			debugListner=debugList;
+			debugListener=listener;
 			logTimer = new System.Timers.Timer(20000);
 			logTimer.Elapsed += new System.Timers.ElapsedEventHandler(logTimer_Elapsed);
 			logTimer.Start();
@@ -612,9 +612,9 @@ namespace CyveVo.Library
 		//send debug submitted log to Debug Trace
 		private void WriteToDebugLog(string text)
 		{
-			if(debugListner!=null)
+			if(debugListener!=null)
 
-				debugListner.WriteLine("$"+text);
+				debugListener.WriteLine("$"+text);
 
 			
 		}
