@@ -220,7 +220,7 @@ namespace CyveVo.Library
 							WriteWarningMessage(networkName+ " - Station Name: "+((LogEntry)al[1]).entryCode+" - Logging has stopped");
 							// Only some codes also queue an email line. The rest only go to the
 							// trace listener.
-							WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Logging has stopped"));
+							WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Logging has stopped"));
 							break;
 						case LoggingManager.ERROR_LOW_BATTERY:
 							WriteWarningMessage(networkName+ " - Station Name: "+((LogEntry)al[1]).entryCode+" - The battery is low - Voltage = "+((LogEntry)al[p]).dataValue);
@@ -233,7 +233,7 @@ namespace CyveVo.Library
 							break;
 						case LoggingManager.ERROR_STATION_LOW_ALARM_USER:
 							WriteWarningMessage(networkName+ " - Station Name: "+((LogEntry)al[1]).entryCode+" - Bad user CRC");
-							WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Bad user CRC"));
+							WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Bad user CRC"));
 							break;
 						case LoggingManager.ERROR_STATION_MESSAGE_ID:
 							WriteWarningMessage(networkName+ " - Station Name: "+((LogEntry)al[1]).entryCode+" - No station version identified");
@@ -249,15 +249,15 @@ namespace CyveVo.Library
 							break;
 						case LoggingManager.WARNING_CLOCK_TIME_OUT:
 							WriteWarningMessage(networkName+ " - Station Name: "+((LogEntry)al[1]).entryCode+" - Warning: The clock in this station differs from the PC clock by at least 10 minutes\r\nPlease check the time of your PC - if this is correct then please contact support");
-							WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Clock more than 10 min out"));
+							WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Clock more than 10 min out"));
 							break;
 						case LoggingManager.WARNING_MEMORY_CORRUPT:
 							WriteErrorMessage(networkName+ " - Station Name: "+((LogEntry)al[1]).entryCode+" - Warning: The logging memory in this station has become corrupt\r\nPlease contact support");
-							WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Logging memory is corrupted"));
+							WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Logging memory is corrupted"));
 							break;
 						case LoggingManager.ERROR_UNKNOWN:
 							WriteWarningMessage(networkName+ " - Station Name: "+((LogEntry)al[1]).entryCode+" - The download process encountered a problem that it cannot identify");
-							WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Unknown download error"));
+							WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Unknown download error"));
 							break;
 						case LoggingManager.ERROR_STATION_NODOWNLOAD_OVERTIME_X:
 							WriteWarningMessage(networkName+ " - Station Name: "+((LogEntry)al[1]).entryCode+" - No downloads for "+((LogEntry)al[p]).dataValue+" hours.");
@@ -267,29 +267,29 @@ namespace CyveVo.Library
 							break;
 						case LoggingManager.ERROR_CORRUPT_STATION_MESSAGE:
 							WriteErrorMessage("Station Name: "+((LogEntry)al[1]).entryCode+" - Corrupted radio Message detected on download attempt: "+ ((LogEntry)al[p]).dataValue);
-							WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Corrupted radio message on download: " + ((LogEntry)al[p]).dataValue));
+							WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Corrupted radio message on download: " + ((LogEntry)al[p]).dataValue));
 							break;
 						case LoggingManager.ERROR_STATION_PULSE_COUNT_001:
-							WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"001 on "+ ((LogEntry)al[p]).dataValue));
+							WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"001 on "+ ((LogEntry)al[p]).dataValue));
 							break;
 						case LoggingManager.ERROR_STATION_PULSE_COUNT_002:
-							WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"002 on "+ ((LogEntry)al[p]).dataValue));
+							WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"002 on "+ ((LogEntry)al[p]).dataValue));
 							break;
 						case LoggingManager.ERROR_STATION_PULSE_COUNT_003:
-							WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"003 on "+ ((LogEntry)al[p]).dataValue));
+							WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"003 on "+ ((LogEntry)al[p]).dataValue));
 							break;
 						case LoggingManager.ERROR_STATION_PULSE_COUNT_999:
-							WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"999 on "+ ((LogEntry)al[p]).dataValue));
+							WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"999 on "+ ((LogEntry)al[p]).dataValue));
 							break;
 						case LoggingManager.ERROR_CORRUPTED_TIME_DATE:
-							WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Corrupted time/date"));
+							WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Corrupted time/date"));
 							break;
 						case LoggingManager.ERROR_START_EXE_FAILED:
 							WriteWarningMessage(networkName+ " - Station Name: "+((LogEntry)al[1]).entryCode+" - Failed to auto-restart the logging");
 							break;
 						case LoggingManager.ERROR_DOWNLOAD_EARLIER_THAN_RECORDED:
 							WriteWarningMessage(networkName+ " - Station Name: "+((LogEntry)al[1]).entryCode+" - Download date earlier than db last record date");
-							WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Download time earlier than last record time"));
+							WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Download time earlier than last record time"));
 							break;
 
 					
@@ -359,11 +359,11 @@ namespace CyveVo.Library
 								break;
 							case LoggingManager.ERROR_MEMORY_CORRUPT:
 								WriteErrorMessage("Station Name: "+((LogEntry)al[1]).entryCode+" - Warning: The logging memory in this station has become corrupt\r\nPlease contact support");
-								WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Logging memory is corrupted"));
+								WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Logging memory is corrupted"));
 								break;
 							case LoggingManager.ERROR_UNKNOWN:
 								WriteWarningMessage("Station Name: "+((LogEntry)al[1]).entryCode+" - The download process encountered a problem that it cannot identify");
-								WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Unknown download error"));
+								WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Unknown download error"));
 								break;
 							case LoggingManager.ERROR_STATION_NODOWNLOAD_OVERTIME_X:
 								WriteWarningMessage("Station Name: "+((LogEntry)al[1]).entryCode+" - No downloads for "+((LogEntry)al[p]).dataValue+" hours.");
@@ -373,37 +373,37 @@ namespace CyveVo.Library
 								break;
 							case LoggingManager.ERROR_DATA_MEMORY_CORRUPT:
 								WriteWarningMessage("Station Name: "+((LogEntry)al[1]).entryCode+" - Logging has stopped");
-								WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Logging has stopped"));
+								WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Logging has stopped"));
 								break;
 							case LoggingManager.WARNING_CLOCK_TIME_OUT:
 								WriteWarningMessage("Station Name: "+((LogEntry)al[1]).entryCode+" - Warning: The clock in this station differs from the PC clock by at least 10 minutes\r\nPlease check the time of your PC - if this is correct then please contact support");
-								WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Clock more than 10 min out"));
+								WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Clock more than 10 min out"));
 								break;
 							case LoggingManager.ERROR_CORRUPT_STATION_MESSAGE:
 								WriteErrorMessage("Station Name: "+((LogEntry)al[1]).entryCode+" - Corrupted radio Message detected on download attempt: "+ ((LogEntry)al[p]).dataValue);
-								WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Corrupted radio message on download: " + ((LogEntry)al[p]).dataValue));
+								WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Corrupted radio message on download: " + ((LogEntry)al[p]).dataValue));
 								break;
 							case LoggingManager.ERROR_STATION_PULSE_COUNT_001:
-								WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"001 on "+ ((LogEntry)al[p]).dataValue));
+								WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"001 on "+ ((LogEntry)al[p]).dataValue));
 								break;
 							case LoggingManager.ERROR_STATION_PULSE_COUNT_002:
-								WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"002 on "+ ((LogEntry)al[p]).dataValue));
+								WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"002 on "+ ((LogEntry)al[p]).dataValue));
 								break;
 							case LoggingManager.ERROR_STATION_PULSE_COUNT_003:
-								WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"003 on "+ ((LogEntry)al[p]).dataValue));
+								WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"003 on "+ ((LogEntry)al[p]).dataValue));
 								break;
 							case LoggingManager.ERROR_STATION_PULSE_COUNT_999:
-								WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"999 on "+ ((LogEntry)al[p]).dataValue));
+								WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"999 on "+ ((LogEntry)al[p]).dataValue));
 								break;
 							case LoggingManager.ERROR_CORRUPTED_TIME_DATE:
-								WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Corrupted time/date"));
+								WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Corrupted time/date"));
 								break;
 							case LoggingManager.ERROR_START_EXE_FAILED:
 								WriteWarningMessage("Station Name: "+((LogEntry)al[1]).entryCode+" - Failed to auto-restart the logging");
 								break;
 							case LoggingManager.ERROR_DOWNLOAD_EARLIER_THAN_RECORDED:
 								WriteWarningMessage("Station Name: "+((LogEntry)al[1]).entryCode+" - Download date earlier than db last record date");
-								WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Download Time earlier than last record time"));
+								WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Download Time earlier than last record time"));
 								break;
 
 						}
@@ -451,7 +451,7 @@ namespace CyveVo.Library
 		}
 
 		/// <summary>
-		/// Lines are the comma separated records built by CreatCVSLineForEmailProcessing. Fields 1,
+		/// Lines are the comma separated records built by CreateCSVLineForEmailProcessing. Fields 1,
 		/// 4, 5 and 7 are the station name, station number, network id and alert text. Two alerts
 		/// count as duplicates when all four match, even if the time or voltage differ. A comma
 		/// inside any value shifts these positions. A station Id not in the database gives an empty
@@ -679,7 +679,7 @@ namespace CyveVo.Library
 		/// The field order here fixes the indexes that WriteEmailMessage compares: 0 group, 1 name,
 		/// 2 subject name, 3 last record time, 4 number, 5 network id, 6 voltage, 7 message.
 		/// </summary>
-		private string CreatCVSLineForEmailProcessing(DataBlock_FieldStation fieldSt ,string errorMessage)
+		private string CreateCSVLineForEmailProcessing(DataBlock_FieldStation fieldSt ,string errorMessage)
 		{
 			SystemEnviromentManager.RegistryManager reg=new SystemEnviromentManager.RegistryManager();
 
@@ -698,7 +698,7 @@ namespace CyveVo.Library
 
 		}
 
-		private string CreatCVSLineForEmailProcessing(string stationId ,string errorMessage)
+		private string CreateCSVLineForEmailProcessing(string stationId ,string errorMessage)
 		{
 			//read the station database info from ID
 			DatabaseControl dbC= new DatabaseControl();
@@ -711,7 +711,7 @@ namespace CyveVo.Library
 			// Only the first matching station is used.
 			foreach(DataBlock_FieldStation fieldSt in stationDets)
 			{
-				return CreatCVSLineForEmailProcessing(fieldSt, errorMessage);
+				return CreateCSVLineForEmailProcessing(fieldSt, errorMessage);
 				
 			}
 
@@ -752,7 +752,7 @@ namespace CyveVo.Library
 					if(batvoltage<=threshold)
 					{
 						//check their threshold
-						emailMessage=emailMessage +CreatCVSLineForEmailProcessing(fieldSt, "Low battery "+fieldSt.BatteryVoltage+"Volt")+ System.Environment.NewLine;
+						emailMessage=emailMessage +CreateCSVLineForEmailProcessing(fieldSt, "Low battery "+fieldSt.BatteryVoltage+"Volt")+ System.Environment.NewLine;
 						
 					}
 					succes=DateTime.TryParse(fieldSt.LastRecordTime, out last);
@@ -770,7 +770,7 @@ namespace CyveVo.Library
 						if(ts.TotalHours>=Int32.Parse(reg.MaxHoursOutStationDownload))
 					{
 						//check their timeout
-						emailMessage=emailMessage +CreatCVSLineForEmailProcessing(fieldSt, "Time of Last download "+fieldSt.LastRecordTime)+ System.Environment.NewLine;
+						emailMessage=emailMessage +CreateCSVLineForEmailProcessing(fieldSt, "Time of Last download "+fieldSt.LastRecordTime)+ System.Environment.NewLine;
 					}
 				}
 			}
