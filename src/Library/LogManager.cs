@@ -621,20 +621,21 @@ namespace CyveVo.Library
 
 
 		/// <summary>
-		/// The database scan (type 1) is rebuilt on every send. Only the queued alerts (type 2) that
-		/// the email carried are cleared, and only after a successful send.
+		/// The database scan (GetStationStatusAlertMessages) is rebuilt on every send. Only the queued
+		/// alerts (GetQueuedAlertMessages) that the email carried are cleared, and only after a
+		/// successful send.
 		/// </summary>
 		private void SendLogContents()
 		{
 			//submit an alert message every time we attempt to send an email
-			string emailContent=getEmailAlertMessageType1();
+			string emailContent=GetStationStatusAlertMessages();
 			
 			//append the contents of the list
 			int sentCount;
 			lock (EmailMessageList)
 			{
 				sentCount=EmailMessageList.Count;
-				emailContent+=getEmailAlertMessageType2();
+				emailContent+=GetQueuedAlertMessages();
 			}
 
 			if(SendViaEmail==true)
@@ -718,7 +719,7 @@ namespace CyveVo.Library
 			return "";
 		}
 
-		private string getEmailAlertMessageType1()
+		private string GetStationStatusAlertMessages()
 		{
 
 			//read all visible station data in db, add ass email details
@@ -782,7 +783,7 @@ namespace CyveVo.Library
 			return emailMessage;
 		}
 
-		private string getEmailAlertMessageType2()
+		private string GetQueuedAlertMessages()
 		{
 			string emailMessage="";
 			bool locked=false;
