@@ -72,7 +72,6 @@ namespace CyveVo.Library
 		{
 			string [] timeList= time.Split(new char[]{':', ' '});
 			string strHour, strMin;
-			int hours, minutes; 
 
 		    try
 			{
@@ -198,7 +197,6 @@ namespace CyveVo.Library
 			// indexes 0 to 2 are never read as fault codes.
 			foreach(ArrayList al in processLog)
 			{
-				string stationID=string.Empty;
 				for(int p=3; p < al.Count; p++)
 				{
 					int messageCode=Convert.ToInt32(((LogEntry)al[p]).entryCode );
@@ -318,7 +316,6 @@ namespace CyveVo.Library
 			//read all log enries
 			foreach(ArrayList al in processLog)
 			{
-				string stationID=string.Empty;
 					for(int p=3; p < al.Count; p++)
 					{
 						int messageCode=Convert.ToInt32(((LogEntry)al[p]).entryCode );
