@@ -730,7 +730,7 @@ namespace CyveVo.Library
 			DateTime last;
 			DateTime dtNow=DateTime.Now;
 			SystemEnviromentManager.RegistryManager reg=new SystemEnviromentManager.RegistryManager();
-			bool succes=false;
+			bool success=false;
 
 			try
 			{
@@ -743,8 +743,8 @@ namespace CyveVo.Library
 				{
 					// A voltage that cannot be parsed is treated as 0.0, so that station is always
 					// reported as low battery.
-					succes=Double.TryParse(fieldSt.BatteryVoltage, out batvoltage);
-					if(!succes)
+					success=Double.TryParse(fieldSt.BatteryVoltage, out batvoltage);
+					if(!success)
 						batvoltage=0.0;
 
 					if(batvoltage<=threshold)
@@ -753,8 +753,8 @@ namespace CyveVo.Library
 						emailMessage=emailMessage +CreateCSVLineForEmailProcessing(fieldSt, "Low battery "+fieldSt.BatteryVoltage+"Volt")+ System.Environment.NewLine;
 						
 					}
-					succes=DateTime.TryParse(fieldSt.LastRecordTime, out last);
-					if(succes==true)
+					success=DateTime.TryParse(fieldSt.LastRecordTime, out last);
+					if(success==true)
 					{
 					    ts=dtNow.Subtract(last);
 					}
