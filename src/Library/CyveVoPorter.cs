@@ -14,7 +14,7 @@ namespace CyveVo.Library
     /// </summary>
     public class CyveVoPorter : IDisposable
     {
-        public event PortStatusChangedEventHandler _hasChanged;
+        public event PortStatusChangedEventHandler HasChanged;
         private SerialPort _sp = new SerialPort();
         private TraceListener _serialListener;
 
@@ -167,15 +167,15 @@ namespace CyveVo.Library
 
         protected virtual void PortStatusChanged(EventArgs e)
         {
-            if (_hasChanged != null)
+            if (HasChanged != null)
             {
-                _hasChanged(this, e);
+                HasChanged(this, e);
             }
         }
 
         /// <summary>
         /// Does nothing if the port is already open. Any failure is rethrown as a plain Exception
-        /// carrying the port name, so the original exception type is lost. _hasChanged is raised
+        /// carrying the port name, so the original exception type is lost. HasChanged is raised
         /// only here.
         /// </summary>
         public void OpenComPort()
@@ -244,24 +244,24 @@ namespace CyveVo.Library
         void SetDefaultPort()
         {
             SystemEnviromentManager.RegistryManager rm = new SystemEnviromentManager.RegistryManager();
-            string df = rm.ComType;
-            string[] Ports = GetPortNames();
-            foreach (string item in Ports)
+            string comType = rm.ComType;
+            string[] ports = GetPortNames();
+            foreach (string item in ports)
             {
                 // The upper-cased port name is compared with ComType as stored, so only an
                 // upper-case ComType can match.
-                if (item.ToString().ToUpper() == df)
+                if (item.ToUpper() == comType)
                 {
                     _sp.PortName = item.ToUpper();
                     _isComPortSet = true;
                     return;
                 }
             }
-            // With no ports, Ports[0] throws and the error is swallowed. PortName then keeps
+            // With no ports, ports[0] throws and the error is swallowed. PortName then keeps
             // SerialPort's default and IsComPortSet stays false.
             try
             {
-                _sp.PortName = Ports[0].ToUpper();
+                _sp.PortName = ports[0].ToUpper();
                 _isComPortSet = true;
             }
             catch (Exception)
@@ -332,8 +332,8 @@ namespace CyveVo.Library
             int bytesToRead = _sp.BytesToRead;
             Byte[] receiveBytes = new byte[bytesToRead];
             int bytesread = _sp.Read(receiveBytes, 0, bytesToRead);
-            System.Text.ASCIIEncoding asii = new System.Text.ASCIIEncoding();
-            String readstring = asii.GetString(receiveBytes,0,bytesread);
+            System.Text.ASCIIEncoding ascii = new System.Text.ASCIIEncoding();
+            String readstring = ascii.GetString(receiveBytes,0,bytesread);
             lock (_sp) _comReturnData += readstring;
             Console.Write(readstring);
         }
@@ -380,9 +380,9 @@ namespace CyveVo.Library
         /// Also disposes the listener taken from Trace.Listeners, which stays registered there.
         /// Errors during disposal are swallowed.
         /// </summary>
-        protected virtual void Dispose(bool disposed)
+        protected virtual void Dispose(bool disposing)
         {
-            if (disposed)
+            if (disposing)
             {
                 try
                 {
