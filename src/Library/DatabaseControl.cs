@@ -151,8 +151,8 @@ namespace CyveVo.Library
 			double swc = 0;
 			short connection = 0;
 
-			double value = 0;
-			double temp1 = 0;
+			double moisture = 0;
+			double conductivity = 0;
 			double[] dL = new double[_NUMBER_OF_SAMPLE_IN_AVERAGE];
 			double[] cL = new double[_NUMBER_OF_SAMPLE_IN_AVERAGE];
 			string select = "select TOP " + _NUMBER_OF_SAMPLE_IN_AVERAGE.ToString() + " MOISTURE_RAW, CONDUCTIVITY FROM tblLocationData where SENSOR_ID = " + sensorType + " ORDER BY DATE_TIME DESC";
@@ -188,20 +188,20 @@ namespace CyveVo.Library
 				diel = diel + (cL[j] - dL[j]);
 
 			}
-			value = ((double)corner / 100.0);
-			temp1 = ((double)level / 100.0);
+			moisture = (corner / 100.0);
+			conductivity = (level / 100.0);
 
-			diel += (temp1 - value);
+			diel += (conductivity - moisture);
 			diel /= (i + 1);
 
 			//saturation fraction:
 			if (soilType == 4)		//loam
 			{
-				swc = (1.0 - (0.32 * (diel - 0.36))) * (1.7875 - 0.3674 * value + 0.01945 * Math.Pow(value, 2) + 0.0000512 * Math.Pow(value, 3) - 0.00001039 * Math.Pow(value, 4));
+				swc = (1.0 - (0.32 * (diel - 0.36))) * (1.7875 - 0.3674 * moisture + 0.01945 * Math.Pow(moisture, 2) + 0.0000512 * Math.Pow(moisture, 3) - 0.00001039 * Math.Pow(moisture, 4));
 			}
 			else										//sandy
 			{
-				swc = (1.0 - (0.3 * (diel - 0.3))) * (-2.282 + 0.6685 * value - 0.07623 * Math.Pow(value, 2) + 0.003813 * Math.Pow(value, 3) - 0.00006361 * Math.Pow(value, 4));
+				swc = (1.0 - (0.3 * (diel - 0.3))) * (-2.282 + 0.6685 * moisture - 0.07623 * Math.Pow(moisture, 2) + 0.003813 * Math.Pow(moisture, 3) - 0.00006361 * Math.Pow(moisture, 4));
 			}
 
 			swc *= 100.0;
