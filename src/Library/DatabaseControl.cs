@@ -222,9 +222,9 @@ namespace CyveVo.Library
 				cmd.Parameters.AddWithValue("@DATE_TIME", Convert.ToDateTime(readingTime));
 				cmd.Parameters.AddWithValue("@LOCATION_ID", location_id);
 				cmd.Parameters.AddWithValue("@SENSOR_ID", sensorType);
-                cmd.Parameters.AddWithValue("@MOISTURE_RAW", Convert.ToDouble((double)corner / 100));
-                cmd.Parameters.AddWithValue("@CONDUCTIVITY", Convert.ToDouble((double)level / 100));
-                cmd.Parameters.AddWithValue("@TEMPERATURE_RAW", Convert.ToDouble((double)temperature / 10));
+                cmd.Parameters.AddWithValue("@MOISTURE_RAW", corner / 100);
+                cmd.Parameters.AddWithValue("@CONDUCTIVITY", level / 100);
+                cmd.Parameters.AddWithValue("@TEMPERATURE_RAW", temperature / 10);
 				cmd.Parameters.AddWithValue("@VERSION", 4);
 				cmd.Parameters.AddWithValue("@CONNECTION", connection);
 
@@ -287,11 +287,11 @@ namespace CyveVo.Library
 				
 				if (sensorType == 4)		//is air
 				{
-					cmd.Parameters.AddWithValue("@MOISTURE_RAW", Convert.ToDouble((double)corner / 10));
+					cmd.Parameters.AddWithValue("@MOISTURE_RAW", corner / 10);
 				}
 				else
 				{
-					cmd.Parameters.AddWithValue("@MOISTURE_RAW", Convert.ToDouble(corner));
+					cmd.Parameters.AddWithValue("@MOISTURE_RAW", corner);
 				}
 				
 				cmd.Parameters.AddWithValue("@VERSION", 4);
