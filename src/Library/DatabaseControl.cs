@@ -285,7 +285,7 @@ namespace CyveVo.Library
 				cmd.Parameters.AddWithValue("@LOCATION_ID", location_id);
 				cmd.Parameters.AddWithValue("@SENSOR_ID", stationNum);
 				
-				if (sensorType == 4)		//is air
+				if (sensorType == CONSTANTS.AQUAFLEX_SENSOR_TYPE_AIR_TEMP)		//is air
 				{
 					cmd.Parameters.AddWithValue("@MOISTURE_RAW", corner / 10);
 				}
