@@ -730,15 +730,15 @@ namespace CyveVo.Library
         {
             if (message.Contains("Could not find file"))
             {
-                throw new Exception("Failed to create a database connection" + System.Environment.NewLine + message, new Exception("1001"));
+                throw new Exception("Failed to create a database connection" + System.Environment.NewLine + message, new Exception(EXCEPTION_MESSAGES.ERROR_CODE_CAN_NOT_FIND_DATABASE));
             }
             else if (message.Contains("DB_SEC_E_AUTH_FAILED(0x80040E4D)"))
             {
-                throw new Exception("Failed to create a database connection" + System.Environment.NewLine + "No valid database connection provided", new Exception("1002"));
+                throw new Exception("Failed to create a database connection" + System.Environment.NewLine + "No valid database connection provided", new Exception(EXCEPTION_MESSAGES.ERROR_CODE_FAILED_CONNECTION));
             }
             else if (message.Contains("The ConnectionString property has not been initialized"))
             {
-                throw new Exception("Failed to create a database connection" + System.Environment.NewLine + "No valid database connection provided", new Exception("1002"));
+                throw new Exception("Failed to create a database connection" + System.Environment.NewLine + "No valid database connection provided", new Exception(EXCEPTION_MESSAGES.ERROR_CODE_FAILED_CONNECTION));
             }
             else
             {
