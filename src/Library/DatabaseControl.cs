@@ -2305,16 +2305,16 @@ namespace CyveVo.Library
 
         }
 
-        public int DatabaseNULL_To_Int(System.Data.OleDb.OleDbDataReader reader, string value)
+        public int DatabaseNULL_To_Int(System.Data.OleDb.OleDbDataReader reader, string field)
         {
             int n = 0;
-            if(reader[value] == DBNull.Value)
+            if(reader[field] == DBNull.Value)
             {
                 n = 0;
             }
             else
             {
-                int.TryParse(reader[value].ToString(), out n);
+                int.TryParse(reader[field].ToString(), out n);
             }
             return n;
         }
