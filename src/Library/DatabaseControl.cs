@@ -13,7 +13,7 @@ namespace CyveVo.Library
         const string _FIELD_RADIO_ID = "RadioID";
         const string _FIELD_CONFIG_CRC = "ConfigCRC";
         const string _FIELD_LAST_RECORD_TIME = "LastRecordTime";
-        const string _FEILD_USE_RECIPPROCAL_ROUTE = "UseReciprocalRoute";
+        const string _FIELD_USE_RECIPROCAL_ROUTE = "UseReciprocalRoute";
         const string _FIELD_ACTIVE = "Active";
         const string _FIELD_UP_TO_DATE = "UpToDate";
         const string _FIELD_AQUAFLEX_SERIAL_NUM1 = "AquaflexSN1";
@@ -65,7 +65,7 @@ namespace CyveVo.Library
         const string _FIELD_HYDROLOGGER_MAX = "HydrologgerMax";
         const string _FIELD_HYDROLOGGER_MIN = "HydrologgerMin";
         const string _FIELD_LOGGING_INTERVAL = "LoggingInterval";
-        const string _FIELD_IP_ADRRESS = "IPNumber";
+        const string _FIELD_IP_ADDRESS = "IPNumber";
         const string _FIELD_PORT_NUMBER = "Port";
         const string _FIELD_FROST_MONITOR = "FrostMonitor";
         const string COMMA_DELIMITER = ",";
@@ -2276,7 +2276,7 @@ namespace CyveVo.Library
                     {
                         st.LoggingInterval = Convert.ToInt32(reader[_FIELD_LOGGING_INTERVAL]);
                     }
-                    st.IPAddress = reader[_FIELD_IP_ADRRESS].ToString();
+                    st.IPAddress = reader[_FIELD_IP_ADDRESS].ToString();
                     st.PortNumber = DatabaseNULL_To_Int(reader, _FIELD_PORT_NUMBER);
                     st.FrostMonitor = Convert.ToBoolean(reader[_FIELD_FROST_MONITOR]);
 
@@ -3375,7 +3375,7 @@ namespace CyveVo.Library
                     ns.ID = Convert.ToInt32(reader["ID"]);
                     ns.NetworkCodeNumber = DatabaseNULL_To_Int(reader, "NetworkCode");
                     ns.NetworkName = reader["NetworkName"].ToString();
-					ns.IPAddress = reader[_FIELD_IP_ADRRESS].ToString();
+					ns.IPAddress = reader[_FIELD_IP_ADDRESS].ToString();
                     ns.PortNumber = DatabaseNULL_To_Int(reader, _FIELD_PORT_NUMBER);
                     ns.AquaflexDatabasePath = reader["AquaflexDBPath"].ToString();
                 }
