@@ -224,11 +224,11 @@ namespace CyveVo.Library
                     retValue = Read(KEY_OLD_ASH, "LoggingInterval");
                     if (retValue != null)
                     {
-                        int tempInt = Convert.ToInt32(retValue);
+                        int intervalSeconds = Convert.ToInt32(retValue);
                         // Converts seconds to whole hours with integer division, so any remainder
                         // is dropped: 7200 gives "2", 5400 gives "1", and anything under 3600
                         // gives "0".
-                        retValue = Convert.ToString(((tempInt / 60) / 60));
+                        retValue = Convert.ToString(((intervalSeconds / 60) / 60));
                         Write(KEY_DOWNLOAD_INTERVAL, retValue);
                     }
                     else
