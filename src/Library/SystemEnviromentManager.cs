@@ -354,7 +354,7 @@ namespace CyveVo.Library
                 get { return KEY_SUB_CYVEVO; }
             }
 
-            public string oldSubKey
+            public string OldSubKey
             {
                 get { return KEY_OLD_ASH; }
             }
@@ -896,7 +896,7 @@ namespace CyveVo.Library
                 }
             }
 
-            private bool DeleteKey(string KeyName)
+            private bool DeleteKey(string keyName)
             {
                 lock (registryLock)
                 try
@@ -908,7 +908,7 @@ namespace CyveVo.Library
                     if (sk1 == null)
                         return true;
                     else
-                        sk1.DeleteValue(KeyName);
+                        sk1.DeleteValue(keyName);
 
                     return true;
                 }
