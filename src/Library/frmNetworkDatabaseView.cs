@@ -7,8 +7,8 @@ using System.Data.OleDb;
 namespace CyveVo.Library {
 	//--------------------------------------------------------------------------
 	/// <summary>
-	/// Form for viewing the station database表单用于查看站点数据库
-    /// Displays a dataGrid view with the station details显示站点详细信息的数据视图
+	/// Form for viewing the station database
+    /// Displays a dataGrid view with the station details
 	/// </summary>
 	public class frmNetworkDatabaseView : Form {
 
@@ -21,11 +21,11 @@ namespace CyveVo.Library {
       
 		//--------------------------------------------------------------------------
         /// <summary>
-        /// Class constructor类构造函数
+        /// Class constructor
         /// </summary>
 		public frmNetworkDatabaseView()
 		{
-			//Required by the windows form designer表单设计师要求
+			//Required by the windows form designer
 			InitializeComponent();					
 
 			_systemSettings = new SystemEnviromentManager.RegistryManager();
@@ -33,7 +33,7 @@ namespace CyveVo.Library {
 			//build the database connection
 			_station_db_con = _JET_OLEDB_CONNECTION + _systemSettings.StationDatabase;
 
-            //Set the column headder style to the proper format based on the system font设置列头样式为基于系统字体的适当格式
+            //Set the column headder style to the proper format based on the system font
             dataGridView1.ColumnHeadersBorderStyle = ProperColumnHeadersBorderStyle;
 
 			// Get the debug listner
@@ -49,14 +49,14 @@ namespace CyveVo.Library {
 		}
 		//--------------------------------------------------------------------------
 		/// <summary>
-		/// Loads the station database into the Data Grid加载站点数据库到数据网格
+		/// Loads the station database into the Data Grid
 		/// </summary>
 		private void DisplayStationDatabase()
 		{
-            //Build the query to select all the details but re-order the columns to suit.构建选择所有的细节但重新排序列以适应的查询。
+            //Build the query to select all the details but re-order the columns to suit.
 			string display_query = "SELECT Download, NetworkName AS [Network Name], NetworkCode As [Network Code], IPNumber AS [IP Number], Port, AquaflexDBPath AS [Aquaflex Database], ID FROM NetworkSettings ORDER BY NetworkCode";
 
-            //Attempt to connect to the station database试图连接到站数据库
+            //Attempt to connect to the station database
 			OleDbConnection sql_connect = new OleDbConnection(_station_db_con);
 			OleDbDataAdapter dAdapter = new OleDbDataAdapter();
 			dAdapter.SelectCommand = new OleDbCommand(display_query,sql_connect);
@@ -67,7 +67,7 @@ namespace CyveVo.Library {
 				DataTable table1 = new DataTable();
 				dAdapter.Fill(table1);
 
-				//tell the data grid control what to display告诉数据网格控制的显示内容
+				//tell the data grid control what to display
 				dataGridView1.DataSource = table1;
 				table1.Dispose();
 			}
@@ -100,7 +100,7 @@ namespace CyveVo.Library {
 
 			finally
 			{
-                //Clean up清理
+                //Clean up
 				sql_connect.Close();
 				sql_connect.Dispose();
 				dAdapter.Dispose();
@@ -109,7 +109,7 @@ namespace CyveVo.Library {
 		}
 		//---------------------------------------------------------------------------
         /// <summary>
-        /// Private properties私有属性
+        /// Private properties
         /// Corrects the data grid view column headers appearance depending upon the system font
         /// </summary>
         private static DataGridViewHeaderBorderStyle ProperColumnHeadersBorderStyle
@@ -151,7 +151,7 @@ namespace CyveVo.Library {
 				}
 			}
 			
-			//ok lets clear things up清理一些东西
+			//ok lets clear things up
 			if (!e.Cancel) {
 				// The debug listener is the application's, still registered: let it go, do not dispose it.
 				_debugListener = null;
@@ -164,7 +164,7 @@ namespace CyveVo.Library {
 			string errorMessage = "";
 
 			if (workingRow != null) {
-                //Ask the user if they really want to delete a record.询问用户是否真的想删除一个记录。
+                //Ask the user if they really want to delete a record.
 				DialogResult result;
 				result = MessageBox.Show("Are you sure you want to delete Network - " + workingRow.Cells["Network Name"].Value.ToString(), "Question", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 
@@ -174,7 +174,7 @@ namespace CyveVo.Library {
                         //Attempt to delete the row
 						if (dc.Delete_NetworkDatabaseRow((int)workingRow.Cells["ID"].Value) > 0) {
 
-                            //Get the current network setting获取当前网络的设置
+                            //Get the current network setting
 							SystemEnviromentManager.RegistryManager rm = new SystemEnviromentManager.RegistryManager();
 
 							//Check to see if the this is the current network
@@ -424,7 +424,7 @@ namespace CyveVo.Library {
 		//---------------------------------------------------------------------------
 		#region Windows Form Designer generated code
 		///<summary>
-		/// Clean up any resources being used.清理正在使用的资源。
+		/// Clean up any resources being used.
 		///</summary>
 		protected override void Dispose(bool disposing) {
 			if (disposing) {
