@@ -215,7 +215,7 @@ namespace CyveVo.Library {
 			
             //The confirmation message listing the networks that have been updated
             string updateMessage = "Are you sure you want to update the following Station details?\r\n";
-			bool msg = false;
+			bool hasUpdates = false;
             //An error message
 			string errorMessage = "";
             //Current network ID
@@ -227,12 +227,12 @@ namespace CyveVo.Library {
 				// ToString() value in the list.
 				if (_rowChangedList.Contains(item.Cells["ID"].Value.ToString())) {
 					updateMessage += "Network Name - " + item.Cells["Network Name"].Value.ToString() + ", Code - " + item.Cells["Network Code"].Value.ToString() + Environment.NewLine;
-					msg = true;
+					hasUpdates = true;
 				}
 			}
 
             //Are there any updates?
-			if (msg) {
+			if (hasUpdates) {
 
                 //Ask the user if they are really sure
                 DialogResult result = MessageBox.Show(updateMessage, "Question", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
