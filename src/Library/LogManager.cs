@@ -239,7 +239,7 @@ namespace CyveVo.Library
 						case LoggingManager.ERROR_STATION_NOT_LOGGING:
 							WriteWarningMessage(networkName+ " - Station Name: "+((LogEntry)al[1]).entryCode+" - Unable to start logging on this station");
 							break;
-						case LoggingManager.ERROR_NETWORK_NOT_AVAILBLE:
+						case LoggingManager.ERROR_NETWORK_NOT_AVAILABLE:
 							WriteNoticeMessage(networkName+ " - Station Name: "+((LogEntry)al[1]).entryCode+" - Internet connection failed");
 							break;
 						case LoggingManager.ERROR_NO_IP_FOR_FS:
@@ -348,7 +348,7 @@ namespace CyveVo.Library
 							case LoggingManager.ERROR_STATION_NOT_LOGGING:
 								WriteWarningMessage("Station Name: "+((LogEntry)al[1]).entryCode+" - Unable to start logging on this station");
 								break;
-							case LoggingManager.ERROR_NETWORK_NOT_AVAILBLE:
+							case LoggingManager.ERROR_NETWORK_NOT_AVAILABLE:
 								WriteNoticeMessage("Station Name: "+((LogEntry)al[1]).entryCode+" - Internet connection failed");
 								break;
 							case LoggingManager.ERROR_NO_IP_FOR_FS:

@@ -18,7 +18,7 @@ namespace CyveVo.Library
         public const int ERROR_CONFIG_FILE_UPDATE = 10;
         public const int ERROR_COMMON_SQL_PATCH = 11;
         public const int ERROR_NO_STATION_RESPONSE = 13;
-        public const int ERROR_NETWORK_NOT_AVAILBLE = 14;
+        public const int ERROR_NETWORK_NOT_AVAILABLE = 14;
         public const int ERROR_NO_IP_FOR_FS = 15;
         public const int WARNING_CLOCK_TIME_OUT = 16;
         public const int WARNING_MEMORY_CORRUPT = 17;
