@@ -409,8 +409,8 @@ namespace CyveVo.Library {
             if (dataGridView.CurrentCell != null && dataGridView.CurrentCell.ColumnIndex == 5) {
 
                 //Check to see if user has chosen any file
-                if (openFileDialog.ShowDialog(this) == DialogResult.OK && openFileDialog.FileName.ToString().Length != 0) {
-                    dataGridView.CurrentCell.Value = openFileDialog.FileName.ToString();
+                if (openFileDialog.ShowDialog(this) == DialogResult.OK && openFileDialog.FileName.Length != 0) {
+                    dataGridView.CurrentCell.Value = openFileDialog.FileName;
 
                     //Commit the DataGrid changes ie. update the file path cell.
                     dataGridView.CommitEdit(DataGridViewDataErrorContexts.Commit);
