@@ -75,8 +75,8 @@ namespace CyveVo.Library
 
 		    try
 			{
-                strHour = timeList[0].ToString();
-                strMin = timeList[1].ToString();
+                strHour = timeList[0];
+                strMin = timeList[1];
                 hourToSend = Int32.Parse(strHour);
                 minToSend = Int32.Parse(strMin);
 
