@@ -842,16 +842,16 @@ namespace CyveVo.Library
                 {
                     if (rk == null) return "";
 
-                    string tempVar = "CURRENT";
+                    string valueName = "CURRENT";
 
                     try
                     {
-                        return rk.GetValue(tempVar).ToString();
+                        return rk.GetValue(valueName).ToString();
 
                     }
                     catch (Exception e)
                     {
-                        Console.WriteLine(e + " Reading registry " + tempVar.ToUpper());
+                        Console.WriteLine(e + " Reading registry " + valueName.ToUpper());
                         return "";
                     }
                     finally
