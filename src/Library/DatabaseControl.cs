@@ -588,7 +588,7 @@ namespace CyveVo.Library
 								"WHERE LOCATION_ID = @loc_id";
 
 			int location_id = -1;
-			string tempLocationName = null;
+			string locationName = null;
 			OleDbConnection conn = new OleDbConnection(_aquaflex_db_conn);
 			OleDbCommand cmd = new OleDbCommand(select, conn);
 
@@ -605,7 +605,7 @@ namespace CyveVo.Library
 				{
 					location_id = Convert.ToInt32(reader["LOCATION_ID"]);
 					soilType = Convert.ToInt32(reader["SOIL_TYPE_ID"]);
-					tempLocationName = Convert.ToString(reader["LOCATION_NAME"]);
+					locationName = Convert.ToString(reader["LOCATION_NAME"]);
 				}
 
 				reader.Close();
@@ -613,7 +613,7 @@ namespace CyveVo.Library
 
 				//if the station from the aquaflex database doesn't have a name
 				//then re-assign it if the FieldStation database has stored a name
-				if (stationName != "" && tempLocationName == "")
+				if (stationName != "" && locationName == "")
 				{
 					cmdUpdate.Parameters.AddWithValue("@new_stationName", stationName);
 					cmdUpdate.Parameters.AddWithValue("@loc_id", location_id);
@@ -652,7 +652,7 @@ namespace CyveVo.Library
                                 "WHERE LOCATION_ID = @loc_id";
 
             int location_id = -1;
-            string tempLocationName = null;
+            string locationName = null;
             using (OleDbConnection conn = new OleDbConnection(_aquaflex_db_conn))
             {
                 using (OleDbCommand cmd = new OleDbCommand(select, conn))
@@ -666,11 +666,11 @@ namespace CyveVo.Library
                             {
                                 location_id = Convert.ToInt32(reader["LOCATION_ID"]);
                                 soilType = Convert.ToInt32(reader["SOIL_TYPE_ID"]);
-                                tempLocationName = Convert.ToString(reader["LOCATION_NAME"]);
+                                locationName = Convert.ToString(reader["LOCATION_NAME"]);
                             }
                             using (OleDbCommand cmdUpdate = new OleDbCommand(updateLocation, conn))
                             {
-                                if (stationName != "" && tempLocationName == "")
+                                if (stationName != "" && locationName == "")
                                 {
                                     cmdUpdate.Parameters.AddWithValue("@new_stationName", _SENSOR_TYPES[sensorType] + " " + stationName);
                                     cmdUpdate.Parameters.AddWithValue("@loc_id", location_id);
