@@ -13,7 +13,7 @@ namespace CyveVo.Library
         const string _FIELD_RADIO_ID = "RadioID";
         const string _FIELD_CONFIG_CRC = "ConfigCRC";
         const string _FIELD_LAST_RECORD_TIME = "LastRecordTime";
-        const string _FEILD_USE_RECIPPROCAL_ROUTE = "UseReciprocalRoute";
+        const string _FIELD_USE_RECIPROCAL_ROUTE = "UseReciprocalRoute";
         const string _FIELD_ACTIVE = "Active";
         const string _FIELD_UP_TO_DATE = "UpToDate";
         const string _FIELD_AQUAFLEX_SERIAL_NUM1 = "AquaflexSN1";
@@ -65,7 +65,7 @@ namespace CyveVo.Library
         const string _FIELD_HYDROLOGGER_MAX = "HydrologgerMax";
         const string _FIELD_HYDROLOGGER_MIN = "HydrologgerMin";
         const string _FIELD_LOGGING_INTERVAL = "LoggingInterval";
-        const string _FIELD_IP_ADRRESS = "IPNumber";
+        const string _FIELD_IP_ADDRESS = "IPNumber";
         const string _FIELD_PORT_NUMBER = "Port";
         const string _FIELD_FROST_MONITOR = "FrostMonitor";
         const string COMMA_DELIMITER = ",";
@@ -151,8 +151,8 @@ namespace CyveVo.Library
 			double swc = 0;
 			short connection = 0;
 
-			double value = 0;
-			double temp1 = 0;
+			double moisture = 0;
+			double conductivity = 0;
 			double[] dL = new double[_NUMBER_OF_SAMPLE_IN_AVERAGE];
 			double[] cL = new double[_NUMBER_OF_SAMPLE_IN_AVERAGE];
 			string select = "select TOP " + _NUMBER_OF_SAMPLE_IN_AVERAGE.ToString() + " MOISTURE_RAW, CONDUCTIVITY FROM tblLocationData where SENSOR_ID = " + sensorType + " ORDER BY DATE_TIME DESC";
@@ -188,20 +188,20 @@ namespace CyveVo.Library
 				diel = diel + (cL[j] - dL[j]);
 
 			}
-			value = ((double)corner / 100.0);
-			temp1 = ((double)level / 100.0);
+			moisture = (corner / 100.0);
+			conductivity = (level / 100.0);
 
-			diel += (temp1 - value);
+			diel += (conductivity - moisture);
 			diel /= (i + 1);
 
 			//saturation fraction:
 			if (soilType == 4)		//loam
 			{
-				swc = (1.0 - (0.32 * (diel - 0.36))) * (1.7875 - 0.3674 * value + 0.01945 * Math.Pow(value, 2) + 0.0000512 * Math.Pow(value, 3) - 0.00001039 * Math.Pow(value, 4));
+				swc = (1.0 - (0.32 * (diel - 0.36))) * (1.7875 - 0.3674 * moisture + 0.01945 * Math.Pow(moisture, 2) + 0.0000512 * Math.Pow(moisture, 3) - 0.00001039 * Math.Pow(moisture, 4));
 			}
 			else										//sandy
 			{
-				swc = (1.0 - (0.3 * (diel - 0.3))) * (-2.282 + 0.6685 * value - 0.07623 * Math.Pow(value, 2) + 0.003813 * Math.Pow(value, 3) - 0.00006361 * Math.Pow(value, 4));
+				swc = (1.0 - (0.3 * (diel - 0.3))) * (-2.282 + 0.6685 * moisture - 0.07623 * Math.Pow(moisture, 2) + 0.003813 * Math.Pow(moisture, 3) - 0.00006361 * Math.Pow(moisture, 4));
 			}
 
 			swc *= 100.0;
@@ -222,9 +222,9 @@ namespace CyveVo.Library
 				cmd.Parameters.AddWithValue("@DATE_TIME", Convert.ToDateTime(readingTime));
 				cmd.Parameters.AddWithValue("@LOCATION_ID", location_id);
 				cmd.Parameters.AddWithValue("@SENSOR_ID", sensorType);
-                cmd.Parameters.AddWithValue("@MOISTURE_RAW", Convert.ToDouble((double)corner / 100));
-                cmd.Parameters.AddWithValue("@CONDUCTIVITY", Convert.ToDouble((double)level / 100));
-                cmd.Parameters.AddWithValue("@TEMPERATURE_RAW", Convert.ToDouble((double)temperature / 10));
+                cmd.Parameters.AddWithValue("@MOISTURE_RAW", corner / 100);
+                cmd.Parameters.AddWithValue("@CONDUCTIVITY", level / 100);
+                cmd.Parameters.AddWithValue("@TEMPERATURE_RAW", temperature / 10);
 				cmd.Parameters.AddWithValue("@VERSION", 4);
 				cmd.Parameters.AddWithValue("@CONNECTION", connection);
 
@@ -285,13 +285,13 @@ namespace CyveVo.Library
 				cmd.Parameters.AddWithValue("@LOCATION_ID", location_id);
 				cmd.Parameters.AddWithValue("@SENSOR_ID", stationNum);
 				
-				if (sensorType == 4)		//is air
+				if (sensorType == CONSTANTS.AQUAFLEX_SENSOR_TYPE_AIR_TEMP)		//is air
 				{
-					cmd.Parameters.AddWithValue("@MOISTURE_RAW", Convert.ToDouble((double)corner / 10));
+					cmd.Parameters.AddWithValue("@MOISTURE_RAW", corner / 10);
 				}
 				else
 				{
-					cmd.Parameters.AddWithValue("@MOISTURE_RAW", Convert.ToDouble(corner));
+					cmd.Parameters.AddWithValue("@MOISTURE_RAW", corner);
 				}
 				
 				cmd.Parameters.AddWithValue("@VERSION", 4);
@@ -588,7 +588,7 @@ namespace CyveVo.Library
 								"WHERE LOCATION_ID = @loc_id";
 
 			int location_id = -1;
-			string tempLocationName = null;
+			string locationName = null;
 			OleDbConnection conn = new OleDbConnection(_aquaflex_db_conn);
 			OleDbCommand cmd = new OleDbCommand(select, conn);
 
@@ -605,7 +605,7 @@ namespace CyveVo.Library
 				{
 					location_id = Convert.ToInt32(reader["LOCATION_ID"]);
 					soilType = Convert.ToInt32(reader["SOIL_TYPE_ID"]);
-					tempLocationName = Convert.ToString(reader["LOCATION_NAME"]);
+					locationName = Convert.ToString(reader["LOCATION_NAME"]);
 				}
 
 				reader.Close();
@@ -613,7 +613,7 @@ namespace CyveVo.Library
 
 				//if the station from the aquaflex database doesn't have a name
 				//then re-assign it if the FieldStation database has stored a name
-				if (stationName != "" && tempLocationName == "")
+				if (stationName != "" && locationName == "")
 				{
 					cmdUpdate.Parameters.AddWithValue("@new_stationName", stationName);
 					cmdUpdate.Parameters.AddWithValue("@loc_id", location_id);
@@ -652,7 +652,7 @@ namespace CyveVo.Library
                                 "WHERE LOCATION_ID = @loc_id";
 
             int location_id = -1;
-            string tempLocationName = null;
+            string locationName = null;
             using (OleDbConnection conn = new OleDbConnection(_aquaflex_db_conn))
             {
                 using (OleDbCommand cmd = new OleDbCommand(select, conn))
@@ -666,11 +666,11 @@ namespace CyveVo.Library
                             {
                                 location_id = Convert.ToInt32(reader["LOCATION_ID"]);
                                 soilType = Convert.ToInt32(reader["SOIL_TYPE_ID"]);
-                                tempLocationName = Convert.ToString(reader["LOCATION_NAME"]);
+                                locationName = Convert.ToString(reader["LOCATION_NAME"]);
                             }
                             using (OleDbCommand cmdUpdate = new OleDbCommand(updateLocation, conn))
                             {
-                                if (stationName != "" && tempLocationName == "")
+                                if (stationName != "" && locationName == "")
                                 {
                                     cmdUpdate.Parameters.AddWithValue("@new_stationName", _SENSOR_TYPES[sensorType] + " " + stationName);
                                     cmdUpdate.Parameters.AddWithValue("@loc_id", location_id);
@@ -730,15 +730,15 @@ namespace CyveVo.Library
         {
             if (message.Contains("Could not find file"))
             {
-                throw new Exception("Failed to create a database connection" + System.Environment.NewLine + message, new Exception("1001"));
+                throw new Exception("Failed to create a database connection" + System.Environment.NewLine + message, new Exception(EXCEPTION_MESSAGES.ERROR_CODE_CAN_NOT_FIND_DATABASE));
             }
             else if (message.Contains("DB_SEC_E_AUTH_FAILED(0x80040E4D)"))
             {
-                throw new Exception("Failed to create a database connection" + System.Environment.NewLine + "No valid database connection provided", new Exception("1002"));
+                throw new Exception("Failed to create a database connection" + System.Environment.NewLine + "No valid database connection provided", new Exception(EXCEPTION_MESSAGES.ERROR_CODE_FAILED_CONNECTION));
             }
             else if (message.Contains("The ConnectionString property has not been initialized"))
             {
-                throw new Exception("Failed to create a database connection" + System.Environment.NewLine + "No valid database connection provided", new Exception("1002"));
+                throw new Exception("Failed to create a database connection" + System.Environment.NewLine + "No valid database connection provided", new Exception(EXCEPTION_MESSAGES.ERROR_CODE_FAILED_CONNECTION));
             }
             else
             {
@@ -2276,7 +2276,7 @@ namespace CyveVo.Library
                     {
                         st.LoggingInterval = Convert.ToInt32(reader[_FIELD_LOGGING_INTERVAL]);
                     }
-                    st.IPAddress = reader[_FIELD_IP_ADRRESS].ToString();
+                    st.IPAddress = reader[_FIELD_IP_ADDRESS].ToString();
                     st.PortNumber = DatabaseNULL_To_Int(reader, _FIELD_PORT_NUMBER);
                     st.FrostMonitor = Convert.ToBoolean(reader[_FIELD_FROST_MONITOR]);
 
@@ -2305,16 +2305,16 @@ namespace CyveVo.Library
 
         }
 
-        public int DatabaseNULL_To_Int(System.Data.OleDb.OleDbDataReader reader, string value)
+        public int DatabaseNULL_To_Int(System.Data.OleDb.OleDbDataReader reader, string field)
         {
             int n = 0;
-            if(reader[value] == DBNull.Value)
+            if(reader[field] == DBNull.Value)
             {
                 n = 0;
             }
             else
             {
-                int.TryParse(reader[value].ToString(), out n);
+                int.TryParse(reader[field].ToString(), out n);
             }
             return n;
         }
@@ -3375,7 +3375,7 @@ namespace CyveVo.Library
                     ns.ID = Convert.ToInt32(reader["ID"]);
                     ns.NetworkCodeNumber = DatabaseNULL_To_Int(reader, "NetworkCode");
                     ns.NetworkName = reader["NetworkName"].ToString();
-					ns.IPAddress = reader[_FIELD_IP_ADRRESS].ToString();
+					ns.IPAddress = reader[_FIELD_IP_ADDRESS].ToString();
                     ns.PortNumber = DatabaseNULL_To_Int(reader, _FIELD_PORT_NUMBER);
                     ns.AquaflexDatabasePath = reader["AquaflexDBPath"].ToString();
                 }

@@ -14,7 +14,7 @@ namespace CyveVo.Library
 		private EmailEngine emailEngine;
 		private System.Timers.Timer logTimer;
 		private Thread saveLogThread;
-		private System.Diagnostics.TraceListener debugListner;
+		private System.Diagnostics.TraceListener debugListener;
 
 		public bool SendViaEmail=false;
 		public bool SendByDayTime=false;
@@ -51,9 +51,9 @@ namespace CyveVo.Library
 		}
 
 		// Create debug Log with ref to Debug
-		public LogManager(System.Diagnostics.TraceListener debugList)
+		public LogManager(System.Diagnostics.TraceListener listener)
 		{
-			debugListner=debugList;
+			debugListener=listener;
 			logTimer = new System.Timers.Timer(20000);
 			logTimer.Elapsed += new System.Timers.ElapsedEventHandler(logTimer_Elapsed);
 			logTimer.Start();
@@ -72,12 +72,11 @@ namespace CyveVo.Library
 		{
 			string [] timeList= time.Split(new char[]{':', ' '});
 			string strHour, strMin;
-			int hours, minutes; 
 
 		    try
 			{
-                strHour = timeList[0].ToString();
-                strMin = timeList[1].ToString();
+                strHour = timeList[0];
+                strMin = timeList[1];
                 hourToSend = Int32.Parse(strHour);
                 minToSend = Int32.Parse(strMin);
 
@@ -198,7 +197,6 @@ namespace CyveVo.Library
 			// indexes 0 to 2 are never read as fault codes.
 			foreach(ArrayList al in processLog)
 			{
-				string stationID=string.Empty;
 				for(int p=3; p < al.Count; p++)
 				{
 					int messageCode=Convert.ToInt32(((LogEntry)al[p]).entryCode );
@@ -220,7 +218,7 @@ namespace CyveVo.Library
 							WriteWarningMessage(networkName+ " - Station Name: "+((LogEntry)al[1]).entryCode+" - Logging has stopped");
 							// Only some codes also queue an email line. The rest only go to the
 							// trace listener.
-							WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Logging has stopped"));
+							WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Logging has stopped"));
 							break;
 						case LoggingManager.ERROR_LOW_BATTERY:
 							WriteWarningMessage(networkName+ " - Station Name: "+((LogEntry)al[1]).entryCode+" - The battery is low - Voltage = "+((LogEntry)al[p]).dataValue);
@@ -233,7 +231,7 @@ namespace CyveVo.Library
 							break;
 						case LoggingManager.ERROR_STATION_LOW_ALARM_USER:
 							WriteWarningMessage(networkName+ " - Station Name: "+((LogEntry)al[1]).entryCode+" - Bad user CRC");
-							WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Bad user CRC"));
+							WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Bad user CRC"));
 							break;
 						case LoggingManager.ERROR_STATION_MESSAGE_ID:
 							WriteWarningMessage(networkName+ " - Station Name: "+((LogEntry)al[1]).entryCode+" - No station version identified");
@@ -241,7 +239,7 @@ namespace CyveVo.Library
 						case LoggingManager.ERROR_STATION_NOT_LOGGING:
 							WriteWarningMessage(networkName+ " - Station Name: "+((LogEntry)al[1]).entryCode+" - Unable to start logging on this station");
 							break;
-						case LoggingManager.ERROR_NETWORK_NOT_AVAILBLE:
+						case LoggingManager.ERROR_NETWORK_NOT_AVAILABLE:
 							WriteNoticeMessage(networkName+ " - Station Name: "+((LogEntry)al[1]).entryCode+" - Internet connection failed");
 							break;
 						case LoggingManager.ERROR_NO_IP_FOR_FS:
@@ -249,15 +247,15 @@ namespace CyveVo.Library
 							break;
 						case LoggingManager.WARNING_CLOCK_TIME_OUT:
 							WriteWarningMessage(networkName+ " - Station Name: "+((LogEntry)al[1]).entryCode+" - Warning: The clock in this station differs from the PC clock by at least 10 minutes\r\nPlease check the time of your PC - if this is correct then please contact support");
-							WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Clock more than 10 min out"));
+							WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Clock more than 10 min out"));
 							break;
 						case LoggingManager.WARNING_MEMORY_CORRUPT:
 							WriteErrorMessage(networkName+ " - Station Name: "+((LogEntry)al[1]).entryCode+" - Warning: The logging memory in this station has become corrupt\r\nPlease contact support");
-							WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Logging memory is corrupted"));
+							WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Logging memory is corrupted"));
 							break;
 						case LoggingManager.ERROR_UNKNOWN:
 							WriteWarningMessage(networkName+ " - Station Name: "+((LogEntry)al[1]).entryCode+" - The download process encountered a problem that it cannot identify");
-							WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Unknown download error"));
+							WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Unknown download error"));
 							break;
 						case LoggingManager.ERROR_STATION_NODOWNLOAD_OVERTIME_X:
 							WriteWarningMessage(networkName+ " - Station Name: "+((LogEntry)al[1]).entryCode+" - No downloads for "+((LogEntry)al[p]).dataValue+" hours.");
@@ -267,29 +265,29 @@ namespace CyveVo.Library
 							break;
 						case LoggingManager.ERROR_CORRUPT_STATION_MESSAGE:
 							WriteErrorMessage("Station Name: "+((LogEntry)al[1]).entryCode+" - Corrupted radio Message detected on download attempt: "+ ((LogEntry)al[p]).dataValue);
-							WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Corrupted radio message on download: " + ((LogEntry)al[p]).dataValue));
+							WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Corrupted radio message on download: " + ((LogEntry)al[p]).dataValue));
 							break;
 						case LoggingManager.ERROR_STATION_PULSE_COUNT_001:
-							WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"001 on "+ ((LogEntry)al[p]).dataValue));
+							WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"001 on "+ ((LogEntry)al[p]).dataValue));
 							break;
 						case LoggingManager.ERROR_STATION_PULSE_COUNT_002:
-							WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"002 on "+ ((LogEntry)al[p]).dataValue));
+							WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"002 on "+ ((LogEntry)al[p]).dataValue));
 							break;
 						case LoggingManager.ERROR_STATION_PULSE_COUNT_003:
-							WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"003 on "+ ((LogEntry)al[p]).dataValue));
+							WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"003 on "+ ((LogEntry)al[p]).dataValue));
 							break;
 						case LoggingManager.ERROR_STATION_PULSE_COUNT_999:
-							WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"999 on "+ ((LogEntry)al[p]).dataValue));
+							WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"999 on "+ ((LogEntry)al[p]).dataValue));
 							break;
 						case LoggingManager.ERROR_CORRUPTED_TIME_DATE:
-							WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Corrupted time/date"));
+							WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Corrupted time/date"));
 							break;
 						case LoggingManager.ERROR_START_EXE_FAILED:
 							WriteWarningMessage(networkName+ " - Station Name: "+((LogEntry)al[1]).entryCode+" - Failed to auto-restart the logging");
 							break;
 						case LoggingManager.ERROR_DOWNLOAD_EARLIER_THAN_RECORDED:
 							WriteWarningMessage(networkName+ " - Station Name: "+((LogEntry)al[1]).entryCode+" - Download date earlier than db last record date");
-							WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Download time earlier than last record time"));
+							WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Download time earlier than last record time"));
 							break;
 
 					
@@ -318,7 +316,6 @@ namespace CyveVo.Library
 			//read all log enries
 			foreach(ArrayList al in processLog)
 			{
-				string stationID=string.Empty;
 					for(int p=3; p < al.Count; p++)
 					{
 						int messageCode=Convert.ToInt32(((LogEntry)al[p]).entryCode );
@@ -351,7 +348,7 @@ namespace CyveVo.Library
 							case LoggingManager.ERROR_STATION_NOT_LOGGING:
 								WriteWarningMessage("Station Name: "+((LogEntry)al[1]).entryCode+" - Unable to start logging on this station");
 								break;
-							case LoggingManager.ERROR_NETWORK_NOT_AVAILBLE:
+							case LoggingManager.ERROR_NETWORK_NOT_AVAILABLE:
 								WriteNoticeMessage("Station Name: "+((LogEntry)al[1]).entryCode+" - Internet connection failed");
 								break;
 							case LoggingManager.ERROR_NO_IP_FOR_FS:
@@ -359,11 +356,11 @@ namespace CyveVo.Library
 								break;
 							case LoggingManager.ERROR_MEMORY_CORRUPT:
 								WriteErrorMessage("Station Name: "+((LogEntry)al[1]).entryCode+" - Warning: The logging memory in this station has become corrupt\r\nPlease contact support");
-								WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Logging memory is corrupted"));
+								WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Logging memory is corrupted"));
 								break;
 							case LoggingManager.ERROR_UNKNOWN:
 								WriteWarningMessage("Station Name: "+((LogEntry)al[1]).entryCode+" - The download process encountered a problem that it cannot identify");
-								WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Unknown download error"));
+								WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Unknown download error"));
 								break;
 							case LoggingManager.ERROR_STATION_NODOWNLOAD_OVERTIME_X:
 								WriteWarningMessage("Station Name: "+((LogEntry)al[1]).entryCode+" - No downloads for "+((LogEntry)al[p]).dataValue+" hours.");
@@ -373,37 +370,37 @@ namespace CyveVo.Library
 								break;
 							case LoggingManager.ERROR_DATA_MEMORY_CORRUPT:
 								WriteWarningMessage("Station Name: "+((LogEntry)al[1]).entryCode+" - Logging has stopped");
-								WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Logging has stopped"));
+								WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Logging has stopped"));
 								break;
 							case LoggingManager.WARNING_CLOCK_TIME_OUT:
 								WriteWarningMessage("Station Name: "+((LogEntry)al[1]).entryCode+" - Warning: The clock in this station differs from the PC clock by at least 10 minutes\r\nPlease check the time of your PC - if this is correct then please contact support");
-								WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Clock more than 10 min out"));
+								WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Clock more than 10 min out"));
 								break;
 							case LoggingManager.ERROR_CORRUPT_STATION_MESSAGE:
 								WriteErrorMessage("Station Name: "+((LogEntry)al[1]).entryCode+" - Corrupted radio Message detected on download attempt: "+ ((LogEntry)al[p]).dataValue);
-								WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Corrupted radio message on download: " + ((LogEntry)al[p]).dataValue));
+								WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Corrupted radio message on download: " + ((LogEntry)al[p]).dataValue));
 								break;
 							case LoggingManager.ERROR_STATION_PULSE_COUNT_001:
-								WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"001 on "+ ((LogEntry)al[p]).dataValue));
+								WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"001 on "+ ((LogEntry)al[p]).dataValue));
 								break;
 							case LoggingManager.ERROR_STATION_PULSE_COUNT_002:
-								WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"002 on "+ ((LogEntry)al[p]).dataValue));
+								WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"002 on "+ ((LogEntry)al[p]).dataValue));
 								break;
 							case LoggingManager.ERROR_STATION_PULSE_COUNT_003:
-								WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"003 on "+ ((LogEntry)al[p]).dataValue));
+								WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"003 on "+ ((LogEntry)al[p]).dataValue));
 								break;
 							case LoggingManager.ERROR_STATION_PULSE_COUNT_999:
-								WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"999 on "+ ((LogEntry)al[p]).dataValue));
+								WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"999 on "+ ((LogEntry)al[p]).dataValue));
 								break;
 							case LoggingManager.ERROR_CORRUPTED_TIME_DATE:
-								WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Corrupted time/date"));
+								WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Corrupted time/date"));
 								break;
 							case LoggingManager.ERROR_START_EXE_FAILED:
 								WriteWarningMessage("Station Name: "+((LogEntry)al[1]).entryCode+" - Failed to auto-restart the logging");
 								break;
 							case LoggingManager.ERROR_DOWNLOAD_EARLIER_THAN_RECORDED:
 								WriteWarningMessage("Station Name: "+((LogEntry)al[1]).entryCode+" - Download date earlier than db last record date");
-								WriteEmailMessage(CreatCVSLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Download Time earlier than last record time"));
+								WriteEmailMessage(CreateCSVLineForEmailProcessing(((LogEntry)al[0]).entryCode.ToString(),"Download Time earlier than last record time"));
 								break;
 
 						}
@@ -451,7 +448,7 @@ namespace CyveVo.Library
 		}
 
 		/// <summary>
-		/// Lines are the comma separated records built by CreatCVSLineForEmailProcessing. Fields 1,
+		/// Lines are the comma separated records built by CreateCSVLineForEmailProcessing. Fields 1,
 		/// 4, 5 and 7 are the station name, station number, network id and alert text. Two alerts
 		/// count as duplicates when all four match, even if the time or voltage differ. A comma
 		/// inside any value shifts these positions. A station Id not in the database gives an empty
@@ -612,29 +609,30 @@ namespace CyveVo.Library
 		//send debug submitted log to Debug Trace
 		private void WriteToDebugLog(string text)
 		{
-			if(debugListner!=null)
+			if(debugListener!=null)
 
-				debugListner.WriteLine("$"+text);
+				debugListener.WriteLine("$"+text);
 
 			
 		}
 
 
 		/// <summary>
-		/// The database scan (type 1) is rebuilt on every send. Only the queued alerts (type 2) that
-		/// the email carried are cleared, and only after a successful send.
+		/// The database scan (GetStationStatusAlertMessages) is rebuilt on every send. Only the queued
+		/// alerts (GetQueuedAlertMessages) that the email carried are cleared, and only after a
+		/// successful send.
 		/// </summary>
 		private void SendLogContents()
 		{
 			//submit an alert message every time we attempt to send an email
-			string emailContent=getEmailAlertMessageType1();
+			string emailContent=GetStationStatusAlertMessages();
 			
 			//append the contents of the list
 			int sentCount;
 			lock (EmailMessageList)
 			{
 				sentCount=EmailMessageList.Count;
-				emailContent+=getEmailAlertMessageType2();
+				emailContent+=GetQueuedAlertMessages();
 			}
 
 			if(SendViaEmail==true)
@@ -679,7 +677,7 @@ namespace CyveVo.Library
 		/// The field order here fixes the indexes that WriteEmailMessage compares: 0 group, 1 name,
 		/// 2 subject name, 3 last record time, 4 number, 5 network id, 6 voltage, 7 message.
 		/// </summary>
-		private string CreatCVSLineForEmailProcessing(DataBlock_FieldStation fieldSt ,string errorMessage)
+		private string CreateCSVLineForEmailProcessing(DataBlock_FieldStation fieldSt ,string errorMessage)
 		{
 			SystemEnviromentManager.RegistryManager reg=new SystemEnviromentManager.RegistryManager();
 
@@ -698,7 +696,7 @@ namespace CyveVo.Library
 
 		}
 
-		private string CreatCVSLineForEmailProcessing(string stationId ,string errorMessage)
+		private string CreateCSVLineForEmailProcessing(string stationId ,string errorMessage)
 		{
 			//read the station database info from ID
 			DatabaseControl dbC= new DatabaseControl();
@@ -711,14 +709,14 @@ namespace CyveVo.Library
 			// Only the first matching station is used.
 			foreach(DataBlock_FieldStation fieldSt in stationDets)
 			{
-				return CreatCVSLineForEmailProcessing(fieldSt, errorMessage);
+				return CreateCSVLineForEmailProcessing(fieldSt, errorMessage);
 				
 			}
 
 			return "";
 		}
 
-		private string getEmailAlertMessageType1()
+		private string GetStationStatusAlertMessages()
 		{
 
 			//read all visible station data in db, add ass email details
@@ -732,7 +730,7 @@ namespace CyveVo.Library
 			DateTime last;
 			DateTime dtNow=DateTime.Now;
 			SystemEnviromentManager.RegistryManager reg=new SystemEnviromentManager.RegistryManager();
-			bool succes=false;
+			bool success=false;
 
 			try
 			{
@@ -745,18 +743,18 @@ namespace CyveVo.Library
 				{
 					// A voltage that cannot be parsed is treated as 0.0, so that station is always
 					// reported as low battery.
-					succes=Double.TryParse(fieldSt.BatteryVoltage, out batvoltage);
-					if(!succes)
+					success=Double.TryParse(fieldSt.BatteryVoltage, out batvoltage);
+					if(!success)
 						batvoltage=0.0;
 
 					if(batvoltage<=threshold)
 					{
 						//check their threshold
-						emailMessage=emailMessage +CreatCVSLineForEmailProcessing(fieldSt, "Low battery "+fieldSt.BatteryVoltage+"Volt")+ System.Environment.NewLine;
+						emailMessage=emailMessage +CreateCSVLineForEmailProcessing(fieldSt, "Low battery "+fieldSt.BatteryVoltage+"Volt")+ System.Environment.NewLine;
 						
 					}
-					succes=DateTime.TryParse(fieldSt.LastRecordTime, out last);
-					if(succes==true)
+					success=DateTime.TryParse(fieldSt.LastRecordTime, out last);
+					if(success==true)
 					{
 					    ts=dtNow.Subtract(last);
 					}
@@ -770,7 +768,7 @@ namespace CyveVo.Library
 						if(ts.TotalHours>=Int32.Parse(reg.MaxHoursOutStationDownload))
 					{
 						//check their timeout
-						emailMessage=emailMessage +CreatCVSLineForEmailProcessing(fieldSt, "Time of Last download "+fieldSt.LastRecordTime)+ System.Environment.NewLine;
+						emailMessage=emailMessage +CreateCSVLineForEmailProcessing(fieldSt, "Time of Last download "+fieldSt.LastRecordTime)+ System.Environment.NewLine;
 					}
 				}
 			}
@@ -782,7 +780,7 @@ namespace CyveVo.Library
 			return emailMessage;
 		}
 
-		private string getEmailAlertMessageType2()
+		private string GetQueuedAlertMessages()
 		{
 			string emailMessage="";
 			bool locked=false;

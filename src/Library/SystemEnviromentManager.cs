@@ -224,11 +224,11 @@ namespace CyveVo.Library
                     retValue = Read(KEY_OLD_ASH, "LoggingInterval");
                     if (retValue != null)
                     {
-                        int tempInt = Convert.ToInt32(retValue);
+                        int intervalSeconds = Convert.ToInt32(retValue);
                         // Converts seconds to whole hours with integer division, so any remainder
                         // is dropped: 7200 gives "2", 5400 gives "1", and anything under 3600
                         // gives "0".
-                        retValue = Convert.ToString(((tempInt / 60) / 60));
+                        retValue = Convert.ToString(((intervalSeconds / 60) / 60));
                         Write(KEY_DOWNLOAD_INTERVAL, retValue);
                     }
                     else
@@ -354,7 +354,7 @@ namespace CyveVo.Library
                 get { return KEY_SUB_CYVEVO; }
             }
 
-            public string oldSubKey
+            public string OldSubKey
             {
                 get { return KEY_OLD_ASH; }
             }
@@ -842,16 +842,16 @@ namespace CyveVo.Library
                 {
                     if (rk == null) return "";
 
-                    string tempVar = "CURRENT";
+                    string valueName = "CURRENT";
 
                     try
                     {
-                        return rk.GetValue(tempVar).ToString();
+                        return rk.GetValue(valueName).ToString();
 
                     }
                     catch (Exception e)
                     {
-                        Console.WriteLine(e + " Reading registry " + tempVar.ToUpper());
+                        Console.WriteLine(e + " Reading registry " + valueName.ToUpper());
                         return "";
                     }
                     finally
@@ -896,7 +896,7 @@ namespace CyveVo.Library
                 }
             }
 
-            private bool DeleteKey(string KeyName)
+            private bool DeleteKey(string keyName)
             {
                 lock (registryLock)
                 try
@@ -908,7 +908,7 @@ namespace CyveVo.Library
                     if (sk1 == null)
                         return true;
                     else
-                        sk1.DeleteValue(KeyName);
+                        sk1.DeleteValue(keyName);
 
                     return true;
                 }
