@@ -229,10 +229,11 @@ namespace CyveVo.SensorData
                     DataBlock_FieldStation fs in
                         _fieldStationDetails)
                 {
-                    int successCount, failCount;
-                    _dataBase.Read_RouteFailCounts(fs.StationNumber, out successCount, out failCount);
-                    // This selects stations with 5 or more successes and 3 or fewer failures.
-                    if (successCount >= 5 && failCount <= 3)
+                    int primaryErrorCount, secondaryErrorCount;
+                    _dataBase.Read_RouteFailCounts(fs.StationNumber, out primaryErrorCount, out secondaryErrorCount);
+                    // This selects stations with 5 or more primary route errors and 3 or fewer
+                    // secondary route errors.
+                    if (primaryErrorCount >= 5 && secondaryErrorCount <= 3)
                     {
                         radioIdsWithRouteProblems.Add(fs.RadioID);
                     }
@@ -518,18 +519,18 @@ namespace CyveVo.SensorData
                     {
                         _debugListener.WriteLine("Unable to clear the UpToDate flag in the Station Database");
                     }
-                    // After a successful download, the route counts are reset. The second argument
-                    // is 1 for the retry pass and 0 for the first pass.
+                    // After a successful download, the route error count is reset: the secondary
+                    // route's on the retry pass and the primary route's on the first pass.
                     dataOK = ProcessEachStation(fieldStation.LastRecordTime_RawFormat, fieldStation, secondTry);
                     if (dataOK)
                     {
                         if (!secondTry)
                         {
-                            _dataBase.Set_RouteErrorCount(fieldStation.StationNumber, 0, 0);
+                            _dataBase.Set_RouteErrorCount(fieldStation.StationNumber, DatabaseControl.PRIMARY_ROUTE, 0);
                         }
                         else
                         {
-                            _dataBase.Set_RouteErrorCount(fieldStation.StationNumber, 1, 0);
+                            _dataBase.Set_RouteErrorCount(fieldStation.StationNumber, DatabaseControl.SECONDARY_ROUTE, 0);
                         }
                         OnUpdate("Updating Station " + fieldStation.StationNumber);
                         dataOK = FieldStationStatusCheck(fieldStation, secondTry, out loggingStopped, out clockOutOfSync, false);
@@ -574,15 +575,15 @@ namespace CyveVo.SensorData
                 catch (Exception exception)
                 {
                     //Update fail/success counters
-                    int count1, count2;
-                    _dataBase.Read_RouteFailCounts(fieldStation.StationNumber, out count1, out count2);
+                    int primaryErrorCount, secondaryErrorCount;
+                    _dataBase.Read_RouteFailCounts(fieldStation.StationNumber, out primaryErrorCount, out secondaryErrorCount);
                     if (!secondTry)
                     {
-                        _dataBase.Set_RouteErrorCount(fieldStation.StationNumber, 0, (count1 + 1));
+                        _dataBase.Set_RouteErrorCount(fieldStation.StationNumber, DatabaseControl.PRIMARY_ROUTE, (primaryErrorCount + 1));
                     }
                     else
                     {
-                        _dataBase.Set_RouteErrorCount(fieldStation.StationNumber, 1, (count2 + 1)); // +1 in case CRC anomaly
+                        _dataBase.Set_RouteErrorCount(fieldStation.StationNumber, DatabaseControl.SECONDARY_ROUTE, (secondaryErrorCount + 1)); // +1 in case CRC anomaly
                     }
                     string error = "Unable to process the download for station no: " + fieldStation.StationNumber + " ";
                     // Each error message is matched by its text to a log code. DownloadAgain
