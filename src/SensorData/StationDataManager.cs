@@ -1033,24 +1033,24 @@ namespace CyveVo.SensorData
             var realRecordNum = 0;
             var recordswritten = 0;
             var temp = 0.0;
-            // Each value_ variable caches the location id for one channel. Zero means not yet
-            // looked up, so each channel does at most one lookup per call.
-            var value_73 = 0;
-            var value_84 = 0;
-            var value_85 = 0;
-            var value_95 = 0;
-            var value_14 = 0;
-            var value_15 = 0;
-            var value_16 = 0;
-            var value_17 = 0;
-            var value_18 = 0;
-            var value_19 = 0;
-            var value_20 = 0;
-            var value_21 = 0;
-            var value_22 = 0;
-            var value_23 = 0;
-            var value_76 = 0;
-            int[] value_28_Others = {0, 0, 0};
+            // Each ...LocationId variable caches the location id for one channel. Zero means not
+            // yet looked up, so each channel does at most one lookup per call.
+            var aquaflex1LocationId = 0;
+            var pulse1LocationId = 0;
+            var pulse2LocationId = 0;
+            var state1LocationId = 0;
+            var state2LocationId = 0;
+            var analogLocationId = 0;
+            var s30LocationId = 0;
+            var wellLocationId = 0;
+            var pulse3LocationId = 0;
+            var pulse4LocationId = 0;
+            var state3LocationId = 0;
+            var state4LocationId = 0;
+            var aquaflex2LocationId = 0;
+            var airTempLocationId = 0;
+            var airFlowLocationId = 0;
+            int[] sdiLocationIds = {0, 0, 0};
             bool frostTrigger = false;
             var soilType1 = 0;
             var soilType2 = 0;
@@ -1089,9 +1089,9 @@ namespace CyveVo.SensorData
                                     // channel layout never putting this code in the first two
                                     // slots.
                                     case 3: //Aquaflex
-                                        if (value_73 == 0)
+                                        if (aquaflex1LocationId == 0)
                                         {
-                                            value_73 = GetSensorConfigLocation(_fieldStation.AquaflexSN1, _fieldStation.StationName, cc, ref soilType1);
+                                            aquaflex1LocationId = GetSensorConfigLocation(_fieldStation.AquaflexSN1, _fieldStation.StationName, cc, ref soilType1);
                                         }
                                         // Values of 9998 or below are readings. A first value of 3
                                         // or below is a sensor error number rather than a reading.
@@ -1103,7 +1103,7 @@ namespace CyveVo.SensorData
                                                 int x = _dataBase.Create_AquaflexSensorData(_fieldStation.AquaflexSN1,
                                                     dateTimeString, Convert.ToDouble(records.Records[i - 2]),
                                                     Convert.ToDouble(records.Records[i - 1]),
-                                                    Convert.ToDouble(records.Records[i]), value_73, soilType1);
+                                                    Convert.ToDouble(records.Records[i]), aquaflex1LocationId, soilType1);
                                                 // A return of 2 from the create call means the row
                                                 // already exists. The record is not counted as
                                                 // written and is taken off realRecordNum.
@@ -1179,9 +1179,9 @@ namespace CyveVo.SensorData
                                         }
                                         break;
                                     case 6: //Aquaflex
-                                        if (value_22 == 0)
+                                        if (aquaflex2LocationId == 0)
                                         {
-                                            value_22 = GetSensorConfigLocation(_fieldStation.AquaflexSN2, _fieldStation.StationName, cc, ref soilType2);
+                                            aquaflex2LocationId = GetSensorConfigLocation(_fieldStation.AquaflexSN2, _fieldStation.StationName, cc, ref soilType2);
                                         }
                                         if (records.Records[i - 2] <= 9998 && records.Records[i - 1] <= 9998 &&
                                             records.Records[i] <= 9998)
@@ -1191,7 +1191,7 @@ namespace CyveVo.SensorData
                                                 int x = _dataBase.Create_AquaflexSensorData(_fieldStation.AquaflexSN2,
                                                     dateTimeString, Convert.ToDouble(records.Records[i - 2]),
                                                     Convert.ToDouble(records.Records[i - 1]),
-                                                    Convert.ToDouble(records.Records[i]), value_22, soilType2);
+                                                    Convert.ToDouble(records.Records[i]), aquaflex2LocationId, soilType2);
                                                 if (x == 2)
                                                 {
                                                     _debugListener.WriteLine(
@@ -1305,14 +1305,14 @@ namespace CyveVo.SensorData
                                                 }
                                             }
                                         //End of frost check
-                                        if (value_23 == 0)
+                                        if (airTempLocationId == 0)
                                         {
-                                            value_23 = GetSensorConfigLocation(_fieldStation.StationNumber,
+                                            airTempLocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
                                                 _fieldStation.StationName, soilCodes[c - 7], ref airFlowId);
                                         }
                                         var x7 = _dataBase.Create_OtherSensorData(
                                             Aquaflex_Sensor_ID(_fieldStation.StationNumber),
-                                            value_23, soilCodes[c - 7], dateTimeString, signed);
+                                            airTempLocationId, soilCodes[c - 7], dateTimeString, signed);
                                         if (x7 == 2)
                                         {
                                             //duplicate records error
@@ -1332,9 +1332,9 @@ namespace CyveVo.SensorData
                                         {
                                             varyingValue8 = 12;
                                         }
-                                        if (value_84 == 0)
+                                        if (pulse1LocationId == 0)
                                         {
-                                            value_84 = GetSensorConfigLocation(_fieldStation.StationNumber, _fieldStation.StationName, varyingValue8, ref airFlowId);
+                                            pulse1LocationId = GetSensorConfigLocation(_fieldStation.StationNumber, _fieldStation.StationName, varyingValue8, ref airFlowId);
                                         }
                                         temp = Convert.ToDouble(records.Records[i]);
                                         // A pulse count above the configured maximum throws. That
@@ -1385,7 +1385,7 @@ namespace CyveVo.SensorData
                                             }
                                         }
                                         var x8 = _dataBase.Create_OtherSensorData(
-                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), value_84,
+                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), pulse1LocationId,
                                             varyingValue8, dateTimeString, temp);
                                         if (x8 == 2)
                                         {
@@ -1406,9 +1406,9 @@ namespace CyveVo.SensorData
                                         {
                                             varyingValue9 = 13;
                                         }
-                                        if (value_85 == 0)
+                                        if (pulse2LocationId == 0)
                                         {
-                                            value_85 = GetSensorConfigLocation(_fieldStation.StationNumber, _fieldStation.StationName, varyingValue9, ref airFlowId);
+                                            pulse2LocationId = GetSensorConfigLocation(_fieldStation.StationNumber, _fieldStation.StationName, varyingValue9, ref airFlowId);
                                         }
                                         temp = Convert.ToDouble(records.Records[i]);
                                         if (temp > erManager.maxCyvevoPulseCount)
@@ -1452,7 +1452,7 @@ namespace CyveVo.SensorData
                                             }
                                         }
                                         var x9 = _dataBase.Create_OtherSensorData(
-                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), value_85,
+                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), pulse2LocationId,
                                             varyingValue9, dateTimeString, temp);
                                         if (x9 == 2)
                                         {
@@ -1468,14 +1468,14 @@ namespace CyveVo.SensorData
                                         }
                                         break;
                                     case 10: //State1
-                                        if (value_95 == 0)
+                                        if (state1LocationId == 0)
                                         {
-                                            value_95 = GetSensorConfigLocation(_fieldStation.StationNumber,
+                                            state1LocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
                                                 _fieldStation.StationName, soilCodes[c - 7], ref airFlowId);
                                         }
                                         var x10 = _dataBase.Create_OtherSensorData(
                                             Aquaflex_Sensor_ID(_fieldStation.StationNumber),
-                                            value_95, soilCodes[c - 7], dateTimeString,
+                                            state1LocationId, soilCodes[c - 7], dateTimeString,
                                             records.Records[i]);
                                         if (x10 == 2)
                                         {
@@ -1491,14 +1491,14 @@ namespace CyveVo.SensorData
                                         }
                                         break;
                                     case 11: //State2
-                                        if (value_14 == 0)
+                                        if (state2LocationId == 0)
                                         {
-                                            value_14 = GetSensorConfigLocation(_fieldStation.StationNumber,
+                                            state2LocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
                                                 _fieldStation.StationName, soilCodes[c - 7], ref airFlowId);
                                         }
                                         var x11 = _dataBase.Create_OtherSensorData(
                                             Aquaflex_Sensor_ID(_fieldStation.StationNumber),
-                                            value_14, soilCodes[c - 7], dateTimeString,
+                                            state2LocationId, soilCodes[c - 7], dateTimeString,
                                             records.Records[i]);
                                         if (x11 == 2)
                                         {
@@ -1514,9 +1514,9 @@ namespace CyveVo.SensorData
                                         }
                                         break;
                                     case 12: //Analog
-                                        if (value_15 == 0)
+                                        if (analogLocationId == 0)
                                         {
-                                            value_15 = GetSensorConfigLocation(_fieldStation.StationNumber,
+                                            analogLocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
                                                 _fieldStation.StationName, 14, ref airFlowId);
                                         }
                                         // The 10-bit analog count (0 to 1023) is mapped linearly
@@ -1527,7 +1527,7 @@ namespace CyveVo.SensorData
                                                records.Records[i] / 1023.0 *
                                                (_fieldStation.AnalogMax - _fieldStation.AnalogZero);
                                         var x12 = _dataBase.Create_OtherSensorData(
-                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), value_15, 14,
+                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), analogLocationId, 14,
                                             dateTimeString, temp);
                                         if (x12 == 2)
                                         {
@@ -1543,13 +1543,13 @@ namespace CyveVo.SensorData
                                         }
                                         break;
                                     case 13: //S-30
-                                        if (value_16 == 0)
+                                        if (s30LocationId == 0)
                                         {
-                                            value_16 = GetSensorConfigLocation(_fieldStation.StationNumber,
+                                            s30LocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
                                                 _fieldStation.StationName, 15, ref airFlowId);
                                         }
                                         var x13 = _dataBase.Create_OtherSensorData(
-                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), value_16, 14,
+                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), s30LocationId, 14,
                                             dateTimeString, records.Records[i]);
                                         if (x13 == 2)
                                         {
@@ -1565,9 +1565,9 @@ namespace CyveVo.SensorData
                                         }
                                         break;
                                     case 14: //Well
-                                        if (value_17 == 0)
+                                        if (wellLocationId == 0)
                                         {
-                                            value_17 = GetSensorConfigLocation(_fieldStation.StationNumber,
+                                            wellLocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
                                                 _fieldStation.StationName, 17, ref airFlowId);
                                         }
                                         // Counts above 64000 are treated as readings below zero.
@@ -1583,7 +1583,7 @@ namespace CyveVo.SensorData
                                             temp = _fieldStation.WellSensorDepth - records.Records[i] / 1000.0;
                                         }
                                         var x14 = _dataBase.Create_OtherSensorData(
-                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), value_17, 14,
+                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), wellLocationId, 14,
                                             dateTimeString, temp);
                                         if (x14 == 2)
                                         {
@@ -1599,9 +1599,9 @@ namespace CyveVo.SensorData
                                         }
                                         break;
                                     case 15: //Pulse3
-                                        if (value_18 == 0)
+                                        if (pulse3LocationId == 0)
                                         {
-                                            value_18 = GetSensorConfigLocation(_fieldStation.StationNumber,
+                                            pulse3LocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
                                                 _fieldStation.StationName, 18, ref airFlowId);
                                         }
                                         temp = Convert.ToDouble(records.Records[i]);
@@ -1618,7 +1618,7 @@ namespace CyveVo.SensorData
                                         }
                                         temp = temp * 1000.0;
                                         var x15 = _dataBase.Create_OtherSensorData(
-                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), value_18, 18,
+                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), pulse3LocationId, 18,
                                             dateTimeString, temp);
                                         if (x15 == 2)
                                         {
@@ -1634,9 +1634,9 @@ namespace CyveVo.SensorData
                                         }
                                         break;
                                     case 16: //Pulse4
-                                        if (value_19 == 0)
+                                        if (pulse4LocationId == 0)
                                         {
-                                            value_19 = GetSensorConfigLocation(_fieldStation.StationNumber,
+                                            pulse4LocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
                                                 _fieldStation.StationName, 19, ref airFlowId);
                                         }
                                         temp = Convert.ToDouble(records.Records[i]);
@@ -1653,7 +1653,7 @@ namespace CyveVo.SensorData
                                         }
                                         temp = temp * 1000.0;
                                         var x16 = _dataBase.Create_OtherSensorData(
-                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), value_19, 19,
+                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), pulse4LocationId, 19,
                                             dateTimeString, temp);
                                         if (x16 == 2)
                                         {
@@ -1669,13 +1669,13 @@ namespace CyveVo.SensorData
                                         }
                                         break;
                                     case 17: //State3
-                                        if (value_20 == 0)
+                                        if (state3LocationId == 0)
                                         {
-                                            value_20 = GetSensorConfigLocation(_fieldStation.StationNumber,
+                                            state3LocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
                                                 _fieldStation.StationName, 20, ref airFlowId);
                                         }
                                         var x17 = _dataBase.Create_OtherSensorData(
-                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), value_20, 20,
+                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), state3LocationId, 20,
                                             dateTimeString, records.Records[i]);
                                         if (x17 == 2)
                                         {
@@ -1691,13 +1691,13 @@ namespace CyveVo.SensorData
                                         }
                                         break;
                                     case 18: //State4
-                                        if (value_21 == 0)
+                                        if (state4LocationId == 0)
                                         {
-                                            value_21 = GetSensorConfigLocation(_fieldStation.StationNumber,
+                                            state4LocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
                                                 _fieldStation.StationName, 21, ref airFlowId);
                                         }
                                         var x18 = _dataBase.Create_OtherSensorData(
-                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), value_21, 21,
+                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), state4LocationId, 21,
                                             dateTimeString, records.Records[i]);
                                         if (x18 == 2)
                                         {
@@ -1718,15 +1718,15 @@ namespace CyveVo.SensorData
                                         // SDI channels 19 to 21 share one cache array indexed by c
                                         // - 19. They are stored as sensor types 22 to 24 (c + 3),
                                         // which the location lookup maps to meter type 18 to 20.
-                                        if (value_28_Others[c - 19] == 0)
+                                        if (sdiLocationIds[c - 19] == 0)
                                         {
-                                            value_28_Others[c - 19] = GetSensorConfigLocation(_fieldStation.StationNumber,
+                                            sdiLocationIds[c - 19] = GetSensorConfigLocation(_fieldStation.StationNumber,
                                                 _fieldStation.StationName, c + 3, ref airFlowId);
                                         }
                                         temp = Convert.ToDouble(records.Records[i]) / 1000.0;
                                         var x19 = _dataBase.Create_OtherSensorData(
                                             Aquaflex_Sensor_ID(_fieldStation.StationNumber),
-                                            value_28_Others[c - 19], 14,
+                                            sdiLocationIds[c - 19], 14,
                                             dateTimeString, temp);
                                         if (x19 == 2)
                                         {
@@ -1742,14 +1742,14 @@ namespace CyveVo.SensorData
                                         }
                                         break;
                                     case 22: //AirFlow
-                                        if (value_76 == 0)
+                                        if (airFlowLocationId == 0)
                                         {
-                                            value_76 = GetSensorConfigLocation(_fieldStation.StationNumber,
+                                            airFlowLocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
                                                 _fieldStation.StationName, 25, ref airFlowId);
                                         }
                                         temp = Convert.ToDouble(records.Records[i]) / 1000.0;
                                         var x20 = _dataBase.Create_OtherSensorData(
-                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), value_76, 14,
+                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), airFlowLocationId, 14,
                                             dateTimeString, temp);
                                         if (x20 == 2)
                                         {
