@@ -1024,11 +1024,10 @@ namespace CyveVo.SensorData
         private bool SensorData_ForAquaflex(DataBlock_FieldStation _fieldStation, DataBlock_FieldStationRecord _fieldStationRecord)
         {
             bool result = false;
-            // Channel codes 7 to 12 map to sensor types 4 to 9 through soilCodes[c - 7]. Only
+            // Channel codes 7 to 12 map to sensor types 4 to 9 through sensorTypes[c - 7]. Only
             // channels 7 to 11 index this array; channel 12 passes type 14 directly.
-            int[] soilCodes = {4, 5, 6, 7, 8, 9};
+            int[] sensorTypes = {4, 5, 6, 7, 8, 9};
             var c = 0;
-            var cc = 1;
             var identityString = "";
             var realRecordNum = 0;
             var recordswritten = 0;
@@ -1054,7 +1053,7 @@ namespace CyveVo.SensorData
             bool frostTrigger = false;
             var soilType1 = 0;
             var soilType2 = 0;
-            var airFlowId = 0;
+            var otherSoilType = 0;
             try
             {
                 recordswritten = 0;
@@ -1091,7 +1090,7 @@ namespace CyveVo.SensorData
                                     case 3: //Aquaflex
                                         if (aquaflex1LocationId == 0)
                                         {
-                                            aquaflex1LocationId = GetSensorConfigLocation(_fieldStation.AquaflexSN1, _fieldStation.StationName, cc, ref soilType1);
+                                            aquaflex1LocationId = GetSensorConfigLocation(_fieldStation.AquaflexSN1, _fieldStation.StationName, CONSTANTS.AQUAFLEX_SENSOR_TYPE_AQUAFLEX, ref soilType1);
                                         }
                                         // Values of 9998 or below are readings. A first value of 3
                                         // or below is a sensor error number rather than a reading.
@@ -1181,7 +1180,7 @@ namespace CyveVo.SensorData
                                     case 6: //Aquaflex
                                         if (aquaflex2LocationId == 0)
                                         {
-                                            aquaflex2LocationId = GetSensorConfigLocation(_fieldStation.AquaflexSN2, _fieldStation.StationName, cc, ref soilType2);
+                                            aquaflex2LocationId = GetSensorConfigLocation(_fieldStation.AquaflexSN2, _fieldStation.StationName, CONSTANTS.AQUAFLEX_SENSOR_TYPE_AQUAFLEX, ref soilType2);
                                         }
                                         if (records.Records[i - 2] <= 9998 && records.Records[i - 1] <= 9998 &&
                                             records.Records[i] <= 9998)
@@ -1288,15 +1287,15 @@ namespace CyveVo.SensorData
                                                         {
                                                             _debugListener.WriteLine("$WARNING: Unable to re-set the re-arming flags for frost monitor for this station");
                                                         }
-                                                        int kelvinLocalThreshold = 0;
-                                                        bool success = Int32.TryParse(alertModeValue, out kelvinLocalThreshold);
+                                                        int lowerFrostThreshold = 0;
+                                                        bool success = Int32.TryParse(alertModeValue, out lowerFrostThreshold);
                                                         // The registry threshold is in whole degrees, and
                                                         // the reading is in tenths, so the threshold is
                                                         // multiplied by 10. For example, a threshold of 2
                                                         // triggers at a reading of 20 or lower. Setting
                                                         // _doFastDownload exposes the request through
                                                         // StartFastDownloadMode.
-                                                        if (success && signed <= (kelvinLocalThreshold * 10))
+                                                        if (success && signed <= (lowerFrostThreshold * 10))
                                                         {
                                                             //using already modified value of last air temperature recording in Kelvin to deg C x 10
                                                             _doFastDownload = true;
@@ -1308,11 +1307,11 @@ namespace CyveVo.SensorData
                                         if (airTempLocationId == 0)
                                         {
                                             airTempLocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
-                                                _fieldStation.StationName, soilCodes[c - 7], ref airFlowId);
+                                                _fieldStation.StationName, sensorTypes[c - 7], ref otherSoilType);
                                         }
                                         var x7 = _dataBase.Create_OtherSensorData(
                                             Aquaflex_Sensor_ID(_fieldStation.StationNumber),
-                                            airTempLocationId, soilCodes[c - 7], dateTimeString, signed);
+                                            airTempLocationId, sensorTypes[c - 7], dateTimeString, signed);
                                         if (x7 == 2)
                                         {
                                             //duplicate records error
@@ -1327,14 +1326,14 @@ namespace CyveVo.SensorData
                                         }
                                         break;
                                     case 8: //Pulse1
-                                        var varyingValue8 = soilCodes[c - 7];
+                                        var pulse1SensorType = sensorTypes[c - 7];
                                         if (_fieldStation.PulseInput1Type == 2)
                                         {
-                                            varyingValue8 = 12;
+                                            pulse1SensorType = CONSTANTS.AQUAFLEX_SENSOR_TYPE_RAINGAUGE_1;
                                         }
                                         if (pulse1LocationId == 0)
                                         {
-                                            pulse1LocationId = GetSensorConfigLocation(_fieldStation.StationNumber, _fieldStation.StationName, varyingValue8, ref airFlowId);
+                                            pulse1LocationId = GetSensorConfigLocation(_fieldStation.StationNumber, _fieldStation.StationName, pulse1SensorType, ref otherSoilType);
                                         }
                                         temp = Convert.ToDouble(records.Records[i]);
                                         // A pulse count above the configured maximum throws. That
@@ -1386,7 +1385,7 @@ namespace CyveVo.SensorData
                                         }
                                         var x8 = _dataBase.Create_OtherSensorData(
                                             Aquaflex_Sensor_ID(_fieldStation.StationNumber), pulse1LocationId,
-                                            varyingValue8, dateTimeString, temp);
+                                            pulse1SensorType, dateTimeString, temp);
                                         if (x8 == 2)
                                         {
                                             //duplicate records error
@@ -1401,14 +1400,14 @@ namespace CyveVo.SensorData
                                         }
                                         break;
                                     case 9: //Pulse2
-                                        var varyingValue9 = soilCodes[c - 7];
+                                        var pulse2SensorType = sensorTypes[c - 7];
                                         if (_fieldStation.PulseInput2Type == 2)
                                         {
-                                            varyingValue9 = 13;
+                                            pulse2SensorType = CONSTANTS.AQUAFLEX_SENSOR_TYPE_RAINGAUGE_2;
                                         }
                                         if (pulse2LocationId == 0)
                                         {
-                                            pulse2LocationId = GetSensorConfigLocation(_fieldStation.StationNumber, _fieldStation.StationName, varyingValue9, ref airFlowId);
+                                            pulse2LocationId = GetSensorConfigLocation(_fieldStation.StationNumber, _fieldStation.StationName, pulse2SensorType, ref otherSoilType);
                                         }
                                         temp = Convert.ToDouble(records.Records[i]);
                                         if (temp > erManager.maxCyvevoPulseCount)
@@ -1453,7 +1452,7 @@ namespace CyveVo.SensorData
                                         }
                                         var x9 = _dataBase.Create_OtherSensorData(
                                             Aquaflex_Sensor_ID(_fieldStation.StationNumber), pulse2LocationId,
-                                            varyingValue9, dateTimeString, temp);
+                                            pulse2SensorType, dateTimeString, temp);
                                         if (x9 == 2)
                                         {
                                             //duplicate records error
@@ -1471,11 +1470,11 @@ namespace CyveVo.SensorData
                                         if (state1LocationId == 0)
                                         {
                                             state1LocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
-                                                _fieldStation.StationName, soilCodes[c - 7], ref airFlowId);
+                                                _fieldStation.StationName, sensorTypes[c - 7], ref otherSoilType);
                                         }
                                         var x10 = _dataBase.Create_OtherSensorData(
                                             Aquaflex_Sensor_ID(_fieldStation.StationNumber),
-                                            state1LocationId, soilCodes[c - 7], dateTimeString,
+                                            state1LocationId, sensorTypes[c - 7], dateTimeString,
                                             records.Records[i]);
                                         if (x10 == 2)
                                         {
@@ -1494,11 +1493,11 @@ namespace CyveVo.SensorData
                                         if (state2LocationId == 0)
                                         {
                                             state2LocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
-                                                _fieldStation.StationName, soilCodes[c - 7], ref airFlowId);
+                                                _fieldStation.StationName, sensorTypes[c - 7], ref otherSoilType);
                                         }
                                         var x11 = _dataBase.Create_OtherSensorData(
                                             Aquaflex_Sensor_ID(_fieldStation.StationNumber),
-                                            state2LocationId, soilCodes[c - 7], dateTimeString,
+                                            state2LocationId, sensorTypes[c - 7], dateTimeString,
                                             records.Records[i]);
                                         if (x11 == 2)
                                         {
@@ -1517,7 +1516,7 @@ namespace CyveVo.SensorData
                                         if (analogLocationId == 0)
                                         {
                                             analogLocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
-                                                _fieldStation.StationName, 14, ref airFlowId);
+                                                _fieldStation.StationName, CONSTANTS.AQUAFLEX_SENSOR_TYPE_ANALOG, ref otherSoilType);
                                         }
                                         // The 10-bit analog count (0 to 1023) is mapped linearly
                                         // between AnalogZero and AnalogMax. For example, with a
@@ -1527,7 +1526,7 @@ namespace CyveVo.SensorData
                                                records.Records[i] / 1023.0 *
                                                (_fieldStation.AnalogMax - _fieldStation.AnalogZero);
                                         var x12 = _dataBase.Create_OtherSensorData(
-                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), analogLocationId, 14,
+                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), analogLocationId, CONSTANTS.AQUAFLEX_SENSOR_TYPE_ANALOG,
                                             dateTimeString, temp);
                                         if (x12 == 2)
                                         {
@@ -1546,7 +1545,7 @@ namespace CyveVo.SensorData
                                         if (s30LocationId == 0)
                                         {
                                             s30LocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
-                                                _fieldStation.StationName, 15, ref airFlowId);
+                                                _fieldStation.StationName, 15, ref otherSoilType);
                                         }
                                         var x13 = _dataBase.Create_OtherSensorData(
                                             Aquaflex_Sensor_ID(_fieldStation.StationNumber), s30LocationId, 14,
@@ -1568,7 +1567,7 @@ namespace CyveVo.SensorData
                                         if (wellLocationId == 0)
                                         {
                                             wellLocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
-                                                _fieldStation.StationName, 17, ref airFlowId);
+                                                _fieldStation.StationName, 17, ref otherSoilType);
                                         }
                                         // Counts above 64000 are treated as readings below zero.
                                         // The depth becomes WellSensorDepth plus (65535 - count) /
@@ -1602,7 +1601,7 @@ namespace CyveVo.SensorData
                                         if (pulse3LocationId == 0)
                                         {
                                             pulse3LocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
-                                                _fieldStation.StationName, 18, ref airFlowId);
+                                                _fieldStation.StationName, 18, ref otherSoilType);
                                         }
                                         temp = Convert.ToDouble(records.Records[i]);
                                         if (temp > erManager.maxCyvevoPulseCount)
@@ -1637,7 +1636,7 @@ namespace CyveVo.SensorData
                                         if (pulse4LocationId == 0)
                                         {
                                             pulse4LocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
-                                                _fieldStation.StationName, 19, ref airFlowId);
+                                                _fieldStation.StationName, 19, ref otherSoilType);
                                         }
                                         temp = Convert.ToDouble(records.Records[i]);
                                         if (temp > erManager.maxCyvevoPulseCount)
@@ -1672,7 +1671,7 @@ namespace CyveVo.SensorData
                                         if (state3LocationId == 0)
                                         {
                                             state3LocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
-                                                _fieldStation.StationName, 20, ref airFlowId);
+                                                _fieldStation.StationName, 20, ref otherSoilType);
                                         }
                                         var x17 = _dataBase.Create_OtherSensorData(
                                             Aquaflex_Sensor_ID(_fieldStation.StationNumber), state3LocationId, 20,
@@ -1694,7 +1693,7 @@ namespace CyveVo.SensorData
                                         if (state4LocationId == 0)
                                         {
                                             state4LocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
-                                                _fieldStation.StationName, 21, ref airFlowId);
+                                                _fieldStation.StationName, 21, ref otherSoilType);
                                         }
                                         var x18 = _dataBase.Create_OtherSensorData(
                                             Aquaflex_Sensor_ID(_fieldStation.StationNumber), state4LocationId, 21,
@@ -1721,7 +1720,7 @@ namespace CyveVo.SensorData
                                         if (sdiLocationIds[c - 19] == 0)
                                         {
                                             sdiLocationIds[c - 19] = GetSensorConfigLocation(_fieldStation.StationNumber,
-                                                _fieldStation.StationName, c + 3, ref airFlowId);
+                                                _fieldStation.StationName, c + 3, ref otherSoilType);
                                         }
                                         temp = Convert.ToDouble(records.Records[i]) / 1000.0;
                                         var x19 = _dataBase.Create_OtherSensorData(
@@ -1745,7 +1744,7 @@ namespace CyveVo.SensorData
                                         if (airFlowLocationId == 0)
                                         {
                                             airFlowLocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
-                                                _fieldStation.StationName, 25, ref airFlowId);
+                                                _fieldStation.StationName, 25, ref otherSoilType);
                                         }
                                         temp = Convert.ToDouble(records.Records[i]) / 1000.0;
                                         var x20 = _dataBase.Create_OtherSensorData(
