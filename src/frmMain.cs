@@ -1057,63 +1057,63 @@ namespace CyveVo
                 {
                     switch (Convert.ToInt32(((CyveVo.SensorData.LogEntry)log[logPtr]).entryCode))
                     {
-                        case -1:
+                        case DownloadExceptions.UNKNOWN_ERROR:
                             currentMessage = currentMessage + "The download process encountered a problem that it cannot identify\r\nPlease check the logs";
                             continue;
 
-                        case 11:
+                        case DownloadExceptions.AQUAFLEX_DATA_WRITE:
                             currentMessage = currentMessage + "Unable to add sensor data to Aquaflex database";
                             continue;
-                        case 1:
+                        case DownloadExceptions.CRC_MISMATCH:
                             currentMessage = currentMessage + "The CRC in the Database does not match the Field Station CRC";
                             continue;
 
-                        case 3:
+                        case DownloadExceptions.CLOCK_RESET_FAIL:
                             currentMessage = currentMessage + "Failed to reset the clock on this station";
                             continue;
 
-                        case 10:
+                        case DownloadExceptions.DB_ERR_LAST_RECORD_TIME:
                             currentMessage = currentMessage + "Failed to set the download time in the station database";
                             continue;
 
                         // Logging not set to true
-                        case 6:
+                        case DownloadExceptions.LOGGING_STOPPED:
                             currentMessage = currentMessage + "Logging has stopped";
                             continue;
 
-                        case 5:
+                        case DownloadExceptions.LOW_BATTERY:
                             currentMessage = currentMessage + "The battery is low - Voltage = " + ((CyveVo.SensorData.LogEntry)log[logPtr]).dataValue;
                             continue;
 
-                        case 8:
+                        case DownloadExceptions.NO_ACTIVE_STATIONS:
                             currentMessage = currentMessage + "No Field Stations to download data from";
                             continue;
                         
-                        case 13:
+                        case DownloadExceptions.NO_STATION_RESPONSE:
                             currentMessage = (currentMessage == null) ? "" : currentMessage;
                             continue;
 
-                        case 7:
+                        case DownloadExceptions.NO_STATION_VERSION:
                             currentMessage = currentMessage + "No station version identified - please configure the station before downloading";
                             continue;
 
-                        case 4:
+                        case DownloadExceptions.START_LOGGING_FAIL:
                             currentMessage = currentMessage + "Unable to start logging on this station";
                             continue;
 
-                        case 14:
+                        case DownloadExceptions.INTERNET_CONNECTION_DOWN:
                             currentMessage = currentMessage + "Unable to connect to station via TCP/IP";
                             continue;
 
-                        case 15:
+                        case DownloadExceptions.FIELD_STATION_NO_IP:
                             currentMessage = currentMessage + "You are in TCP/IP mode and need both the IP address and a port number for this Station\r\nPlease set these in the Station Database";
                             continue;
 
-                        case 16:
+                        case DownloadExceptions.STATION_CLOCK_WRONG:
                             currentMessage = currentMessage + "Warning: The clock in this station differs from the PC clock by at least 10 minutes\r\nPlease check the time of your PC - if this is correct then please contact support";
                             continue;
 
-                        case 17:
+                        case DownloadExceptions.CORRUPTED_LOGGING_MEMORY:
                             currentMessage = currentMessage + "Warning: The logging memory in this station has become corrupt\r\nPlease contact support";
                             continue;
                     }

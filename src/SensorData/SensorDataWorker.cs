@@ -750,7 +750,7 @@ namespace CyveVo.SensorData
 
                                     // LogEntry 22 records which pass produced the mismatch;
                                     // GetErrorMessageSingle reads it later.
-                                    ErrorLog.Add(new LogEntry(22, repeat));
+                                    ErrorLog.Add(new LogEntry(DownloadExceptions.CORRUPTED_RADIO_MESSAGE, repeat));
                                     break;
                                 }
                             // the stations memory gets full, we have connect to the station again and

@@ -298,11 +298,11 @@ namespace CyveVo.SensorData
                     int s = Convert.ToInt32(((LogEntry)var[i]).entryCode);
                     switch (s)
                     {
-                        case -1:
-                        case 3:
-                        case 10:
-                        case 13:
-                        case 14:
+                        case DownloadExceptions.UNKNOWN_ERROR:
+                        case DownloadExceptions.CLOCK_RESET_FAIL:
+                        case DownloadExceptions.DB_ERR_LAST_RECORD_TIME:
+                        case DownloadExceptions.NO_STATION_RESPONSE:
+                        case DownloadExceptions.INTERNET_CONNECTION_DOWN:
                             // A station with several retryable codes is added more than once. The
                             // Contains check below makes sure each one is removed and listed only
                             // once.
@@ -567,7 +567,7 @@ namespace CyveVo.SensorData
                             }
                             if (!InsertBatteryVoltage_Aquaflex(fieldStation))
                             {
-                                _individualLog.Add(new LogEntry(19));
+                                _individualLog.Add(new LogEntry(DownloadExceptions.AQUAFLEX_BATTERY_VALUE_FAIL));
                             }
                         }
                     }
@@ -592,7 +592,7 @@ namespace CyveVo.SensorData
                     if (exception.Message.Contains("Unable to add sensor data to Aquaflex database"))
                     {
                         error = error + exception.Message;
-                        _individualLog.Add(new LogEntry(11));
+                        _individualLog.Add(new LogEntry(DownloadExceptions.AQUAFLEX_DATA_WRITE));
                     }
                     else
                     {
@@ -600,13 +600,13 @@ namespace CyveVo.SensorData
                         {
                             error = error + exception.Message;
                             //check for low battery
-                            _individualLog.Add(new LogEntry(13));
+                            _individualLog.Add(new LogEntry(DownloadExceptions.NO_STATION_RESPONSE));
                             double d = 0;
                             if (double.TryParse(fieldStation.BatteryVoltage, out d))
                             {
                                 if (d < erManager.lowBattThreshold)
                                 {
-                                    _individualLog.Add(new LogEntry(21, d));
+                                    _individualLog.Add(new LogEntry(DownloadExceptions.LOW_BATTERY_FROM_DB, d));
                                 }
                             }
                         }
@@ -615,33 +615,33 @@ namespace CyveVo.SensorData
                             if (exception.Message.Contains("Unable to connect to station via TCP/IP"))
                             {
                                 error = error + exception.Message;
-                                _individualLog.Add(new LogEntry(14));
+                                _individualLog.Add(new LogEntry(DownloadExceptions.INTERNET_CONNECTION_DOWN));
                             }
                             else
                             {
                                 if (exception.Message.Contains("No field station IP or Port number"))
                                 {
                                     error = error + exception.Message;
-                                    _individualLog.Add(new LogEntry(15));
+                                    _individualLog.Add(new LogEntry(DownloadExceptions.FIELD_STATION_NO_IP));
                                 }
                                 else
                                 {
                                     if (exception.Message.Contains("1100"))
                                     {
                                         error = error + "an 'x' was found in the record block";
-                                        _individualLog.Add(new LogEntry(17));
+                                        _individualLog.Add(new LogEntry(DownloadExceptions.CORRUPTED_LOGGING_MEMORY));
                                     }
                                     else
                                     {
                                         if (exception.Message.Contains("Bad user CRC"))
                                         {
                                             error = error + exception.Message;
-                                            _individualLog.Add(new LogEntry(28));
+                                            _individualLog.Add(new LogEntry(DownloadExceptions.BAD_USER_CRC));
                                         }
                                         else
                                         {
                                             error = error + exception.Message;
-                                            _individualLog.Add(new LogEntry(-1));
+                                            _individualLog.Add(new LogEntry(DownloadExceptions.UNKNOWN_ERROR));
                                         }
                                     }
                                 }
@@ -724,7 +724,7 @@ namespace CyveVo.SensorData
                 {
                     //Change to CRC does not match the one in the database
 					_debugListener.WriteLine("CRC does not the one in the database");
-                    _individualLog.Add(new LogEntry(1));
+                    _individualLog.Add(new LogEntry(DownloadExceptions.CRC_MISMATCH));
                     return false;
                 }
                 //Error if download date earlier than the previous download
@@ -736,7 +736,7 @@ namespace CyveVo.SensorData
                     if (DateTime.Compare(record.FormattedLastTime, ldt) < 0)
                     {
                         _debugListener.WriteLine("Download date earlier than the current date");
-                        _individualLog.Add(new LogEntry(30));
+                        _individualLog.Add(new LogEntry(DownloadExceptions.DOWNLOAD_TIME_EARLIER_LAST_RECORD_TIME));
                         return false;
                     }
                 }
@@ -751,7 +751,7 @@ namespace CyveVo.SensorData
                         if (_returnValue == -1)
                         {
                             _debugListener.WriteLine("Unable to update the Station Database with the last record time");
-                            _individualLog.Add(new LogEntry(10));
+                            _individualLog.Add(new LogEntry(DownloadExceptions.DB_ERR_LAST_RECORD_TIME));
                             return false;
                         }
                         lastTime = record.LastTime.ToString();
@@ -761,7 +761,7 @@ namespace CyveVo.SensorData
                     else
                     {
                         _debugListener.WriteLine(fieldStation.StationName + " failed to send data to Aquaflex, record time " + record.FormattedLastTime);
-                        _individualLog.Add(new LogEntry(11));
+                        _individualLog.Add(new LogEntry(DownloadExceptions.AQUAFLEX_DATA_WRITE));
                         return false;
                     }
                 }
@@ -843,7 +843,7 @@ namespace CyveVo.SensorData
                     int integerVal = (int) timeDif.TotalMinutes;
                     if (log)
                     {
-                        _individualLog.Add(new LogEntry(16));
+                        _individualLog.Add(new LogEntry(DownloadExceptions.STATION_CLOCK_WRONG));
                         _debugListener.WriteLine("$PC time and station time out-of-sync by " + integerVal + " minutes");
                         string message = "Station " + fieldStation.StationNumber + ", " + fieldStation.StationName + "PC time and station time are out-of-sync";
                         // frmMain's status check reads the list under this lock
@@ -895,13 +895,13 @@ namespace CyveVo.SensorData
                 {
                     if (_dataBase.Update_FieldStationStatusSettings(fieldStation) == -1)
                     {
-                        _individualLog.Add(new LogEntry(12));
+                        _individualLog.Add(new LogEntry(DownloadExceptions.DB_ERR_UPDATE_STATION_DETAILS));
                         result = false;
                     }
                 }
                 else
                 {
-                    _individualLog.Add(new LogEntry(12));
+                    _individualLog.Add(new LogEntry(DownloadExceptions.DB_ERR_UPDATE_STATION_DETAILS));
                     result = false;
                 }
                 if (!fieldStation.LoggingStarted)
@@ -910,7 +910,7 @@ namespace CyveVo.SensorData
                     {
                         _debugListener.WriteLine("Logging has stopped");
                         //Change to field station logging stopped
-                        _individualLog.Add(new LogEntry(6));
+                        _individualLog.Add(new LogEntry(DownloadExceptions.LOGGING_STOPPED));
                     }
                     logStopped = true;
                 }
@@ -1133,13 +1133,13 @@ namespace CyveVo.SensorData
                                                 switch (records.Records[i - 2])
                                                 {
                                                     case 1:
-                                                        _individualLog.Add(new LogEntry(24, "Aquaflex Sensor 1"));
+                                                        _individualLog.Add(new LogEntry(DownloadExceptions.AQUAFLEX_RECEIVED_001, "Aquaflex Sensor 1"));
                                                         break;
                                                     case 2:
-                                                        _individualLog.Add(new LogEntry(25, "Aquaflex Sensor 1"));
+                                                        _individualLog.Add(new LogEntry(DownloadExceptions.AQUAFLEX_RECEIVED_002, "Aquaflex Sensor 1"));
                                                         break;
                                                     default:
-                                                        _individualLog.Add(new LogEntry(26, "Aquaflex Sensor 1"));
+                                                        _individualLog.Add(new LogEntry(DownloadExceptions.AQUAFLEX_RECEIVED_003, "Aquaflex Sensor 1"));
                                                         break;
                                                 }
                                             }
@@ -1163,7 +1163,7 @@ namespace CyveVo.SensorData
                                                     realRecordNum--;
                                                     frostTrigger = true;
                                                 }
-                                                _individualLog.Add(new LogEntry(23, "Aquaflex Sensor 1"));
+                                                _individualLog.Add(new LogEntry(DownloadExceptions.AQUAFLEX_RECEIVED_999, "Aquaflex Sensor 1"));
                                             }
                                             else
                                             {
@@ -1218,13 +1218,13 @@ namespace CyveVo.SensorData
                                                 switch (records.Records[i - 2])
                                                 {
                                                     case 1:
-                                                        _individualLog.Add(new LogEntry(24, "Aquaflex Sensor 2"));
+                                                        _individualLog.Add(new LogEntry(DownloadExceptions.AQUAFLEX_RECEIVED_001, "Aquaflex Sensor 2"));
                                                         break;
                                                     case 2:
-                                                        _individualLog.Add(new LogEntry(25, "Aquaflex Sensor 2"));
+                                                        _individualLog.Add(new LogEntry(DownloadExceptions.AQUAFLEX_RECEIVED_002, "Aquaflex Sensor 2"));
                                                         break;
                                                     default:
-                                                        _individualLog.Add(new LogEntry(26, "Aquaflex Sensor 2"));
+                                                        _individualLog.Add(new LogEntry(DownloadExceptions.AQUAFLEX_RECEIVED_003, "Aquaflex Sensor 2"));
                                                         break;
                                                 }
                                             }
@@ -1245,7 +1245,7 @@ namespace CyveVo.SensorData
                                                     realRecordNum--;
                                                     frostTrigger = true;
                                                 }
-                                                _individualLog.Add(new LogEntry(23, "Aquaflex Sensor 2"));
+                                                _individualLog.Add(new LogEntry(DownloadExceptions.AQUAFLEX_RECEIVED_999, "Aquaflex Sensor 2"));
                                             }
                                             else
                                             {
