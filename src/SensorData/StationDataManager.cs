@@ -76,9 +76,7 @@ namespace CyveVo.SensorData
         {
             get
             {
-                var result = new ArrayList(_processLog.Values);
-
-                return result;
+                return new ArrayList(_processLog.Values);
             }
         }
 
@@ -189,8 +187,8 @@ namespace CyveVo.SensorData
                         }
                     }
                 }
-                string s = _dataBase.Read_AquaflexDatabaseVersion();
-                _debugListener.WriteLine("Aquaflex database version " + s + " available");
+                string version = _dataBase.Read_AquaflexDatabaseVersion();
+                _debugListener.WriteLine("Aquaflex database version " + version + " available");
                 ArrayList _fieldStationDetails = GetFieldStation(manualDownload, stationNumber);
                 if (_fieldStationDetails == null)
                 {
@@ -252,12 +250,12 @@ namespace CyveVo.SensorData
                                 // The route string is the element at index 5, then the radio id,
                                 // then the elements after index 5.
                                 string secondaryString = details.ElementAt(5) + ' ' + details.ElementAt(1);
-                                int s1 = 0;
-                                foreach (string thing in details)
+                                int index = 0;
+                                foreach (string element in details)
                                 {
-                                    if (s1++ > 5)
+                                    if (index++ > 5)
                                     {
-                                        secondaryString += ' ' + thing;
+                                        secondaryString += ' ' + element;
                                     }
                                 }
                                 if (bsw.NewRoute(secondaryString, true))
@@ -288,15 +286,15 @@ namespace CyveVo.SensorData
         private ArrayList DownloadAgain()
         {
             var stationNumbersToDownloadAgain = new List<int>();
-            var drd = new ArrayList();
+            var stationDetails = new ArrayList();
             //Create array of station numbers for download again that are stored in the processLog hash table
-            foreach (ArrayList var in _processLog.Values)
+            foreach (ArrayList stationLog in _processLog.Values)
             {
                 // The scan starts after the three header entries.
-                for (int i = _logHeaderStartPosition; i < var.Count; i++)
+                for (int i = _logHeaderStartPosition; i < stationLog.Count; i++)
                 {
-                    int s = Convert.ToInt32(((LogEntry)var[i]).entryCode);
-                    switch (s)
+                    int code = Convert.ToInt32(((LogEntry)stationLog[i]).entryCode);
+                    switch (code)
                     {
                         case DownloadExceptions.UNKNOWN_ERROR:
                         case DownloadExceptions.CLOCK_RESET_FAIL:
@@ -306,7 +304,7 @@ namespace CyveVo.SensorData
                             // A station with several retryable codes is added more than once. The
                             // Contains check below makes sure each one is removed and listed only
                             // once.
-                            stationNumbersToDownloadAgain.Add(Convert.ToInt32(((LogEntry)var[0]).entryCode));
+                            stationNumbersToDownloadAgain.Add(Convert.ToInt32(((LogEntry)stationLog[0]).entryCode));
                             break;
                     }
                 }
@@ -325,9 +323,9 @@ namespace CyveVo.SensorData
                 }
                 values = values.TrimEnd(',') + ")";
                 //return the fieldindividualLog for only the station that are stored in the processLog hash table
-                drd = _dataBase.Read_StationDetails(values);
+                stationDetails = _dataBase.Read_StationDetails(values);
             }
-            return drd;
+            return stationDetails;
         }
 
         private bool ResetUpToDate()
@@ -682,7 +680,7 @@ namespace CyveVo.SensorData
         /// </summary>
         private bool ProcessEachStation(string lastTime, DataBlock_FieldStation fieldStation, bool secondTry)
         {
-            int concurrentResult = 1;
+            int blockNumber = 1;
             string RadioId = "";
             if (_isRadioMode)
             {
@@ -710,11 +708,10 @@ namespace CyveVo.SensorData
                 // A null Records list means there was nothing new, which counts as success.
                 if (record.Records == null)
                 {
-                    string t = "No sensor data found to download for Station " + fieldStation.StationNumber + ", " + fieldStation.StationName;
-                    _debugListener.WriteLine(t);
+                    _debugListener.WriteLine("No sensor data found to download for Station " + fieldStation.StationNumber + ", " + fieldStation.StationName);
                     return true;
                 }
-                OnUpdate("Processing Station " + fieldStation.StationNumber + ", block " + concurrentResult);
+                OnUpdate("Processing Station " + fieldStation.StationNumber + ", block " + blockNumber);
                 //Check configration block CRC
                 _debugListener.WriteLine("Checking record block CRC: " + record.ConfigBlockCRC + ", station CRC: " + fieldStation.ConfigCRC);
                 // A config block CRC that differs from the stored one means the station was
@@ -776,7 +773,7 @@ namespace CyveVo.SensorData
                     }
                     return false;
                 }
-                concurrentResult++;
+                blockNumber++;
             } while (record.MoreToCome);
             return true;
         }
@@ -1058,12 +1055,12 @@ namespace CyveVo.SensorData
             {
                 recordswritten = 0;
                 realRecordNum = 0;
-                foreach (ArrayList record in _fieldStationRecord.Records)
+                foreach (ArrayList dayRecords in _fieldStationRecord.Records)
                 {
-                    foreach (DataRecords records in record)
+                    foreach (DataRecords records in dayRecords)
                     {
                         // realRecordNum counts records seen minus records that were skipped. The
-                        // frost check compares it with record.Count to detect the last record of
+                        // frost check compares it with dayRecords.Count to detect the last record of
                         // the final block.
                         realRecordNum++;
                         try
@@ -1274,7 +1271,7 @@ namespace CyveVo.SensorData
                                         }
                                         //Check here for force change to Fast Download
                                         if (_fieldStation.FrostMonitor == true)
-                                            if (_fieldStationRecord.MoreToCome == false && realRecordNum == record.Count)
+                                            if (_fieldStationRecord.MoreToCome == false && realRecordNum == dayRecords.Count)
                                             {
                                                 // 56 is excluded from the frost test.
                                                 if (signed != 56) //check an old value didn't just go by
