@@ -196,32 +196,32 @@ namespace CyveVo
             }
 
 
-            String s = "", default_s, displaySetting;
+            String minutesPastHour = "", downloadIntervalHours, displaySetting;
             // DownloadIntervalMinutes is the minute past each hour when the scheduled download
             // fires, not a period. It defaults to 5, meaning five minutes past each hour.
             if (rm.DownloadIntervalMinutes == null)
             { 
                 rm.DownloadIntervalMinutes = "5";
-                s = "5";
+                minutesPastHour = "5";
             }
             else
-                s = rm.DownloadIntervalMinutes;
+                minutesPastHour = rm.DownloadIntervalMinutes;
 
             // This only chooses the singular "min" for the values 0 and 1.
-            if ((s == "1")  || (s == "0")) 
-                displaySetting = s + " min past hour";
+            if ((minutesPastHour == "1")  || (minutesPastHour == "0")) 
+                displaySetting = minutesPastHour + " min past hour";
             else
-                displaySetting = s + " mins past hour";
+                displaySetting = minutesPastHour + " mins past hour";
 
 
             
             // DownloadInterval is the number of hours between downloads. It must parse as an
             // integer here, and a value of zero or less means the scheduled download is never
             // armed.
-            default_s = rm.DownloadInterval;
+            downloadIntervalHours = rm.DownloadInterval;
             string hr = " hours - ";
 
-            if (Convert.ToInt32(default_s) > 0)
+            if (Convert.ToInt32(downloadIntervalHours) > 0)
             {
                 try
                 {
@@ -236,10 +236,10 @@ namespace CyveVo
                 {
                     MessageBox.Show("Unable to determine the correct time for the scheduled download\r\nPlease check the PC time", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
-                if (default_s == "1")
+                if (downloadIntervalHours == "1")
                     hr = " hour - ";
 
-                tsl_DownloadInterval.Text += " " + default_s + hr + displaySetting;
+                tsl_DownloadInterval.Text += " " + downloadIntervalHours + hr + displaySetting;
                 if (_isRadioMode)
                 {
                     tsl_Mode.Text = TEXT_MODE_RADIO;
@@ -325,9 +325,9 @@ namespace CyveVo
         /// This is raised by the configuration dialog. Changing the mode re-arms or stops the
         /// overdue-station checker.
         /// </summary>
-        private void config_OnChange(bool b)
+        private void config_OnChange(bool isRadioMode)
         {
-            _isRadioMode = b;
+            _isRadioMode = isRadioMode;
             SetTheStatusTimer();
         }
 
@@ -811,7 +811,7 @@ namespace CyveVo
             _fastDownload.Enabled = true;
             
             _debugListener.WriteLine("Continue in fast download mode, next download at " + iv);
-            UpdateStatusMessage(iv.ToString() + ", Fast Mode");
+            UpdateStatusMessage(iv + ", Fast Mode");
         }
 
         /// <summary>
@@ -828,7 +828,7 @@ namespace CyveVo
 
             if (convertMinuteDownloadInterval)
             {
-                DateTime d = DateTime.Now.AddMinutes(Convert.ToDouble(minuteDownloadInterval));
+                DateTime d = DateTime.Now.AddMinutes(minuteDownloadInterval);
                 TimeSpan ts = d.Subtract(DateTime.Now);
                 return ts.TotalMilliseconds;
             }
@@ -920,7 +920,7 @@ namespace CyveVo
                 // values, and that lands in the catch below.
                 if (errorManager != null)
                 {
-                    errorManager.hoursBetweenEmails = Int32.Parse(rm.HoursBetweenEmails); ;
+                    errorManager.hoursBetweenEmails = Int32.Parse(rm.HoursBetweenEmails);
                     errorManager.maxWarningLogs = Int32.Parse(rm.MaxWarningsPerStation);
                     errorManager.maxStationDownloadHoursOut = Int32.Parse(rm.MaxHoursOutStationDownload);
                     errorManager.emailSendAddress = rm.ClientsEmailAddress;
@@ -931,7 +931,7 @@ namespace CyveVo
                 {
                     //shouldn't happen as created on app load up - but just in case
                     errorManager = new LogManager(_debugListener);
-                    errorManager.hoursBetweenEmails = Int32.Parse(rm.HoursBetweenEmails); ;
+                    errorManager.hoursBetweenEmails = Int32.Parse(rm.HoursBetweenEmails);
                     errorManager.maxWarningLogs = Int32.Parse(rm.MaxWarningsPerStation);
                     errorManager.maxStationDownloadHoursOut = Int32.Parse(rm.MaxHoursOutStationDownload);
                     errorManager.emailSendAddress = rm.ClientsEmailAddress;
@@ -1025,7 +1025,7 @@ namespace CyveVo
                         String iv = String.Format("{0:T}", DateTime.Now.AddMilliseconds(_fastDownload.Interval));
                         Console.WriteLine("Fast download started, next download " + iv);
                         _debugListener.WriteLine("Fast mode, Next download " + iv);
-                        UpdateStatusMessage(iv.ToString() + ", Fast Mode");
+                        UpdateStatusMessage(iv + ", Fast Mode");
                         if (!_fastDownload.Enabled)
                             _fastDownload.Enabled = true;
                     }
@@ -1216,17 +1216,17 @@ namespace CyveVo
             DateTime nextTime = new DateTime();
 
             TimeSpan datetimeOfNextDownload;
-            TimeSpan gap = new TimeSpan(16, 5, 0);
-            TimeSpan gap2 = new TimeSpan(8, 5, 0);
-            TimeSpan gap3 = new TimeSpan(24, 5, 0);
+            TimeSpan slot1605 = new TimeSpan(16, 5, 0);
+            TimeSpan slot0805 = new TimeSpan(8, 5, 0);
+            TimeSpan slot2405 = new TimeSpan(24, 5, 0);
 
-            TimeSpan gap6 = new TimeSpan(4, 5, 0);
-            TimeSpan gap7 = new TimeSpan(12, 5, 0);
-            TimeSpan gap8 = new TimeSpan(20, 5, 0);
+            TimeSpan slot0405 = new TimeSpan(4, 5, 0);
+            TimeSpan slot1205 = new TimeSpan(12, 5, 0);
+            TimeSpan slot2005 = new TimeSpan(20, 5, 0);
 
 
-            TimeSpan[] tdIntervals8 = { gap2, gap, gap3 };
-            TimeSpan[] tdIntervalsOver4hrs = { gap6, gap2, gap7, gap, gap8, gap3 };
+            TimeSpan[] slotsEvery8Hours = { slot0805, slot1605, slot2405 };
+            TimeSpan[] slotsEvery4Hours = { slot0405, slot0805, slot1205, slot1605, slot2005, slot2405 };
 
             switch (minutes)
             {
@@ -1245,7 +1245,7 @@ namespace CyveVo
 
                 case (60 * 4):
 
-                    foreach (TimeSpan td in tdIntervalsOver4hrs)
+                    foreach (TimeSpan td in slotsEvery4Hours)
                     {
                         datetimeOfNextDownload = td.Subtract(nowTime.TimeOfDay);
                         // The first slot still ahead and within one interval is chosen. The added
@@ -1263,7 +1263,7 @@ namespace CyveVo
 
                 case (60 * 8):
 
-                    foreach (TimeSpan td in tdIntervals8)
+                    foreach (TimeSpan td in slotsEvery8Hours)
                     {
                         datetimeOfNextDownload = td.Subtract(nowTime.TimeOfDay);
                         if ((datetimeOfNextDownload.TotalMinutes > 0) && (datetimeOfNextDownload.TotalMinutes < minutes))
@@ -1277,7 +1277,7 @@ namespace CyveVo
                     break;
                 case (60 * 24):
 
-                    datetimeOfNextDownload = gap3.Subtract(nowTime.TimeOfDay);
+                    datetimeOfNextDownload = slot2405.Subtract(nowTime.TimeOfDay);
                     nextTime = nowTime + new TimeSpan(datetimeOfNextDownload.Hours, datetimeOfNextDownload.Minutes, datetimeOfNextDownload.Seconds + 1);
 
                     break;
