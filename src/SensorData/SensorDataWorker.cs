@@ -14,7 +14,7 @@ namespace CyveVo.SensorData
 {
     /// <summary>
     /// Class to get sensor data from a field station using port COMMS
-    /// It inherits the BaseData class from which it extracts a few essential 
+    /// It inherits the DataWorker class from which it extracts a few essential 
     /// Utility methods for decoding purposes
     /// </summary>
     public class SensorDataWorker : DataWorker
@@ -136,7 +136,7 @@ namespace CyveVo.SensorData
 
         private bool _readSuccess;
         private string _time;
-        private int _StationNumber;
+        private int _stationNumber;
         /// <summary>
         /// Static and shared across instances. The read methods replace it before sending, and
         /// Decode_TimeDateBlock writes into it.
@@ -151,10 +151,10 @@ namespace CyveVo.SensorData
 
         /// <summary>
         /// Queue of LogEntry items read one at a time through GetErrorMessageSingle;
-        /// ErrorLogPointer is the index of the next entry to return.
+        /// _errorLogPointer is the index of the next entry to return.
         /// </summary>
-        private ArrayList ErrorLog = new ArrayList();
-        private int ErrorLogPointer = 0;
+        private ArrayList _errorLog = new ArrayList();
+        private int _errorLogPointer = 0;
 
         #endregion
 
@@ -339,7 +339,7 @@ namespace CyveVo.SensorData
         internal int GetStationNumber()
         {
             // -1 stays the result unless Decode_StationNumber parses a number from the reply.
-            _StationNumber = -1;
+            _stationNumber = -1;
             _readSuccess = false;
 
             try
@@ -361,7 +361,7 @@ namespace CyveVo.SensorData
                 // clean up ports
                 CleanupSerial();
             }
-            return _StationNumber;
+            return _stationNumber;
         }
 
 
@@ -750,7 +750,7 @@ namespace CyveVo.SensorData
 
                                     // LogEntry 22 records which pass produced the mismatch;
                                     // GetErrorMessageSingle reads it later.
-                                    ErrorLog.Add(new LogEntry(DownloadExceptions.CORRUPTED_RADIO_MESSAGE, repeat));
+                                    _errorLog.Add(new LogEntry(DownloadExceptions.CORRUPTED_RADIO_MESSAGE, repeat));
                                     break;
                                 }
                             // the stations memory gets full, we have connect to the station again and
@@ -802,14 +802,14 @@ namespace CyveVo.SensorData
         public LogEntry GetErrorMessageSingle()
         {
 
-            if (ErrorLogPointer >= ErrorLog.Count)
+            if (_errorLogPointer >= _errorLog.Count)
             {
-                ErrorLog.Clear();
-                ErrorLogPointer = 0;
+                _errorLog.Clear();
+                _errorLogPointer = 0;
                 return null;
             }
-            ErrorLogPointer++;
-            return (LogEntry)ErrorLog[ErrorLogPointer - 1];
+            _errorLogPointer++;
+            return (LogEntry)_errorLog[_errorLogPointer - 1];
 
         }
 
@@ -991,7 +991,7 @@ namespace CyveVo.SensorData
             bool _flag = false;
 
             // Each station ID in the reply is preceded by '*'.
-            char cmdCode = '*';
+            char separator = '*';
             #region Match a regular expression with the returned field station detail string
 
             // Expect this kind of block:
@@ -1007,7 +1007,7 @@ namespace CyveVo.SensorData
                 try
                 {
                     dataBlock = m.Value;
-                    string[] fieldStations = dataBlock.Split(cmdCode);
+                    string[] fieldStations = dataBlock.Split(separator);
                     _activeFieldStation = new StringCollection();
                     foreach (string str in fieldStations)
                     {
@@ -1132,9 +1132,9 @@ namespace CyveVo.SensorData
                                 int mins = Convert.ToInt32(record.Substring(6, 2), 16);
 
                                 _fieldStationRecord.LastTime =
-                                    Convert.ToString(string.Format("{0:0000#}", day) + ":" +
+                                    string.Format("{0:0000#}", day) + ":" +
                                                         string.Format("{0:0#}", hours) + ":" +
-                                                            string.Format("{0:0#}", mins));
+                                                            string.Format("{0:0#}", mins);
                                 // assign the record timestamp
 
                                 dr.DayInt = day;
@@ -1371,7 +1371,7 @@ namespace CyveVo.SensorData
             {
                 // Characters 6 to 8 of a match such as "SI.88 016>" give "016", which becomes
                 // station number 16.
-                _flag = int.TryParse(m.Value.Substring(6, 3), out  _StationNumber);
+                _flag = int.TryParse(m.Value.Substring(6, 3), out  _stationNumber);
             }
             #endregion
 
