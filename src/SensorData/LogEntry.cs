@@ -23,8 +23,7 @@ namespace CyveVo.SensorData
     /// </summary>
     public LogEntry Copy()
     {
-      LogEntry ret = new LogEntry(entryCode, dataValue);
-      return ret;
+      return new LogEntry(entryCode, dataValue);
     }
   }
 }

@@ -1138,7 +1138,7 @@ namespace CyveVo.SensorData
                                 // assign the record timestamp
 
                                 dr.DayInt = day;
-                                dr.DayDouble = Convert.ToDouble(day);
+                                dr.DayDouble = day;
                                 dr.Hour = hours;
                                 dr.Min = mins;
                                 // MoreToCome follows only the last record, since each record

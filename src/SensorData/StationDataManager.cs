@@ -1097,9 +1097,9 @@ namespace CyveVo.SensorData
                                             if (records.Records[i - 2] > 3)
                                             {
                                                 int x = _dataBase.Create_AquaflexSensorData(_fieldStation.AquaflexSN1,
-                                                    dateTimeString, Convert.ToDouble(records.Records[i - 2]),
-                                                    Convert.ToDouble(records.Records[i - 1]),
-                                                    Convert.ToDouble(records.Records[i]), aquaflex1LocationId, soilType1);
+                                                    dateTimeString, records.Records[i - 2],
+                                                    records.Records[i - 1],
+                                                    records.Records[i], aquaflex1LocationId, soilType1);
                                                 // A return of 2 from the create call means the row
                                                 // already exists. The record is not counted as
                                                 // written and is taken off realRecordNum.
@@ -1185,9 +1185,9 @@ namespace CyveVo.SensorData
                                             if (records.Records[i - 2] > 3)
                                             {
                                                 int x = _dataBase.Create_AquaflexSensorData(_fieldStation.AquaflexSN2,
-                                                    dateTimeString, Convert.ToDouble(records.Records[i - 2]),
-                                                    Convert.ToDouble(records.Records[i - 1]),
-                                                    Convert.ToDouble(records.Records[i]), aquaflex2LocationId, soilType2);
+                                                    dateTimeString, records.Records[i - 2],
+                                                    records.Records[i - 1],
+                                                    records.Records[i], aquaflex2LocationId, soilType2);
                                                 if (x == 2)
                                                 {
                                                     _debugListener.WriteLine(
@@ -1332,7 +1332,7 @@ namespace CyveVo.SensorData
                                         {
                                             pulse1LocationId = GetSensorConfigLocation(_fieldStation.StationNumber, _fieldStation.StationName, pulse1SensorType, ref otherSoilType);
                                         }
-                                        temp = Convert.ToDouble(records.Records[i]);
+                                        temp = records.Records[i];
                                         // A pulse count above the configured maximum throws. That
                                         // aborts the whole block, so nothing after this record is
                                         // written.
@@ -1406,7 +1406,7 @@ namespace CyveVo.SensorData
                                         {
                                             pulse2LocationId = GetSensorConfigLocation(_fieldStation.StationNumber, _fieldStation.StationName, pulse2SensorType, ref otherSoilType);
                                         }
-                                        temp = Convert.ToDouble(records.Records[i]);
+                                        temp = records.Records[i];
                                         if (temp > erManager.maxCyvevoPulseCount)
                                         {
                                             erManager.SetMessage(
@@ -1600,7 +1600,7 @@ namespace CyveVo.SensorData
                                             pulse3LocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
                                                 _fieldStation.StationName, 18, ref otherSoilType);
                                         }
-                                        temp = Convert.ToDouble(records.Records[i]);
+                                        temp = records.Records[i];
                                         if (temp > erManager.maxCyvevoPulseCount)
                                         {
                                             erManager.SetMessage(
@@ -1635,7 +1635,7 @@ namespace CyveVo.SensorData
                                             pulse4LocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
                                                 _fieldStation.StationName, 19, ref otherSoilType);
                                         }
-                                        temp = Convert.ToDouble(records.Records[i]);
+                                        temp = records.Records[i];
                                         if (temp > erManager.maxCyvevoPulseCount)
                                         {
                                             erManager.SetMessage(
@@ -1719,7 +1719,7 @@ namespace CyveVo.SensorData
                                             sdiLocationIds[c - 19] = GetSensorConfigLocation(_fieldStation.StationNumber,
                                                 _fieldStation.StationName, c + 3, ref otherSoilType);
                                         }
-                                        temp = Convert.ToDouble(records.Records[i]) / 1000.0;
+                                        temp = records.Records[i] / 1000.0;
                                         var x19 = _dataBase.Create_OtherSensorData(
                                             Aquaflex_Sensor_ID(_fieldStation.StationNumber),
                                             sdiLocationIds[c - 19], 14,
@@ -1743,7 +1743,7 @@ namespace CyveVo.SensorData
                                             airFlowLocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
                                                 _fieldStation.StationName, 25, ref otherSoilType);
                                         }
-                                        temp = Convert.ToDouble(records.Records[i]) / 1000.0;
+                                        temp = records.Records[i] / 1000.0;
                                         var x20 = _dataBase.Create_OtherSensorData(
                                             Aquaflex_Sensor_ID(_fieldStation.StationNumber), airFlowLocationId, 14,
                                             dateTimeString, temp);
