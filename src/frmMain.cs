@@ -94,9 +94,9 @@ namespace CyveVo
                         // This takes the minor part of a dotted version. For example, "2.31" gives
                         // "31". A string with no dot, or a non-numeric part, throws, and the empty
                         // catch below leaves CRC disabled.
-                        string setupTest = sargs.version.Split('.')[1]; //check it is OK as could have come from the loaders
+                        string minorVersionText = sargs.version.Split('.')[1]; //check it is OK as could have come from the loaders
 
-                        int swVerNumberMinor = int.Parse(setupTest); //must be running a full app now 
+                        int swVerNumberMinor = int.Parse(minorVersionText); //must be running a full app now 
                         
                         // A minor version of 30 or more marks the base station as CRC capable. For
                         // example, "1.30" enables it and "1.29" does not.
@@ -381,9 +381,9 @@ namespace CyveVo
                 // skipped. That avoids reading station times mid-download.
                 if (!_isDownloading)
                 {
-                    DayLightSaving localTime = new DayLightSaving();
+                    DayLightSaving daylightSaving = new DayLightSaving();
 
-                    DateTime _localTime = localTime.LocalAdjustedTime;
+                    DateTime localTime = daylightSaving.LocalAdjustedTime;
 
                     string messageSummary = string.Empty;
                     string logMessage = string.Empty;
@@ -433,21 +433,21 @@ namespace CyveVo
                                 // The last record time is round-tripped through its string form.
                                 // An empty string means a new station with no data yet, and that
                                 // station is skipped by the length check below.
-                                bool convertStationDownloadInterval = DateTime.TryParse(lastRecordTimesStation.LastRecordTime.ToString(), out stationDownloadDate);
+                                bool stationDownloadDateParsed = DateTime.TryParse(lastRecordTimesStation.LastRecordTime.ToString(), out stationDownloadDate);
                                 
                                 //a newly set up branch has no data yet - thus need a blank check
                                 if (lastRecordTimesStation.LastRecordTime.ToString().Length != 0)
                                 {
-                                    if (convertStationDownloadInterval)
+                                    if (stationDownloadDateParsed)
                                     {
 
                                         // Only a last record time earlier than local time is aged.
                                         // A time equal to or later than local time adds the
                                         // clock-out-of-sync note instead.
-                                        if (stationDownloadDate.CompareTo(_localTime) == -1)
+                                        if (stationDownloadDate.CompareTo(localTime) == -1)
                                         {
 
-                                            TimeSpan hourSpan = _localTime.Subtract(stationDownloadDate);
+                                            TimeSpan hourSpan = localTime.Subtract(stationDownloadDate);
 
                                             if (hourSpan.TotalHours > allowedDownloadHourDiff)
                                             {
