@@ -1065,8 +1065,7 @@ namespace CyveVo.SensorData
                         realRecordNum++;
                         try
                         {
-                            var timestamp = new DateTime();
-                            timestamp = DateTime.FromOADate(records.DayDouble);
+                            var timestamp = DateTime.FromOADate(records.DayDouble);
                             // The timestamp is rebuilt as a culture-formatted date plus hour and
                             // minute, then parsed back. If that parse fails, a FormatException
                             // becomes the "Unable to add sensor data" error, which makes the
