@@ -76,9 +76,7 @@ namespace CyveVo.SensorData
         {
             get
             {
-                var result = new ArrayList(_processLog.Values);
-
-                return result;
+                return new ArrayList(_processLog.Values);
             }
         }
 
@@ -189,8 +187,8 @@ namespace CyveVo.SensorData
                         }
                     }
                 }
-                string s = _dataBase.Read_AquaflexDatabaseVersion();
-                _debugListener.WriteLine("Aquaflex database version " + s + " available");
+                string version = _dataBase.Read_AquaflexDatabaseVersion();
+                _debugListener.WriteLine("Aquaflex database version " + version + " available");
                 ArrayList _fieldStationDetails = GetFieldStation(manualDownload, stationNumber);
                 if (_fieldStationDetails == null)
                 {
@@ -229,10 +227,11 @@ namespace CyveVo.SensorData
                     DataBlock_FieldStation fs in
                         _fieldStationDetails)
                 {
-                    int successCount, failCount;
-                    _dataBase.Read_RouteFailCounts(fs.StationNumber, out successCount, out failCount);
-                    // This selects stations with 5 or more successes and 3 or fewer failures.
-                    if (successCount >= 5 && failCount <= 3)
+                    int primaryErrorCount, secondaryErrorCount;
+                    _dataBase.Read_RouteFailCounts(fs.StationNumber, out primaryErrorCount, out secondaryErrorCount);
+                    // This selects stations with 5 or more primary route errors and 3 or fewer
+                    // secondary route errors.
+                    if (primaryErrorCount >= 5 && secondaryErrorCount <= 3)
                     {
                         radioIdsWithRouteProblems.Add(fs.RadioID);
                     }
@@ -251,12 +250,12 @@ namespace CyveVo.SensorData
                                 // The route string is the element at index 5, then the radio id,
                                 // then the elements after index 5.
                                 string secondaryString = details.ElementAt(5) + ' ' + details.ElementAt(1);
-                                int s1 = 0;
-                                foreach (string thing in details)
+                                int index = 0;
+                                foreach (string element in details)
                                 {
-                                    if (s1++ > 5)
+                                    if (index++ > 5)
                                     {
-                                        secondaryString += ' ' + thing;
+                                        secondaryString += ' ' + element;
                                     }
                                 }
                                 if (bsw.NewRoute(secondaryString, true))
@@ -287,25 +286,25 @@ namespace CyveVo.SensorData
         private ArrayList DownloadAgain()
         {
             var stationNumbersToDownloadAgain = new List<int>();
-            var drd = new ArrayList();
+            var stationDetails = new ArrayList();
             //Create array of station numbers for download again that are stored in the processLog hash table
-            foreach (ArrayList var in _processLog.Values)
+            foreach (ArrayList stationLog in _processLog.Values)
             {
                 // The scan starts after the three header entries.
-                for (int i = _logHeaderStartPosition; i < var.Count; i++)
+                for (int i = _logHeaderStartPosition; i < stationLog.Count; i++)
                 {
-                    int s = Convert.ToInt32(((LogEntry)var[i]).entryCode);
-                    switch (s)
+                    int code = Convert.ToInt32(((LogEntry)stationLog[i]).entryCode);
+                    switch (code)
                     {
-                        case -1:
-                        case 3:
-                        case 10:
-                        case 13:
-                        case 14:
+                        case DownloadExceptions.UNKNOWN_ERROR:
+                        case DownloadExceptions.CLOCK_RESET_FAIL:
+                        case DownloadExceptions.DB_ERR_LAST_RECORD_TIME:
+                        case DownloadExceptions.NO_STATION_RESPONSE:
+                        case DownloadExceptions.INTERNET_CONNECTION_DOWN:
                             // A station with several retryable codes is added more than once. The
                             // Contains check below makes sure each one is removed and listed only
                             // once.
-                            stationNumbersToDownloadAgain.Add(Convert.ToInt32(((LogEntry)var[0]).entryCode));
+                            stationNumbersToDownloadAgain.Add(Convert.ToInt32(((LogEntry)stationLog[0]).entryCode));
                             break;
                     }
                 }
@@ -324,9 +323,9 @@ namespace CyveVo.SensorData
                 }
                 values = values.TrimEnd(',') + ")";
                 //return the fieldindividualLog for only the station that are stored in the processLog hash table
-                drd = _dataBase.Read_StationDetails(values);
+                stationDetails = _dataBase.Read_StationDetails(values);
             }
-            return drd;
+            return stationDetails;
         }
 
         private bool ResetUpToDate()
@@ -518,18 +517,18 @@ namespace CyveVo.SensorData
                     {
                         _debugListener.WriteLine("Unable to clear the UpToDate flag in the Station Database");
                     }
-                    // After a successful download, the route counts are reset. The second argument
-                    // is 1 for the retry pass and 0 for the first pass.
+                    // After a successful download, the route error count is reset: the secondary
+                    // route's on the retry pass and the primary route's on the first pass.
                     dataOK = ProcessEachStation(fieldStation.LastRecordTime_RawFormat, fieldStation, secondTry);
                     if (dataOK)
                     {
                         if (!secondTry)
                         {
-                            _dataBase.Set_RouteErrorCount(fieldStation.StationNumber, 0, 0);
+                            _dataBase.Set_RouteErrorCount(fieldStation.StationNumber, DatabaseControl.PRIMARY_ROUTE, 0);
                         }
                         else
                         {
-                            _dataBase.Set_RouteErrorCount(fieldStation.StationNumber, 1, 0);
+                            _dataBase.Set_RouteErrorCount(fieldStation.StationNumber, DatabaseControl.SECONDARY_ROUTE, 0);
                         }
                         OnUpdate("Updating Station " + fieldStation.StationNumber);
                         dataOK = FieldStationStatusCheck(fieldStation, secondTry, out loggingStopped, out clockOutOfSync, false);
@@ -566,7 +565,7 @@ namespace CyveVo.SensorData
                             }
                             if (!InsertBatteryVoltage_Aquaflex(fieldStation))
                             {
-                                _individualLog.Add(new LogEntry(19));
+                                _individualLog.Add(new LogEntry(DownloadExceptions.AQUAFLEX_BATTERY_VALUE_FAIL));
                             }
                         }
                     }
@@ -574,15 +573,15 @@ namespace CyveVo.SensorData
                 catch (Exception exception)
                 {
                     //Update fail/success counters
-                    int count1, count2;
-                    _dataBase.Read_RouteFailCounts(fieldStation.StationNumber, out count1, out count2);
+                    int primaryErrorCount, secondaryErrorCount;
+                    _dataBase.Read_RouteFailCounts(fieldStation.StationNumber, out primaryErrorCount, out secondaryErrorCount);
                     if (!secondTry)
                     {
-                        _dataBase.Set_RouteErrorCount(fieldStation.StationNumber, 0, (count1 + 1));
+                        _dataBase.Set_RouteErrorCount(fieldStation.StationNumber, DatabaseControl.PRIMARY_ROUTE, (primaryErrorCount + 1));
                     }
                     else
                     {
-                        _dataBase.Set_RouteErrorCount(fieldStation.StationNumber, 1, (count2 + 1)); // +1 in case CRC anomaly
+                        _dataBase.Set_RouteErrorCount(fieldStation.StationNumber, DatabaseControl.SECONDARY_ROUTE, (secondaryErrorCount + 1)); // +1 in case CRC anomaly
                     }
                     string error = "Unable to process the download for station no: " + fieldStation.StationNumber + " ";
                     // Each error message is matched by its text to a log code. DownloadAgain
@@ -591,7 +590,7 @@ namespace CyveVo.SensorData
                     if (exception.Message.Contains("Unable to add sensor data to Aquaflex database"))
                     {
                         error = error + exception.Message;
-                        _individualLog.Add(new LogEntry(11));
+                        _individualLog.Add(new LogEntry(DownloadExceptions.AQUAFLEX_DATA_WRITE));
                     }
                     else
                     {
@@ -599,13 +598,13 @@ namespace CyveVo.SensorData
                         {
                             error = error + exception.Message;
                             //check for low battery
-                            _individualLog.Add(new LogEntry(13));
+                            _individualLog.Add(new LogEntry(DownloadExceptions.NO_STATION_RESPONSE));
                             double d = 0;
                             if (double.TryParse(fieldStation.BatteryVoltage, out d))
                             {
                                 if (d < erManager.lowBattThreshold)
                                 {
-                                    _individualLog.Add(new LogEntry(21, d));
+                                    _individualLog.Add(new LogEntry(DownloadExceptions.LOW_BATTERY_FROM_DB, d));
                                 }
                             }
                         }
@@ -614,33 +613,33 @@ namespace CyveVo.SensorData
                             if (exception.Message.Contains("Unable to connect to station via TCP/IP"))
                             {
                                 error = error + exception.Message;
-                                _individualLog.Add(new LogEntry(14));
+                                _individualLog.Add(new LogEntry(DownloadExceptions.INTERNET_CONNECTION_DOWN));
                             }
                             else
                             {
                                 if (exception.Message.Contains("No field station IP or Port number"))
                                 {
                                     error = error + exception.Message;
-                                    _individualLog.Add(new LogEntry(15));
+                                    _individualLog.Add(new LogEntry(DownloadExceptions.FIELD_STATION_NO_IP));
                                 }
                                 else
                                 {
                                     if (exception.Message.Contains("1100"))
                                     {
                                         error = error + "an 'x' was found in the record block";
-                                        _individualLog.Add(new LogEntry(17));
+                                        _individualLog.Add(new LogEntry(DownloadExceptions.CORRUPTED_LOGGING_MEMORY));
                                     }
                                     else
                                     {
                                         if (exception.Message.Contains("Bad user CRC"))
                                         {
                                             error = error + exception.Message;
-                                            _individualLog.Add(new LogEntry(28));
+                                            _individualLog.Add(new LogEntry(DownloadExceptions.BAD_USER_CRC));
                                         }
                                         else
                                         {
                                             error = error + exception.Message;
-                                            _individualLog.Add(new LogEntry(-1));
+                                            _individualLog.Add(new LogEntry(DownloadExceptions.UNKNOWN_ERROR));
                                         }
                                     }
                                 }
@@ -681,7 +680,7 @@ namespace CyveVo.SensorData
         /// </summary>
         private bool ProcessEachStation(string lastTime, DataBlock_FieldStation fieldStation, bool secondTry)
         {
-            int concurrentResult = 1;
+            int blockNumber = 1;
             string RadioId = "";
             if (_isRadioMode)
             {
@@ -709,11 +708,10 @@ namespace CyveVo.SensorData
                 // A null Records list means there was nothing new, which counts as success.
                 if (record.Records == null)
                 {
-                    string t = "No sensor data found to download for Station " + fieldStation.StationNumber + ", " + fieldStation.StationName;
-                    _debugListener.WriteLine(t);
+                    _debugListener.WriteLine("No sensor data found to download for Station " + fieldStation.StationNumber + ", " + fieldStation.StationName);
                     return true;
                 }
-                OnUpdate("Processing Station " + fieldStation.StationNumber + ", block " + concurrentResult);
+                OnUpdate("Processing Station " + fieldStation.StationNumber + ", block " + blockNumber);
                 //Check configration block CRC
                 _debugListener.WriteLine("Checking record block CRC: " + record.ConfigBlockCRC + ", station CRC: " + fieldStation.ConfigCRC);
                 // A config block CRC that differs from the stored one means the station was
@@ -723,7 +721,7 @@ namespace CyveVo.SensorData
                 {
                     //Change to CRC does not match the one in the database
 					_debugListener.WriteLine("CRC does not the one in the database");
-                    _individualLog.Add(new LogEntry(1));
+                    _individualLog.Add(new LogEntry(DownloadExceptions.CRC_MISMATCH));
                     return false;
                 }
                 //Error if download date earlier than the previous download
@@ -735,7 +733,7 @@ namespace CyveVo.SensorData
                     if (DateTime.Compare(record.FormattedLastTime, ldt) < 0)
                     {
                         _debugListener.WriteLine("Download date earlier than the current date");
-                        _individualLog.Add(new LogEntry(30));
+                        _individualLog.Add(new LogEntry(DownloadExceptions.DOWNLOAD_TIME_EARLIER_LAST_RECORD_TIME));
                         return false;
                     }
                 }
@@ -750,7 +748,7 @@ namespace CyveVo.SensorData
                         if (_returnValue == -1)
                         {
                             _debugListener.WriteLine("Unable to update the Station Database with the last record time");
-                            _individualLog.Add(new LogEntry(10));
+                            _individualLog.Add(new LogEntry(DownloadExceptions.DB_ERR_LAST_RECORD_TIME));
                             return false;
                         }
                         lastTime = record.LastTime.ToString();
@@ -760,7 +758,7 @@ namespace CyveVo.SensorData
                     else
                     {
                         _debugListener.WriteLine(fieldStation.StationName + " failed to send data to Aquaflex, record time " + record.FormattedLastTime);
-                        _individualLog.Add(new LogEntry(11));
+                        _individualLog.Add(new LogEntry(DownloadExceptions.AQUAFLEX_DATA_WRITE));
                         return false;
                     }
                 }
@@ -775,7 +773,7 @@ namespace CyveVo.SensorData
                     }
                     return false;
                 }
-                concurrentResult++;
+                blockNumber++;
             } while (record.MoreToCome);
             return true;
         }
@@ -842,7 +840,7 @@ namespace CyveVo.SensorData
                     int integerVal = (int) timeDif.TotalMinutes;
                     if (log)
                     {
-                        _individualLog.Add(new LogEntry(16));
+                        _individualLog.Add(new LogEntry(DownloadExceptions.STATION_CLOCK_WRONG));
                         _debugListener.WriteLine("$PC time and station time out-of-sync by " + integerVal + " minutes");
                         string message = "Station " + fieldStation.StationNumber + ", " + fieldStation.StationName + "PC time and station time are out-of-sync";
                         // frmMain's status check reads the list under this lock
@@ -894,13 +892,13 @@ namespace CyveVo.SensorData
                 {
                     if (_dataBase.Update_FieldStationStatusSettings(fieldStation) == -1)
                     {
-                        _individualLog.Add(new LogEntry(12));
+                        _individualLog.Add(new LogEntry(DownloadExceptions.DB_ERR_UPDATE_STATION_DETAILS));
                         result = false;
                     }
                 }
                 else
                 {
-                    _individualLog.Add(new LogEntry(12));
+                    _individualLog.Add(new LogEntry(DownloadExceptions.DB_ERR_UPDATE_STATION_DETAILS));
                     result = false;
                 }
                 if (!fieldStation.LoggingStarted)
@@ -909,7 +907,7 @@ namespace CyveVo.SensorData
                     {
                         _debugListener.WriteLine("Logging has stopped");
                         //Change to field station logging stopped
-                        _individualLog.Add(new LogEntry(6));
+                        _individualLog.Add(new LogEntry(DownloadExceptions.LOGGING_STOPPED));
                     }
                     logStopped = true;
                 }
@@ -1023,53 +1021,51 @@ namespace CyveVo.SensorData
         private bool SensorData_ForAquaflex(DataBlock_FieldStation _fieldStation, DataBlock_FieldStationRecord _fieldStationRecord)
         {
             bool result = false;
-            // Channel codes 7 to 12 map to sensor types 4 to 9 through soilCodes[c - 7]. Only
+            // Channel codes 7 to 12 map to sensor types 4 to 9 through sensorTypes[c - 7]. Only
             // channels 7 to 11 index this array; channel 12 passes type 14 directly.
-            int[] soilCodes = {4, 5, 6, 7, 8, 9};
+            int[] sensorTypes = {4, 5, 6, 7, 8, 9};
             var c = 0;
-            var cc = 1;
             var identityString = "";
             var realRecordNum = 0;
             var recordswritten = 0;
             var temp = 0.0;
-            // Each value_ variable caches the location id for one channel. Zero means not yet
-            // looked up, so each channel does at most one lookup per call.
-            var value_73 = 0;
-            var value_84 = 0;
-            var value_85 = 0;
-            var value_95 = 0;
-            var value_14 = 0;
-            var value_15 = 0;
-            var value_16 = 0;
-            var value_17 = 0;
-            var value_18 = 0;
-            var value_19 = 0;
-            var value_20 = 0;
-            var value_21 = 0;
-            var value_22 = 0;
-            var value_23 = 0;
-            var value_76 = 0;
-            int[] value_28_Others = {0, 0, 0};
+            // Each ...LocationId variable caches the location id for one channel. Zero means not
+            // yet looked up, so each channel does at most one lookup per call.
+            var aquaflex1LocationId = 0;
+            var pulse1LocationId = 0;
+            var pulse2LocationId = 0;
+            var state1LocationId = 0;
+            var state2LocationId = 0;
+            var analogLocationId = 0;
+            var s30LocationId = 0;
+            var wellLocationId = 0;
+            var pulse3LocationId = 0;
+            var pulse4LocationId = 0;
+            var state3LocationId = 0;
+            var state4LocationId = 0;
+            var aquaflex2LocationId = 0;
+            var airTempLocationId = 0;
+            var airFlowLocationId = 0;
+            int[] sdiLocationIds = {0, 0, 0};
             bool frostTrigger = false;
             var soilType1 = 0;
             var soilType2 = 0;
-            var airFlowId = 0;
+            var otherSoilType = 0;
             try
             {
                 recordswritten = 0;
                 realRecordNum = 0;
-                foreach (ArrayList record in _fieldStationRecord.Records)
+                foreach (ArrayList dayRecords in _fieldStationRecord.Records)
                 {
-                    foreach (DataRecords records in record)
+                    foreach (DataRecords records in dayRecords)
                     {
                         // realRecordNum counts records seen minus records that were skipped. The
-                        // frost check compares it with record.Count to detect the last record of
+                        // frost check compares it with dayRecords.Count to detect the last record of
                         // the final block.
                         realRecordNum++;
                         try
                         {
-                            var timestamp = new DateTime();
-                            timestamp = DateTime.FromOADate(records.DayDouble);
+                            var timestamp = DateTime.FromOADate(records.DayDouble);
                             // The timestamp is rebuilt as a culture-formatted date plus hour and
                             // minute, then parsed back. If that parse fails, a FormatException
                             // becomes the "Unable to add sensor data" error, which makes the
@@ -1088,9 +1084,9 @@ namespace CyveVo.SensorData
                                     // channel layout never putting this code in the first two
                                     // slots.
                                     case 3: //Aquaflex
-                                        if (value_73 == 0)
+                                        if (aquaflex1LocationId == 0)
                                         {
-                                            value_73 = GetSensorConfigLocation(_fieldStation.AquaflexSN1, _fieldStation.StationName, cc, ref soilType1);
+                                            aquaflex1LocationId = GetSensorConfigLocation(_fieldStation.AquaflexSN1, _fieldStation.StationName, CONSTANTS.AQUAFLEX_SENSOR_TYPE_AQUAFLEX, ref soilType1);
                                         }
                                         // Values of 9998 or below are readings. A first value of 3
                                         // or below is a sensor error number rather than a reading.
@@ -1100,9 +1096,9 @@ namespace CyveVo.SensorData
                                             if (records.Records[i - 2] > 3)
                                             {
                                                 int x = _dataBase.Create_AquaflexSensorData(_fieldStation.AquaflexSN1,
-                                                    dateTimeString, Convert.ToDouble(records.Records[i - 2]),
-                                                    Convert.ToDouble(records.Records[i - 1]),
-                                                    Convert.ToDouble(records.Records[i]), value_73, soilType1);
+                                                    dateTimeString, records.Records[i - 2],
+                                                    records.Records[i - 1],
+                                                    records.Records[i], aquaflex1LocationId, soilType1);
                                                 // A return of 2 from the create call means the row
                                                 // already exists. The record is not counted as
                                                 // written and is taken off realRecordNum.
@@ -1133,13 +1129,13 @@ namespace CyveVo.SensorData
                                                 switch (records.Records[i - 2])
                                                 {
                                                     case 1:
-                                                        _individualLog.Add(new LogEntry(24, "Aquaflex Sensor 1"));
+                                                        _individualLog.Add(new LogEntry(DownloadExceptions.AQUAFLEX_RECEIVED_001, "Aquaflex Sensor 1"));
                                                         break;
                                                     case 2:
-                                                        _individualLog.Add(new LogEntry(25, "Aquaflex Sensor 1"));
+                                                        _individualLog.Add(new LogEntry(DownloadExceptions.AQUAFLEX_RECEIVED_002, "Aquaflex Sensor 1"));
                                                         break;
                                                     default:
-                                                        _individualLog.Add(new LogEntry(26, "Aquaflex Sensor 1"));
+                                                        _individualLog.Add(new LogEntry(DownloadExceptions.AQUAFLEX_RECEIVED_003, "Aquaflex Sensor 1"));
                                                         break;
                                                 }
                                             }
@@ -1163,7 +1159,7 @@ namespace CyveVo.SensorData
                                                     realRecordNum--;
                                                     frostTrigger = true;
                                                 }
-                                                _individualLog.Add(new LogEntry(23, "Aquaflex Sensor 1"));
+                                                _individualLog.Add(new LogEntry(DownloadExceptions.AQUAFLEX_RECEIVED_999, "Aquaflex Sensor 1"));
                                             }
                                             else
                                             {
@@ -1178,9 +1174,9 @@ namespace CyveVo.SensorData
                                         }
                                         break;
                                     case 6: //Aquaflex
-                                        if (value_22 == 0)
+                                        if (aquaflex2LocationId == 0)
                                         {
-                                            value_22 = GetSensorConfigLocation(_fieldStation.AquaflexSN2, _fieldStation.StationName, cc, ref soilType2);
+                                            aquaflex2LocationId = GetSensorConfigLocation(_fieldStation.AquaflexSN2, _fieldStation.StationName, CONSTANTS.AQUAFLEX_SENSOR_TYPE_AQUAFLEX, ref soilType2);
                                         }
                                         if (records.Records[i - 2] <= 9998 && records.Records[i - 1] <= 9998 &&
                                             records.Records[i] <= 9998)
@@ -1188,9 +1184,9 @@ namespace CyveVo.SensorData
                                             if (records.Records[i - 2] > 3)
                                             {
                                                 int x = _dataBase.Create_AquaflexSensorData(_fieldStation.AquaflexSN2,
-                                                    dateTimeString, Convert.ToDouble(records.Records[i - 2]),
-                                                    Convert.ToDouble(records.Records[i - 1]),
-                                                    Convert.ToDouble(records.Records[i]), value_22, soilType2);
+                                                    dateTimeString, records.Records[i - 2],
+                                                    records.Records[i - 1],
+                                                    records.Records[i], aquaflex2LocationId, soilType2);
                                                 if (x == 2)
                                                 {
                                                     _debugListener.WriteLine(
@@ -1218,13 +1214,13 @@ namespace CyveVo.SensorData
                                                 switch (records.Records[i - 2])
                                                 {
                                                     case 1:
-                                                        _individualLog.Add(new LogEntry(24, "Aquaflex Sensor 2"));
+                                                        _individualLog.Add(new LogEntry(DownloadExceptions.AQUAFLEX_RECEIVED_001, "Aquaflex Sensor 2"));
                                                         break;
                                                     case 2:
-                                                        _individualLog.Add(new LogEntry(25, "Aquaflex Sensor 2"));
+                                                        _individualLog.Add(new LogEntry(DownloadExceptions.AQUAFLEX_RECEIVED_002, "Aquaflex Sensor 2"));
                                                         break;
                                                     default:
-                                                        _individualLog.Add(new LogEntry(26, "Aquaflex Sensor 2"));
+                                                        _individualLog.Add(new LogEntry(DownloadExceptions.AQUAFLEX_RECEIVED_003, "Aquaflex Sensor 2"));
                                                         break;
                                                 }
                                             }
@@ -1245,7 +1241,7 @@ namespace CyveVo.SensorData
                                                     realRecordNum--;
                                                     frostTrigger = true;
                                                 }
-                                                _individualLog.Add(new LogEntry(23, "Aquaflex Sensor 2"));
+                                                _individualLog.Add(new LogEntry(DownloadExceptions.AQUAFLEX_RECEIVED_999, "Aquaflex Sensor 2"));
                                             }
                                             else
                                             {
@@ -1274,7 +1270,7 @@ namespace CyveVo.SensorData
                                         }
                                         //Check here for force change to Fast Download
                                         if (_fieldStation.FrostMonitor == true)
-                                            if (_fieldStationRecord.MoreToCome == false && realRecordNum == record.Count)
+                                            if (_fieldStationRecord.MoreToCome == false && realRecordNum == dayRecords.Count)
                                             {
                                                 // 56 is excluded from the frost test.
                                                 if (signed != 56) //check an old value didn't just go by
@@ -1287,15 +1283,15 @@ namespace CyveVo.SensorData
                                                         {
                                                             _debugListener.WriteLine("$WARNING: Unable to re-set the re-arming flags for frost monitor for this station");
                                                         }
-                                                        int kelvinLocalThreshold = 0;
-                                                        bool success = Int32.TryParse(alertModeValue, out kelvinLocalThreshold);
+                                                        int lowerFrostThreshold = 0;
+                                                        bool success = Int32.TryParse(alertModeValue, out lowerFrostThreshold);
                                                         // The registry threshold is in whole degrees, and
                                                         // the reading is in tenths, so the threshold is
                                                         // multiplied by 10. For example, a threshold of 2
                                                         // triggers at a reading of 20 or lower. Setting
                                                         // _doFastDownload exposes the request through
                                                         // StartFastDownloadMode.
-                                                        if (success && signed <= (kelvinLocalThreshold * 10))
+                                                        if (success && signed <= (lowerFrostThreshold * 10))
                                                         {
                                                             //using already modified value of last air temperature recording in Kelvin to deg C x 10
                                                             _doFastDownload = true;
@@ -1304,14 +1300,14 @@ namespace CyveVo.SensorData
                                                 }
                                             }
                                         //End of frost check
-                                        if (value_23 == 0)
+                                        if (airTempLocationId == 0)
                                         {
-                                            value_23 = GetSensorConfigLocation(_fieldStation.StationNumber,
-                                                _fieldStation.StationName, soilCodes[c - 7], ref airFlowId);
+                                            airTempLocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
+                                                _fieldStation.StationName, sensorTypes[c - 7], ref otherSoilType);
                                         }
                                         var x7 = _dataBase.Create_OtherSensorData(
                                             Aquaflex_Sensor_ID(_fieldStation.StationNumber),
-                                            value_23, soilCodes[c - 7], dateTimeString, signed);
+                                            airTempLocationId, sensorTypes[c - 7], dateTimeString, signed);
                                         if (x7 == 2)
                                         {
                                             //duplicate records error
@@ -1326,16 +1322,16 @@ namespace CyveVo.SensorData
                                         }
                                         break;
                                     case 8: //Pulse1
-                                        var varyingValue8 = soilCodes[c - 7];
+                                        var pulse1SensorType = sensorTypes[c - 7];
                                         if (_fieldStation.PulseInput1Type == 2)
                                         {
-                                            varyingValue8 = 12;
+                                            pulse1SensorType = CONSTANTS.AQUAFLEX_SENSOR_TYPE_RAINGAUGE_1;
                                         }
-                                        if (value_84 == 0)
+                                        if (pulse1LocationId == 0)
                                         {
-                                            value_84 = GetSensorConfigLocation(_fieldStation.StationNumber, _fieldStation.StationName, varyingValue8, ref airFlowId);
+                                            pulse1LocationId = GetSensorConfigLocation(_fieldStation.StationNumber, _fieldStation.StationName, pulse1SensorType, ref otherSoilType);
                                         }
-                                        temp = Convert.ToDouble(records.Records[i]);
+                                        temp = records.Records[i];
                                         // A pulse count above the configured maximum throws. That
                                         // aborts the whole block, so nothing after this record is
                                         // written.
@@ -1384,8 +1380,8 @@ namespace CyveVo.SensorData
                                             }
                                         }
                                         var x8 = _dataBase.Create_OtherSensorData(
-                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), value_84,
-                                            varyingValue8, dateTimeString, temp);
+                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), pulse1LocationId,
+                                            pulse1SensorType, dateTimeString, temp);
                                         if (x8 == 2)
                                         {
                                             //duplicate records error
@@ -1400,16 +1396,16 @@ namespace CyveVo.SensorData
                                         }
                                         break;
                                     case 9: //Pulse2
-                                        var varyingValue9 = soilCodes[c - 7];
+                                        var pulse2SensorType = sensorTypes[c - 7];
                                         if (_fieldStation.PulseInput2Type == 2)
                                         {
-                                            varyingValue9 = 13;
+                                            pulse2SensorType = CONSTANTS.AQUAFLEX_SENSOR_TYPE_RAINGAUGE_2;
                                         }
-                                        if (value_85 == 0)
+                                        if (pulse2LocationId == 0)
                                         {
-                                            value_85 = GetSensorConfigLocation(_fieldStation.StationNumber, _fieldStation.StationName, varyingValue9, ref airFlowId);
+                                            pulse2LocationId = GetSensorConfigLocation(_fieldStation.StationNumber, _fieldStation.StationName, pulse2SensorType, ref otherSoilType);
                                         }
-                                        temp = Convert.ToDouble(records.Records[i]);
+                                        temp = records.Records[i];
                                         if (temp > erManager.maxCyvevoPulseCount)
                                         {
                                             erManager.SetMessage(
@@ -1451,8 +1447,8 @@ namespace CyveVo.SensorData
                                             }
                                         }
                                         var x9 = _dataBase.Create_OtherSensorData(
-                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), value_85,
-                                            varyingValue9, dateTimeString, temp);
+                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), pulse2LocationId,
+                                            pulse2SensorType, dateTimeString, temp);
                                         if (x9 == 2)
                                         {
                                             //duplicate records error
@@ -1467,14 +1463,14 @@ namespace CyveVo.SensorData
                                         }
                                         break;
                                     case 10: //State1
-                                        if (value_95 == 0)
+                                        if (state1LocationId == 0)
                                         {
-                                            value_95 = GetSensorConfigLocation(_fieldStation.StationNumber,
-                                                _fieldStation.StationName, soilCodes[c - 7], ref airFlowId);
+                                            state1LocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
+                                                _fieldStation.StationName, sensorTypes[c - 7], ref otherSoilType);
                                         }
                                         var x10 = _dataBase.Create_OtherSensorData(
                                             Aquaflex_Sensor_ID(_fieldStation.StationNumber),
-                                            value_95, soilCodes[c - 7], dateTimeString,
+                                            state1LocationId, sensorTypes[c - 7], dateTimeString,
                                             records.Records[i]);
                                         if (x10 == 2)
                                         {
@@ -1490,14 +1486,14 @@ namespace CyveVo.SensorData
                                         }
                                         break;
                                     case 11: //State2
-                                        if (value_14 == 0)
+                                        if (state2LocationId == 0)
                                         {
-                                            value_14 = GetSensorConfigLocation(_fieldStation.StationNumber,
-                                                _fieldStation.StationName, soilCodes[c - 7], ref airFlowId);
+                                            state2LocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
+                                                _fieldStation.StationName, sensorTypes[c - 7], ref otherSoilType);
                                         }
                                         var x11 = _dataBase.Create_OtherSensorData(
                                             Aquaflex_Sensor_ID(_fieldStation.StationNumber),
-                                            value_14, soilCodes[c - 7], dateTimeString,
+                                            state2LocationId, sensorTypes[c - 7], dateTimeString,
                                             records.Records[i]);
                                         if (x11 == 2)
                                         {
@@ -1513,10 +1509,10 @@ namespace CyveVo.SensorData
                                         }
                                         break;
                                     case 12: //Analog
-                                        if (value_15 == 0)
+                                        if (analogLocationId == 0)
                                         {
-                                            value_15 = GetSensorConfigLocation(_fieldStation.StationNumber,
-                                                _fieldStation.StationName, 14, ref airFlowId);
+                                            analogLocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
+                                                _fieldStation.StationName, CONSTANTS.AQUAFLEX_SENSOR_TYPE_ANALOG, ref otherSoilType);
                                         }
                                         // The 10-bit analog count (0 to 1023) is mapped linearly
                                         // between AnalogZero and AnalogMax. For example, with a
@@ -1526,7 +1522,7 @@ namespace CyveVo.SensorData
                                                records.Records[i] / 1023.0 *
                                                (_fieldStation.AnalogMax - _fieldStation.AnalogZero);
                                         var x12 = _dataBase.Create_OtherSensorData(
-                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), value_15, 14,
+                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), analogLocationId, CONSTANTS.AQUAFLEX_SENSOR_TYPE_ANALOG,
                                             dateTimeString, temp);
                                         if (x12 == 2)
                                         {
@@ -1542,13 +1538,13 @@ namespace CyveVo.SensorData
                                         }
                                         break;
                                     case 13: //S-30
-                                        if (value_16 == 0)
+                                        if (s30LocationId == 0)
                                         {
-                                            value_16 = GetSensorConfigLocation(_fieldStation.StationNumber,
-                                                _fieldStation.StationName, 15, ref airFlowId);
+                                            s30LocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
+                                                _fieldStation.StationName, 15, ref otherSoilType);
                                         }
                                         var x13 = _dataBase.Create_OtherSensorData(
-                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), value_16, 14,
+                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), s30LocationId, 14,
                                             dateTimeString, records.Records[i]);
                                         if (x13 == 2)
                                         {
@@ -1564,10 +1560,10 @@ namespace CyveVo.SensorData
                                         }
                                         break;
                                     case 14: //Well
-                                        if (value_17 == 0)
+                                        if (wellLocationId == 0)
                                         {
-                                            value_17 = GetSensorConfigLocation(_fieldStation.StationNumber,
-                                                _fieldStation.StationName, 17, ref airFlowId);
+                                            wellLocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
+                                                _fieldStation.StationName, 17, ref otherSoilType);
                                         }
                                         // Counts above 64000 are treated as readings below zero.
                                         // The depth becomes WellSensorDepth plus (65535 - count) /
@@ -1582,7 +1578,7 @@ namespace CyveVo.SensorData
                                             temp = _fieldStation.WellSensorDepth - records.Records[i] / 1000.0;
                                         }
                                         var x14 = _dataBase.Create_OtherSensorData(
-                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), value_17, 14,
+                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), wellLocationId, 14,
                                             dateTimeString, temp);
                                         if (x14 == 2)
                                         {
@@ -1598,12 +1594,12 @@ namespace CyveVo.SensorData
                                         }
                                         break;
                                     case 15: //Pulse3
-                                        if (value_18 == 0)
+                                        if (pulse3LocationId == 0)
                                         {
-                                            value_18 = GetSensorConfigLocation(_fieldStation.StationNumber,
-                                                _fieldStation.StationName, 18, ref airFlowId);
+                                            pulse3LocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
+                                                _fieldStation.StationName, 18, ref otherSoilType);
                                         }
-                                        temp = Convert.ToDouble(records.Records[i]);
+                                        temp = records.Records[i];
                                         if (temp > erManager.maxCyvevoPulseCount)
                                         {
                                             erManager.SetMessage(
@@ -1617,7 +1613,7 @@ namespace CyveVo.SensorData
                                         }
                                         temp = temp * 1000.0;
                                         var x15 = _dataBase.Create_OtherSensorData(
-                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), value_18, 18,
+                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), pulse3LocationId, 18,
                                             dateTimeString, temp);
                                         if (x15 == 2)
                                         {
@@ -1633,12 +1629,12 @@ namespace CyveVo.SensorData
                                         }
                                         break;
                                     case 16: //Pulse4
-                                        if (value_19 == 0)
+                                        if (pulse4LocationId == 0)
                                         {
-                                            value_19 = GetSensorConfigLocation(_fieldStation.StationNumber,
-                                                _fieldStation.StationName, 19, ref airFlowId);
+                                            pulse4LocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
+                                                _fieldStation.StationName, 19, ref otherSoilType);
                                         }
-                                        temp = Convert.ToDouble(records.Records[i]);
+                                        temp = records.Records[i];
                                         if (temp > erManager.maxCyvevoPulseCount)
                                         {
                                             erManager.SetMessage(
@@ -1652,7 +1648,7 @@ namespace CyveVo.SensorData
                                         }
                                         temp = temp * 1000.0;
                                         var x16 = _dataBase.Create_OtherSensorData(
-                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), value_19, 19,
+                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), pulse4LocationId, 19,
                                             dateTimeString, temp);
                                         if (x16 == 2)
                                         {
@@ -1668,13 +1664,13 @@ namespace CyveVo.SensorData
                                         }
                                         break;
                                     case 17: //State3
-                                        if (value_20 == 0)
+                                        if (state3LocationId == 0)
                                         {
-                                            value_20 = GetSensorConfigLocation(_fieldStation.StationNumber,
-                                                _fieldStation.StationName, 20, ref airFlowId);
+                                            state3LocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
+                                                _fieldStation.StationName, 20, ref otherSoilType);
                                         }
                                         var x17 = _dataBase.Create_OtherSensorData(
-                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), value_20, 20,
+                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), state3LocationId, 20,
                                             dateTimeString, records.Records[i]);
                                         if (x17 == 2)
                                         {
@@ -1690,13 +1686,13 @@ namespace CyveVo.SensorData
                                         }
                                         break;
                                     case 18: //State4
-                                        if (value_21 == 0)
+                                        if (state4LocationId == 0)
                                         {
-                                            value_21 = GetSensorConfigLocation(_fieldStation.StationNumber,
-                                                _fieldStation.StationName, 21, ref airFlowId);
+                                            state4LocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
+                                                _fieldStation.StationName, 21, ref otherSoilType);
                                         }
                                         var x18 = _dataBase.Create_OtherSensorData(
-                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), value_21, 21,
+                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), state4LocationId, 21,
                                             dateTimeString, records.Records[i]);
                                         if (x18 == 2)
                                         {
@@ -1717,15 +1713,15 @@ namespace CyveVo.SensorData
                                         // SDI channels 19 to 21 share one cache array indexed by c
                                         // - 19. They are stored as sensor types 22 to 24 (c + 3),
                                         // which the location lookup maps to meter type 18 to 20.
-                                        if (value_28_Others[c - 19] == 0)
+                                        if (sdiLocationIds[c - 19] == 0)
                                         {
-                                            value_28_Others[c - 19] = GetSensorConfigLocation(_fieldStation.StationNumber,
-                                                _fieldStation.StationName, c + 3, ref airFlowId);
+                                            sdiLocationIds[c - 19] = GetSensorConfigLocation(_fieldStation.StationNumber,
+                                                _fieldStation.StationName, c + 3, ref otherSoilType);
                                         }
-                                        temp = Convert.ToDouble(records.Records[i]) / 1000.0;
+                                        temp = records.Records[i] / 1000.0;
                                         var x19 = _dataBase.Create_OtherSensorData(
                                             Aquaflex_Sensor_ID(_fieldStation.StationNumber),
-                                            value_28_Others[c - 19], 14,
+                                            sdiLocationIds[c - 19], 14,
                                             dateTimeString, temp);
                                         if (x19 == 2)
                                         {
@@ -1741,14 +1737,14 @@ namespace CyveVo.SensorData
                                         }
                                         break;
                                     case 22: //AirFlow
-                                        if (value_76 == 0)
+                                        if (airFlowLocationId == 0)
                                         {
-                                            value_76 = GetSensorConfigLocation(_fieldStation.StationNumber,
-                                                _fieldStation.StationName, 25, ref airFlowId);
+                                            airFlowLocationId = GetSensorConfigLocation(_fieldStation.StationNumber,
+                                                _fieldStation.StationName, 25, ref otherSoilType);
                                         }
-                                        temp = Convert.ToDouble(records.Records[i]) / 1000.0;
+                                        temp = records.Records[i] / 1000.0;
                                         var x20 = _dataBase.Create_OtherSensorData(
-                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), value_76, 14,
+                                            Aquaflex_Sensor_ID(_fieldStation.StationNumber), airFlowLocationId, 14,
                                             dateTimeString, temp);
                                         if (x20 == 2)
                                         {
